@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BaseComponent : MonoBehaviour
+{
+    [HideInInspector]
+    public int guid;
+}
