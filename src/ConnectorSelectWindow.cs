@@ -66,7 +66,7 @@ public class ConnectorSelectWindow : SelectWindow
 			// call passes true, so the pick handler fires once and not five times.
 			if(_List_01.PickedItems.Count == 0){				
 				for(int i=0; i<_List_01.items.Count; i++){
-					_List_01.ForceMultiPick(i, UIItemBase.SelectedState.Selected1, i==_List_01.items.Count-1);
+					_List_01.ForceMultiPick(i, SelectedState.Selected1, i==_List_01.items.Count-1);
 				}
 			}else{
 				_List_01.onPick(null);
@@ -247,7 +247,7 @@ public class ConnectorSelectWindow : SelectWindow
 							// Otherwise reset stays true and the selection is cleared.
 							if(_selectedPart == dataSet.unit[i].asset){
 								reset = false;
-								_MainList.ForceMultiPick(listCount-1, UIItemBase.SelectedState.Selected1, false);
+								_MainList.ForceMultiPick(listCount-1, SelectedState.Selected1, false);
 							}
 						}
 

@@ -361,10 +361,10 @@ public partial class GUIMain2013 : GUIMainMiddle
                         if (_selectedGroup != null)
                             allEvents = _selectedGroup.GetComponents<AniSlideEvent>();
 
-                        // The last Ani event with a non-negative index on the object wins.
+                        // The last Move event with a non-negative index on the object wins.
                         foreach (AniSlideEvent e in allEvents)
                         {
-                            if (e.type == aniSlideEventEnum.Ani)
+                            if (e.type == AniSlideEvent.Type.Move)
                                 if (e.Index >= 0)
                                 {
                                     _selectedEvent = e;
@@ -379,19 +379,19 @@ public partial class GUIMain2013 : GUIMainMiddle
                     }
                     else
                     {
-                        // No Ani event exists for the object, so the editor falls back to the
+                        // No Move event exists for the object, so the editor falls back to the
                         // previously selected event.
                         AniSlideEvent aniEvent;
 
                         aniEvent = robot.aniSlideShow.GetEvent(_prevEventIndex);
 
 
-                        // If that event is an Ani whose next event on the same object is not an
-                        // Ani, the editor moves to that next event.
-                        if (aniEvent != null && aniEvent.type == aniSlideEventEnum.Ani)
+                        // If that event is a Move whose next event on the same object is not a
+                        // Move, the editor moves to that next event.
+                        if (aniEvent != null && aniEvent.type == AniSlideEvent.Type.Move)
                         {
                             AniSlideEvent nextEvent = robot.aniSlideShow.NextEvent(aniEvent);
-                            if (nextEvent != null && nextEvent.gameObject == aniEvent.gameObject && nextEvent.type != aniSlideEventEnum.Ani)
+                            if (nextEvent != null && nextEvent.gameObject == aniEvent.gameObject && nextEvent.type != AniSlideEvent.Type.Move)
                                 _prevEventIndex = nextEvent.Index;
                         }
 

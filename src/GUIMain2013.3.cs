@@ -7,13 +7,6 @@ using Enum = System.Enum;
 
 public partial class GUIMain2013 : GUIMainMiddle
 {
-    public enum AddFlag
-    {
-        no = 0,
-        Add,
-        Bind
-    };
-
     protected override void OnKey()
     {
         base.OnKey();
@@ -131,8 +124,7 @@ public partial class GUIMain2013 : GUIMainMiddle
             {
                 CopyObjects();
             }
-
-            if (Input.GetKeyDown(KeyCode.T))
+            else if (Input.GetKeyDown(KeyCode.T))
             {
                 if (_selectedSnap != null || _selectedPort != null)
                 {
@@ -696,8 +688,7 @@ public partial class GUIMain2013 : GUIMainMiddle
         _OpenWinform("Save", delegate
         {
             
-            _file_Name = _fileFullPath;
-            StartCoroutine(_CheckSaveFile(_file_Name));
+            StartCoroutine(_CheckSaveFile(_fileFullPath));
 
         }, delegate
         {

@@ -9,10 +9,6 @@ using System.Collections;
 /// </summary>
 public partial class GUIMain2013 : GUIMainMiddle
 {
-	//현재 선택된 오브젝트들, part, group, fixer, cable등 공통부분.
-
-	private ArrayList _selectedObjects = null;
-
 	//Part Move by Hole
 	private IEnumerator MovePart()
 	{
@@ -180,6 +176,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 				sPos = baseObject.transform.position;
 				sRot = baseObject.transform.rotation;
 
+				Destroy(go);
 				go = SnapObject.SnapMove2(baseSP, sp3, sp4, _BaseTransform);
 				if (go == null)
 				{
@@ -280,7 +277,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 			// Each member's view and local movement are saved against the new group parent, since
 			// grouping changes the parent.
 			evt.SaveGroupView();
-			if (evt.type == AniSlideEvent.Type.Movement)
+			if (evt.type == AniSlideEvent.Type.Move)
 			{
 				evt.SaveMoveChange(evt.transform.localPosition, evt.transform.localRotation);
 			}
@@ -326,7 +323,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 		foreach (AniSlideEvent evt in events)
 		{
 			robot.aniSlideShow.eventOrders.Remove(evt);
-			if (evt != null && evt.type == AniSlideEvent.Type.Movement)
+			if (evt != null && evt.type == AniSlideEvent.Type.Move)
 			{
 				// Movement deltas of the group add up, for example (1,0,0) and (0,2,0) give
 				// (1,2,0). This sum is later applied to the children's views.
@@ -415,7 +412,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 			{
 				if (evt.transform == a_group.transform || evt.Index < index) continue;
 				evt.SaveViewMove(parentMoveMove);
-				if (evt.type == AniSlideEvent.Type.Movement)
+				if (evt.type == AniSlideEvent.Type.Move)
 				{
 					evt.SaveMoveChange(evt.transform.localPosition, evt.transform.localRotation);
 				}
@@ -823,8 +820,6 @@ public partial class GUIMain2013 : GUIMainMiddle
 		}
 	}
 
-	//add, copy, change 등에서 처리시 사용하는 마지막 플래그
-	public enum AddFlag { Add, Change, None };
 	/// <summary>
 	/// part를 추가하는 함수
 	/// </summary>

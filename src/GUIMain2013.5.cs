@@ -812,8 +812,6 @@ public partial class GUIMain2013 : GUIMainMiddle
     /// </summary>
     private IEnumerator _ExitEventEdit()
     {
-        // Reads _selectedEvent.name before anything else, so it expects an event to be selected.
-        Debug.Log("_seleted event : " + _selectedEvent.name + ", type : " + _selectedEvent.type);
         gizmo.ClearObject();
 
         if (_eventFlag == EventState.New)

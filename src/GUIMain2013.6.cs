@@ -3,31 +3,10 @@ using System.Collections;
 using System;
 using System.IO;
 using System.Windows.Forms;
-using Parabox;
 using System.Collections.Generic;
 using System.Linq;
 
 public partial class GUIMain2013 : GUIMainMiddle {
-    #region ===================== Private Variables For Assembly Method =====================
-    // 편집모드 상태
-    // 0 : 초기상태
-    private enum Mode { None, Preview, Assembly, History, Play }
-    #endregion ===================== Private Variables For Assembly Method =====================
-
-    #region ================= State For Editing Mode ================= 
-    #region ================= For Adding =================
-    public enum AddFlag {
-        None, Add, Change
-    }
-    #endregion ================= For Adding =================
-    #endregion ================= State For Editing Mode ================= 
-
-    #region ================= Event transaction State ================= 
-    private enum EventState {
-        None, Add, Edit
-    }
-    #endregion ================= Event transaction State ================= 
-
     /// <summary>
     /// Moves the camera to the view of the nearest previous or next event, skipping Visible and
     /// VisibleAll events because they only show objects. If every remaining event is a visibility
@@ -61,9 +40,6 @@ public partial class GUIMain2013 : GUIMainMiddle {
         if( temp != null ) {
             temp.LoadView();
         }
-        // temp can be null here when the skip loop runs off the end of the list, and
-        // _selectedEvent can also be null.
-        Debug.Log( "align index : " + _selectedEvent.Index + " , next : " + temp.Index );
     }
 
     #region ================= Event Function =================
@@ -271,7 +247,7 @@ public partial class GUIMain2013 : GUIMainMiddle {
         // 해당 이벤트 찾기
         for( int i = 0; i < _EventList.items.Count; i++ ) {
             DataListItem itm = _EventList.items[i].GetData();
-            AniSlideEvent evt = (AniSlideEvent)itm.attributes[(int)DataListItem.Item.Target];
+            AniSlideEvent evt = (AniSlideEvent)itm.attributes[1];
             if( evt != null && evt == _selectedEvent ) {
                 // 찾으면 선택상태로
                 _EventList.items[i].SelectedState = SelectedState.Selected1;
@@ -433,8 +409,6 @@ public partial class GUIMain2013 : GUIMainMiddle {
             _playButton.tooltipText = "Pause playing";
             _playButton.labelColorControllers[0].gameObject.SetActive( false );
             _playButton.labelColorControllers[1].gameObject.SetActive( true );
-
-            robot.aniSlideShow.Play();
         }
     }
 

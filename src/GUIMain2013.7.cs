@@ -9,8 +9,8 @@ using UnityEngine;
 public partial class GUIMain2013 : GUIMainMiddle
 {
     public enum AddFlag { Add, Change, None }
-    public enum Mode { Main, Preview, Assembly, History, Play }
-    public enum EventState { Add, Edit, None }
+    public enum Mode { Main, None = Main, Preview, Assembly, History, Play }
+    public enum EventState { Add, New = Add, Edit, None }
     public enum UndoStatus { From, To, Group, UnGroup, Add, Delete, Change }
     private enum CameraMove { Up, Down, Left, Right, None }
     private enum HoleCondition { Movable, NotMovable, WrongNumber, WrongOrder, WrongPart, SamePart }
@@ -259,7 +259,7 @@ public partial class GUIMain2013 : GUIMainMiddle
                         {
                             foreach (AniSlideEvent aniSlideEvent in components2)
                             {
-                                if (aniSlideEvent.type == AniSlideEvent.SlideType.Move)
+                                if (aniSlideEvent.type == AniSlideEvent.Type.Move)
                                 {
                                     moveOffset += aniSlideEvent.startMovePos - aniSlideEvent.endMovePos;
                                 }
@@ -290,7 +290,7 @@ public partial class GUIMain2013 : GUIMainMiddle
                             {
                                 aniSlideEvent2.SaveViewMove(a_move, a_rotation);
                             }
-                            if (aniSlideEvent2.type == AniSlideEvent.SlideType.Move)
+                            if (aniSlideEvent2.type == AniSlideEvent.Type.Move)
                             {
                                 aniSlideEvent2.SaveMoveDelta(a_move);
                             }

@@ -339,15 +339,15 @@ public partial class GUIMain2013 : GUIMainMiddle
 			if (_main == null)
 			{
 				// FindObjectOfType returns null when no GUIMain2013 is in the scene; the error is
-				// logged, but the OnInitialize call below still runs on that null reference.
+				// logged, but the OnInitialized call below still runs on that null reference.
 				_main = FindObjectOfType(typeof(GUIMain2013)) as GUIMain2013;
 				if (_main == null)
 				{
 					Debug.LogError("Problem during the creation of " + typeof(GUIMain2013).ToString());
 				}
-				// OnInitialize runs only on the first lookup, while the cached _main is null;
+				// OnInitialized runs only on the first lookup, while the cached _main is null;
 				// later accesses return the cached instance without initializing again.
-				_main.OnInitialize();
+				_main.OnInitialized();
 			}
 			return _main;
 		}
@@ -600,6 +600,9 @@ public partial class GUIMain2013 : GUIMainMiddle
 		};
 		this._EventList.onDrop = null;
 		this._EventList.onDrop = new Action(this.EventOnDrop);
+		// The browsers' OK ends the add, change and attach jobs.
+		this._partBrowser.onOK = new Action(this.AddPart);
+		this._connectorBrowser.onOK = new Action(this.AddConnector);
 		this.AutoCheckForUpdates();
 		this.tempFileName = string.Format("{0}/design.tmp", Application.dataPath);
 		base.StartCoroutine(this._CheckTempFile());
@@ -956,8 +959,8 @@ public partial class GUIMain2013 : GUIMainMiddle
 		                    {
 		                        this._partWindow_SnapAndPort._buttons[1].IsEnabled = false;
 		                    }
-		                    // Move is enabled when CheckHolesToMove returns false.
-		                    if(this.CheckHolesToMove() == false)
+		                    // Move is enabled when the selected holes are movable.
+		                    if(this.CheckHolesToMove() == HoleCondition.Movable)
 		                    {
 		                        this._partWindow_SnapAndPort._buttons[2].tooltipText = "Move";
 		                        this._partWindow_SnapAndPort._buttons[2].IsEnabled = true;

@@ -313,8 +313,9 @@ public abstract class GUIMainBase : SingletonBase<GUIMainBase> {
 
         // Shift+Return inside a multiline editor is left for inserting a new line and does not
         // confirm the window.
-        if (UITextEditor.FocusedTextEditor != null
-            && UITextEditor.FocusedTextEditor.multiline && ev != null && ev.shift) {
+        if ((UITextEditor.FocusedTextEditor != null && UITextEditor.FocusedTextEditor.multiline
+            || UITextEditor2.FocusedTextEditor != null && UITextEditor2.FocusedTextEditor.multiline)
+            && ev != null && ev.shift) {
             Debug.Log("MULTI LINE");
             return;
         }

@@ -25,12 +25,11 @@ public class HelpWindow : Window
         _code = Localization.Instance.currentLanguageCode;
         SetHelpData();
 
-        // Re-pick the page set when the language changes so the next Open shows pages in the new
-        // language.
+        // Keep the new language's code; the next Open hides the old page and then picks the page
+        // set in the new language.
         Localization.Instance.onChangeLanguage += (language) =>
         {
             _code = Localization.Instance.currentLanguageCode;
-            SetHelpData();
         };
 
         if (_next != null)
@@ -92,15 +91,15 @@ public class HelpWindow : Window
 
     public override void Open()
     {
-        // Reload the set first, since pages from other languages are hidden here.
-        SetHelpData();
-        base.Open();
         // Hide the page left open last time before going back to the first page.
         if (_index != 0)
         {
             _helps[_index].gameObject.SetActive(false);
             _index = 0;
         }
+        // Reload the set, since pages from other languages are hidden here.
+        SetHelpData();
+        base.Open();
 
         // With zero or one page, next starts disabled.
         if (_helps.Count <= _index + 1)

@@ -3,7 +3,6 @@ using UnityEngine;
 public class LocalizedLabel : UILocalize
 {
 	[SerializeField] private string _text;
-	private UILabel _label;
 
 
 	public bool changeMonitoring = false;

@@ -57,8 +57,11 @@ public class OrbitControl : MonoBehaviour
 				yAngle = transform.eulerAngles.x;
 				
 				yAngle = ClampAngle( yAngle, yMinLimit, yMaxLimit );					
-				// Doubling the step gives an animation of about half a second.
-				_time += Time.deltaTime * 2;
+				// Doubling the step gives an animation of about half a second. The last step is
+				// clamped to t = 1, and the animation ends once that pose is shown.
+				if( _time >= 1.0f )
+					_animate = false;
+				_time = Mathf.Min( _time + Time.deltaTime * 2, 1.0f );
 			}			
 		}
 

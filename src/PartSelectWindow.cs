@@ -47,7 +47,7 @@ public class PartSelectWindow : SelectWindow
 					_List_01.onPick(null);		//reload
 					_RestoreSelectedPart();
 				}else if(_List_01.PickedItems.Count == 0){
-					_List_01.Pick(0, UIItemBase.SelectedState.Selected1);
+					_List_01.Pick(0, SelectedState.Selected1);
 					(_List_01.items[0] as ToggleListItem).ToggleCheck(true);
 				}else{
 					_List_01.onPick(null);		//reload
@@ -208,7 +208,7 @@ public class PartSelectWindow : SelectWindow
 							if(_selectedPart != null){
 								if(_selectedPart == dataSet.unit[j].asset){
 									reset = false;
-									_MainList.ForceMultiPick(listCount-1, UIItemBase.SelectedState.Selected1, false);
+									_MainList.ForceMultiPick(listCount-1, SelectedState.Selected1, false);
 								}
 							}
 

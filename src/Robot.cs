@@ -452,6 +452,7 @@ public class Robot
 		Vector3 max = new Vector3(-1000000, -1000000, -1000000);
 		Vector3 min = new Vector3(1000000, 1000000, 1000000);
 		Vector3 sum = Vector3.zero;
+		int count = 0;
 
 		foreach (Transform child in transform)
 		{
@@ -461,6 +462,7 @@ public class Robot
 			}
 
 			sum += child.transform.position;
+			count++;
 
 			MeshFilter mf = child.GetComponent<MeshFilter>();
 			if (mf != null)
@@ -503,9 +505,7 @@ public class Robot
 			}
 		}
 
-		// Divides by all children, including inactive ones that were skipped in the sum, so
-		// inactive children pull the average towards the origin.
-		Vector3 sumCenter = sum / transform.childCount;
+		Vector3 sumCenter = sum / count;
 		Vector3 maxMinCenter = (max + min) / 2.0f;
 		// The final offset is halfway between the mean of child positions and the centre of the
 		// combined mesh bounds, e.g. means (2,0,0) and (4,0,0) give (3,0,0).
@@ -678,8 +678,7 @@ public class Robot
 		}
 		else
 		{
-			// An all-zero quaternion is passed as the rotation here.
-			a_group.rotation = new Quaternion(0, 0, 0, 0);
+			a_group.rotation = Quaternion.identity;
 		}
 
 		Vector3 nowPosition = a_group.position;
@@ -985,7 +984,7 @@ public class Robot
 		XmlElement xmlGeneral = (XmlElement)xmldoc.SelectSingleNode("/Robot/General");
 		name = xmlGeneral.Attributes["name"].Value;
 
-		if (option == LoadOption.Viewer)
+		if (option == LoadOption.Graphic)
 		{
 			gameObject.name = name;
 		}
@@ -1176,9 +1175,9 @@ public class Robot
 					bo.SaveLayer();
 				}
 
-				if (option == LoadOption.Viewer)
+				if (option == LoadOption.Graphic)
 				{
-					// Viewer mode keeps only the mesh and drops the Part component itself.
+					// Graphic mode keeps only the mesh and drops the Part component itself.
 					DestroyImmediate(part);
 				}
 			}
@@ -1219,7 +1218,7 @@ public class Robot
 				bo.SaveLayer();
 			}
 
-			if (option == LoadOption.Viewer)
+			if (option == LoadOption.Graphic)
 			{
 				DestroyImmediate(fixer);
 			}
@@ -1254,7 +1253,7 @@ public class Robot
 				bo.SaveLayer();
 			}
 
-			if (option == LoadOption.Viewer)
+			if (option == LoadOption.Graphic)
 			{
 				DestroyImmediate(cable);
 			}

@@ -157,7 +157,7 @@ public class SnapObject : MonoBehaviour
     //두개의 snap point를 중심으로 snap단위로 이동시킨 객체를 만든다.
     public static GameObject SnapMove2(SnapPoint snapPoint1, SnapPoint snapPoint2)
     {
-        return SnapMove2(snapPoint1, snapPoint2, null);
+        return SnapMove2(snapPoint1, snapPoint2, (Transform)null);
     }
     public static GameObject SnapMove2(SnapPoint snapPoint1, SnapPoint snapPoint2, Transform a_base)
     {

@@ -139,8 +139,8 @@ public class SnapPoint : MonoBehaviour
         }
 
         // Ups must point roughly apart: a dot product above 0.2 (under about 78.5 degrees apart)
-        // blocks the snap. The dot uses only x and y.
-        if (Vector2.Dot(transform.up, snapTo.transform.up) > 0.2f)  //최소 78.5도 이상은 되어야 붙일 수 있다.
+        // blocks the snap.
+        if (Vector3.Dot(transform.up, snapTo.transform.up) > 0.2f)  //최소 78.5도 이상은 되어야 붙일 수 있다.
         {
             return false;
         }

@@ -26,11 +26,11 @@ public class ToggleListItem : UIListItem3 {
 			}
 			else
 			{
-				if(SelectedState==SelectedState.None)
+				if(SelectedState==SelectedState.Deselected)
 					return;
 				itemsRootControl.PickedItems.Remove(this);
 			}
-			SelectedState = isChecked ? SelectedState.Selected1 : SelectedState.None;
+			SelectedState = isChecked ? SelectedState.Selected1 : SelectedState.Deselected;
 			itemsRootControl.onPick(this);
 		};
 	}
@@ -64,7 +64,7 @@ public class ToggleListItem : UIListItem3 {
 	/// </summary>
 	public void ToggleCheck(bool _check)
 	{
-		SelectedState = _check ? SelectedState.Selected1 : SelectedState.None;
+		SelectedState = _check ? SelectedState.Selected1 : SelectedState.Deselected;
 		SetData(_toggleAttributeIndex, _check);
 	}
 }

@@ -32,7 +32,7 @@ public class UISettingWindow : Window
             InitPopupList(gridInterval, ViewGrid.Interval);
             gridInterval.onSelectionChange += IntervalChanged;
             // The stored value is applied after subscribing, so IntervalChanged runs once at
-            // startup and writes it back.
+            // startup, sets the grid and writes it back.
             gridInterval.selection = Configuration.GetValue("grid_interval");
         }
         if (gridColor != null)
@@ -56,11 +56,13 @@ public class UISettingWindow : Window
     {
         Debug.Log("Change interval : " + interval);
         Configuration.SetValue("grid_interval", interval);
+        Root3D.Instance.camera3D.GetComponent<ViewGrid>().SetGridInterval(interval);
     }
     protected void GridColorChanged(string color)
     {
         Debug.Log("Change color : " + color);
         Configuration.SetValue("grid_color", color);
+        Root3D.Instance.camera3D.GetComponent<ViewGrid>().SetGridColor(color);
     }
 
     private void InitPopupList(UIPopupList p_list, string[] values)

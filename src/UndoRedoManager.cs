@@ -130,7 +130,7 @@ class undoManager
 						Debug.Log("View Data is wrong.");
 					}
 					
-					if(ase.type == AniSlideEvent.Type.Position)
+					if(ase.type == AniSlideEvent.Type.Move)
 					{
 						ase.SaveMoveChange(ase.transform.localPosition, ase.transform.localRotation);
 					}
@@ -202,7 +202,7 @@ class undoManager
 
 			if(group_ase != null)
 			{
-				if(group_ase.type == AniSlideEvent.Type.Position)
+				if(group_ase.type == AniSlideEvent.Type.Move)
 				{
 					delta += group_ase.endMovePos - group_ase.startMovePos;
 				}
@@ -268,7 +268,7 @@ class undoManager
 				// UnGroup applies +delta to the same events to reverse this shift.
 				ase.SaveViewMove(-delta);
 				// Move
-				if(ase.transform.parent == group.transform && ase.type == AniSlideEvent.Type.Position)
+				if(ase.transform.parent == group.transform && ase.type == AniSlideEvent.Type.Move)
 				{
 					ase.SaveMoveChange(ase.transform.localPosition, ase.transform.localRotation);
 				}
@@ -306,7 +306,7 @@ class undoManager
 			(GUIMainBase.Instance as GUIMain2013).robot.aniSlideShow.eventOrders.Remove(group_ase);
 			if(group_ase != null)
 			{
-				if(group_ase.type == AniSlideEvent.Type.Position)
+				if(group_ase.type == AniSlideEvent.Type.Move)
 				{
 					delta += group_ase.endMovePos - group_ase.startMovePos;
 				}
@@ -403,7 +403,7 @@ class undoManager
 			AniSlideEvent[] part_ase = part.GetComponents<AniSlideEvent>();
 			foreach (AniSlideEvent ase in part_ase)
 			{
-				if (ase.type == AniSlideEvent.Type.Position)
+				if (ase.type == AniSlideEvent.Type.Move)
 				{
 					ase.SaveMoveChange(ase.transform.localPosition, ase.transform.localRotation);
 				}
@@ -590,7 +590,7 @@ class undoManager
 	}
 
 	/// <summary>
-	/// Parts are swapped through the robot, while Fixers and Cables reload their XML in place. With
+	/// Parts are swapped through the robot, while Fixers and Cables change their XML in place. With
 	/// none of the three, it returns without sending RestOfUndo.
 	/// </summary>
 	public void ChangeObject(GameObject a_go, TextAsset a_asset)
@@ -605,12 +605,12 @@ class undoManager
 		else if (fixer != null)
 		{
 			fixer.xml = a_asset;
-			fixer.Load(LoadOption.Design);
+			fixer.Change(LoadOption.Design);
 		}
 		else if (cable != null)
 		{
 			cable.xml = a_asset;
-			cable.Load(LoadOption.Design);
+			cable.Change(LoadOption.Design);
 		}
 		else
 		{

@@ -1,0 +1,8 @@
+// Stand-in of the Unity engine: AudioClip, a sound asset (no samples are kept).
+namespace UnityEngine
+{
+	public sealed class AudioClip : Object
+	{
+		public float length { get { return 0f; } }
+	}
+}

@@ -1,0 +1,110 @@
+// Stand-in of the Unity engine: GUIStyle, the look of an IMGUI control. Nothing is drawn; sizes
+// are estimated from the font size (an average glyph is 0.6 of it wide, a line 1.2 of it high).
+using System;
+
+namespace UnityEngine
+{
+	public class GUIStyle
+	{
+		public string name = "";
+		public GUIStyleState normal = new GUIStyleState();
+		public GUIStyleState hover = new GUIStyleState();
+		public GUIStyleState active = new GUIStyleState();
+		public GUIStyleState focused = new GUIStyleState();
+		public GUIStyleState onNormal = new GUIStyleState();
+		public GUIStyleState onHover = new GUIStyleState();
+		public GUIStyleState onActive = new GUIStyleState();
+		public GUIStyleState onFocused = new GUIStyleState();
+		public RectOffset padding = new RectOffset();
+		public RectOffset margin = new RectOffset();
+		public Font font;
+		public int fontSize;
+		public FontStyle fontStyle;
+		public TextAnchor alignment;
+		public bool wordWrap;
+		public bool richText;
+		public TextClipping clipping;
+		public ImagePosition imagePosition;
+		public float fixedWidth;
+		public float fixedHeight;
+		public bool stretchWidth;
+		public bool stretchHeight;
+
+		public static GUIStyle none { get { return new GUIStyle(); } }
+
+		public GUIStyle()
+		{
+		}
+
+		public GUIStyle(GUIStyle other)
+		{
+			name = other.name;
+			normal = other.normal.Copy();
+			hover = other.hover.Copy();
+			active = other.active.Copy();
+			focused = other.focused.Copy();
+			onNormal = other.onNormal.Copy();
+			onHover = other.onHover.Copy();
+			onActive = other.onActive.Copy();
+			onFocused = other.onFocused.Copy();
+			padding = other.padding.Copy();
+			margin = other.margin.Copy();
+			font = other.font;
+			fontSize = other.fontSize;
+			fontStyle = other.fontStyle;
+			alignment = other.alignment;
+			wordWrap = other.wordWrap;
+			richText = other.richText;
+			clipping = other.clipping;
+			imagePosition = other.imagePosition;
+			fixedWidth = other.fixedWidth;
+			fixedHeight = other.fixedHeight;
+			stretchWidth = other.stretchWidth;
+			stretchHeight = other.stretchHeight;
+		}
+
+		// 0 means the default font size, 13 as in Unity's default skin.
+		float FontPixels { get { return fontSize > 0 ? fontSize : 13; } }
+
+		internal float LineHeight { get { return Mathf.Ceil(FontPixels * 1.2f); } }
+
+		internal float TextWidth(string line) { return Mathf.Ceil(line.Length * FontPixels * 0.6f); }
+
+		public float lineHeight { get { return LineHeight; } }
+
+		// Size of the content without word wrap: widest line by the number of lines, plus padding.
+		public Vector2 CalcSize(GUIContent content)
+		{
+			string[] lines = (content.text ?? "").Split('\n');
+			float width = 0f;
+			foreach (string line in lines)
+				width = Mathf.Max(width, TextWidth(line));
+			float height = lines.Length * LineHeight;
+			if (content.image != null && imagePosition != ImagePosition.TextOnly)
+			{
+				if (imagePosition == ImagePosition.ImageAbove)
+				{
+					width = Mathf.Max(width, content.image.width);
+					height += content.image.height;
+				}
+				else
+				{
+					width += content.image.width;
+					height = Mathf.Max(height, content.image.height);
+				}
+			}
+			return new Vector2(width + padding.horizontal, height + padding.vertical);
+		}
+
+		public float CalcHeight(GUIContent content, float width)
+		{
+			if (!wordWrap)
+				return CalcSize(content).y;
+			float inner = Mathf.Max(1f, width - padding.horizontal);
+			int lines = 0;
+			foreach (string line in (content.text ?? "").Split('\n'))
+				lines += Math.Max(1, Mathf.CeilToInt(TextWidth(line) / inner));
+			return lines * LineHeight + padding.vertical;
+		}
+	}
+}

@@ -1,0 +1,28 @@
+// Stand-in of the Unity engine: RectOffset, the four edges of padding or margins.
+namespace UnityEngine
+{
+	public class RectOffset
+	{
+		public int left;
+		public int right;
+		public int top;
+		public int bottom;
+
+		public RectOffset()
+		{
+		}
+
+		public RectOffset(int left, int right, int top, int bottom)
+		{
+			this.left = left;
+			this.right = right;
+			this.top = top;
+			this.bottom = bottom;
+		}
+
+		public int horizontal { get { return left + right; } }
+		public int vertical { get { return top + bottom; } }
+
+		internal RectOffset Copy() { return new RectOffset(left, right, top, bottom); }
+	}
+}
