@@ -41,7 +41,9 @@ public class BaseObject : MonoBehaviour
 
 	void Start()
 	{
-		// Again here for an outline component added after this one.
+		// Again here for an outline component added after this one; and the pose the creator gave
+		// (AttachFixer/AttachCable place the object after adding this component).
+		SaveTransform();
 		RefreshOutline();
 	}
 
