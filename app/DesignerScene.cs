@@ -51,7 +51,9 @@ public static class DesignerScene
 
 		GameObject camera3DGo = SceneKit.Node(root, "Main Camera");
 		camera3DGo.tag = "MainCamera";
-		camera3DGo.transform.position = new Vector3(0f, 0f, -200f);
+		// Raised above the grid: a placed part follows the pointer on the ground plane, which a level
+		// camera sees edge-on.
+		camera3DGo.transform.position = new Vector3(0f, 100f, -175f);
 		Camera camera3D = camera3DGo.AddComponent<Camera>();
 		camera3D.nearClipPlane = 1f;
 		camera3D.farClipPlane = 5000f;
@@ -170,6 +172,8 @@ public static class DesignerScene
 		info._nameEditor = kit.Editor2(infoWindow.gameObject, "Name Editor");
 		info._authorEditor = kit.Editor2(infoWindow.gameObject, "Author Editor");
 		info._descEditor = kit.Editor2(infoWindow.gameObject, "Description Editor");
+		// A description runs longer than the editors' default 20 characters.
+		info._descEditor.maxLength = 500;
 		info._nameEditor.next = info._authorEditor;
 		info._authorEditor.next = info._descEditor;
 		info._authorEditor.prev = info._nameEditor;
@@ -269,6 +273,9 @@ public static class DesignerScene
 		main._ObjectList = SceneKit.List(assembly, "Object List",
 			SceneKit.Row<UIListItem3>(templates, "Object Row", typeof(UITexture), typeof(UILabel)).gameObject);
 		main._ObjectList.useMultiPicker = true;
+		// One onPick per pick, read over all PickedItems (GUIMain2013.cs:544): a reset of the
+		// picks must not select each removed row again.
+		main._ObjectList.useLastPickEvent = true;
 		main._position = new UINumericInput2[] {
 			SceneKit.Input<UINumericInput2>(assembly, "Input PosX", mainGo, "SetTransform"),
 			SceneKit.Input<UINumericInput2>(assembly, "Input PosY", mainGo, "SetTransform"),
@@ -278,6 +285,15 @@ public static class DesignerScene
 			SceneKit.Input<UINumericInput2>(assembly, "Input RotY", mainGo, "SetTransform"),
 			SceneKit.Input<UINumericInput2>(assembly, "Input RotZ", mainGo, "SetTransform") };
 		main._viewPopupAssembly = SceneKit.Popup(assembly, "View Popup", mainGo, "SetView", Views);
+		// Camera pan buttons: held down, they pan (GUIMain2013.CameraMove Up, Down, Left, Right).
+		string[] moves = { "Up", "Down", "Left", "Right" };
+		for (int i = 0; i < moves.Length; i++)
+		{
+			int code = i;
+			UICommonButton pan = SceneKit.Button<UICommonButton>(assembly, "Button Camera " + moves[i], moves[i]);
+			pan.onPressDown += () => mainGo.SendMessage("MoveCameraPressed", code);
+			pan.onPressUp += () => mainGo.SendMessage("MoveCameraReleased", code);
+		}
 		SceneKit.Checkbox(assembly, "Check Magnetic", mainGo, "CheckMagnetic", true);
 		UICheckbox assemblyHelpCheck = SceneKit.Checkbox(assembly, "Check Help", mainGo, "CheckHelp", false);
 		assemblyHelp._check = assemblyHelpCheck;

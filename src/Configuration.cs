@@ -12,6 +12,7 @@ public static class Configuration
 	const string FileName = "Configuration.txt";
 
 	static Dictionary<string, string> _values;
+	static string _valuesPath;
 
 	static string _FilePath
 	{
@@ -19,15 +20,16 @@ public static class Configuration
 	}
 
 	/// <summary>
-	/// Read once, on first use. Lines without '=' are skipped.
+	/// Read once, on first use (again when the settings folder changes). Lines without '=' are skipped.
 	/// </summary>
 	static Dictionary<string, string> _Values
 	{
 		get
 		{
-			if (_values == null)
+			if (_values == null || _valuesPath != _FilePath)
 			{
 				_values = new Dictionary<string, string>();
+				_valuesPath = _FilePath;
 
 				if (File.Exists(_FilePath))
 				{

@@ -936,6 +936,8 @@ public class Robot
 		catch (Exception ex)
 		{
 			Debug.Log(ex.Message);
+			// Nothing more will load: the screen's open waits for this, then frees file input.
+			DoneLoad = true;
 		}
 	}
 

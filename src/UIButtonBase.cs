@@ -36,6 +36,8 @@ public abstract class UIButtonBase : UIControlBase
 
     protected virtual void OnPress (bool pressed)
 	{
+        if (pressed && onPressDown != null) onPressDown();
+        if (!pressed && onPressUp != null) onPressUp();
     }
 
     protected virtual void OnDrag(Vector2 dragMount)

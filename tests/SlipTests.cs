@@ -22,8 +22,11 @@ public class SlipTests : Host
 		Frames(5);
 		main = (GUIMain2013)GUIMainBase.Instance;
 		robot = Robot.Instance;
-		robot.New();
-		Do("key f3");
+		// The runner's argument is taken for a design; its failed load leaves the progress window
+		// up and the file guard on.
+		main.progressWindow.Close();
+		typeof(GUIMain2013).GetField("_FileIO", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, false);
+		Do("ui Button NewFile", "wait 5");
 	}
 
 	// Gives the input lines as the input device does, a few frames each.
@@ -52,14 +55,182 @@ public class SlipTests : Host
 		return part;
 	}
 
+	static object Field(object o, string name)
+	{
+		return typeof(GUIMain2013).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+	}
+
+	// Screen pixels of a world point in the 3D view, as an input line's "x y".
+	string At(Vector3 world)
+	{
+		Vector3 p = main._3Dcamera.WorldToScreenPoint(world);
+		return Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y);
+	}
+
+	static Vector3 Top(Part part, int hole)
+	{
+		return ((Hole)part.holes[hole]).transform.Find("top/select").GetComponent<BoxCollider>().bounds.center;
+	}
+
+	// Runs the lines with the error log captured; returns what was logged.
+	string Logged(params string[] lines)
+	{
+		TextWriter was = Console.Error;
+		StringWriter err = new StringWriter();
+		Console.SetError(err);
+		try
+		{
+			Do(lines);
+		}
+		finally
+		{
+			Console.SetError(was);
+		}
+		return err.ToString();
+	}
+
+	static void Near(Vector3 expected, Vector3 actual)
+	{
+		Assert.True((expected - actual).magnitude < 0.01f, "expected " + expected + " got " + actual);
+	}
+
+	// Both parts picked in the object list, the second with Ctrl held.
+	void PickBoth()
+	{
+		main.SendMessage("DrawObjectList");
+		Do("ui Object Row(Clone)", "keydown ctrl", "ui Object Row(Clone) #1", "keyup ctrl");
+	}
+
 	[Fact]
-	public void Probe()
+	public void Slip01_CopyTwoObjects()
 	{
 		Open();
 		Add("Frame", "FRAME_1x3", Vector3.zero);
 		Add("Frame", "FRAME_1x3", new Vector3(40f, 0f, 0f));
+		PickBoth();
+		Do("key ctrl+c");
+		Group copy = robot.GetComponentsInChildren<Group>().Single();
+		Assert.Equal(2, copy.GetComponentsInChildren<Part>().Length);
+		Assert.Equal(4, robot.GetComponentsInChildren<Part>().Length);
+	}
+
+	[Fact]
+	public void Slip05_PickedSpeedPlaysNextStep()
+	{
+		Open();
+		// Two parts from the browser, each dropped with a click: four steps.
+		Do("key p", "ui Part Browser Item(Clone)", "ui Part Browser OK", "click 300 300", "wait 2");
+		Do("key p", "ui Part Browser Item(Clone)", "ui Part Browser OK", "click 500 300", "wait 2");
+		Do("key f5", "wait 5");
+		AniSlideShow show = robot.aniSlideShow;
+		Assert.Equal(4, show.eventCount);
+		int before = show.currentIndex;
+		// Read in the frame of the pick, before the step plays out.
+		input.Enqueue("pick Play Speed Popup = 2x");
+		input.Frame();
+		Assert.Equal(2f, show._playSpeed);
+		// One step on; the show plays backwards from the last step.
+		Assert.True(show.reversePlaying);
+		Assert.Equal(before - 1, show.currentIndex);
+	}
+
+	[Fact]
+	public void Slip09_ExitEventEditWithNoEventPicked()
+	{
+		Open();
+		Add("Frame", "FRAME_1x3", Vector3.zero);
+		Do("key f4", "ui Button MakeHistory", "wait 5");
+		Assert.DoesNotContain("Exception", Logged("ui Button ExitEventEdit", "ui Button ViewAlignNext", "ui Button ViewAlignPrev", "wait 3"));
+	}
+
+	[Fact]
+	public void Slip10_LookAtEndsOnThePart()
+	{
+		Open();
+		Part part = Add("Frame", "FRAME_1x3", new Vector3(30f, 10f, 0f));
 		main.SendMessage("DrawObjectList");
-		Do("wait 2", "dump Object List");
-		Console.WriteLine("mode " + main.GetType().GetProperty("currentMode", BindingFlags.NonPublic|BindingFlags.Instance|BindingFlags.Public).GetValue(main, null));
+		Do("ui Object Row(Clone)");
+		// A slow machine: five frames a second.
+		PlayerLoop.DeltaTime = 0.15f;
+		Do("key f", "wait 20");
+		Near(part.transform.position, main._3Dcamera.GetComponent<OrbitControl>().lookAtPos);
+	}
+
+	[Fact]
+	public void Slip11_HelpAfterLanguageSwitch()
+	{
+		Open();
+		HelpWindow help = (HelpWindow)main._helpWindow[0];
+		// The Korean set has a single page.
+		help._helpset[1]._helps.RemoveAt(1);
+		Do("ui Check Help", "ui Assembly Help Next", "ui Check Help");
+		Localization.Instance.ChangeLanguage("Korean");
+		Do("ui Check Help");
+		Assert.True(help.IsOpened);
+		Assert.True(help._helpset[1]._helps[0].gameObject.activeSelf);
+		Assert.False(help._helpset[0]._helps[1].gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void Slip04_CenterAfterDelete()
+	{
+		Open();
+		Add("Frame", "FRAME_1x3", new Vector3(100f, 0f, 0f));
+		Add("Frame", "FRAME_1x3", new Vector3(100f, 0f, 40f));
+		Part gone = Add("Frame", "FRAME_1x3", new Vector3(100f, 0f, 80f));
+		main.SendMessage("DrawObjectList");
+		Do("ui Object Row(Clone) #2", "key del", "wait 2", "ui Button CenterToOrigin", "wait 5");
+		Assert.False(gone.gameObject.activeSelf);
+		Part[] left = robot.GetComponentsInChildren<Part>();
+		Assert.Equal(2, left.Length);
+		Near(Vector3.zero, (left[0].transform.position + left[1].transform.position) / 2f);
+	}
+
+	[Fact]
+	public void Slip08_FourHoleMoveLeavesNothing()
+	{
+		Open();
+		Part a = Add("Frame", "FRAME_1x3", new Vector3(-30f, 0f, 0f));
+		Part b = Add("Frame", "FRAME_1x3", new Vector3(30f, 0f, 0f));
+		Do("click " + At(Top(a, 0)), "keydown shift", "click " + At(Top(b, 0)), "click " + At(Top(a, 1)), "click " + At(Top(b, 1)), "keyup shift");
+		Assert.Equal(4, ((ArrayList)Field(main, "_selectedObjects")).Count);
+		Do("key m", "wait 120");
+		Assert.Equal(2, robot.transform.childCount);
+	}
+
+	// The save dialog, answered with a path as the user would pick it there.
+	void SaveDialogPicks(string path)
+	{
+		BindingFlags f = BindingFlags.NonPublic | BindingFlags.Instance;
+		WinformThread dialogs = (WinformThread)typeof(GUIMainBase).GetField("_winformThread", f).GetValue(main);
+		dialogs.taskList["Save"].onOpenDialog = () =>
+		{
+			typeof(GUIMainBase).GetField("_fileFullPath", f).SetValue(main, path);
+			typeof(GUIMainBase).GetField("_fileName", f).SetValue(main, Path.GetFileNameWithoutExtension(path));
+			typeof(GUIMainBase).GetField("_doStartAsyncMethod", f).SetValue(main, true);
+			typeof(GUIMainBase).GetField("_doCloseDim", f).SetValue(main, true);
+		};
+	}
+
+	[Fact]
+	public void Slip07_SaveAsDeclinedKeepsThePath()
+	{
+		Open();
+		Add("Frame", "FRAME_1x3", Vector3.zero);
+		string first = Path.Combine(temp, "first.dgn");
+		string other = Path.Combine(temp, "other.dgn");
+		File.WriteAllText(other, "kept");
+		SaveDialogPicks(first);
+		Do("key ctrl+s", "wait 3", "ui Message OK");
+		Assert.True(File.Exists(first));
+		// Save As onto an existing file, and "no" to the overwrite question.
+		SaveDialogPicks(other);
+		Do("key ctrl+shift+s", "wait 5");
+		Assert.True(main.confirmWindow.IsOpened);
+		Do("ui Confirm Cancel", "wait 2");
+		File.Delete(first);
+		Do("key ctrl+s", "wait 3");
+		Assert.Equal("kept", File.ReadAllText(other));
+		Assert.True(File.Exists(first));
 	}
 }

@@ -1,0 +1,332 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The designer's file jobs and the jobs of its menu bar, run from the start: the screen built by
+/// DesignerScene, input given as InputLines.
+/// </summary>
+public class FileJobTests : FileJobHost
+{
+	static string Example(string series, string name)
+	{
+		return Path.Combine(Path.Combine(Path.Combine(Path.Combine(ProgramRun.Dir, "Resources"), "XML/Robot"), series), name + ".xml");
+	}
+
+	[Fact]
+	public void D1_StartOpensDesignFromCommandLine()
+	{
+		string output = ProgramRun.Run(temp, Example("OLLO", "TWO_PLATES"), "wait 40", "dump Robot", "quit", "wait 3", "ui Confirm OK");
+		Assert.Contains("DIRECT LOAD TEST", output);
+		Assert.Contains("FRAME_1x3[1]", output);
+	}
+
+	[Fact]
+	public void D2_SwitchMode()
+	{
+		Do("key f3");
+		Assert.Equal(GUIMain2013.Mode.Assembly, Mode);
+		Assert.True(Win("Assembly Panel").IsOpened);
+		Do("ui Tab History");
+		Assert.Equal(GUIMain2013.Mode.History, Mode);
+		Assert.False(Win("Assembly Panel").IsOpened);
+		Do("key f1");
+		Assert.Equal(GUIMain2013.Mode.Main, Mode);
+	}
+
+	[Fact]
+	public void D3_NewDesignAsksFirstWhenEdited()
+	{
+		Do("key ctrl+g", "ui Button Gallery");
+		Do(30, "key f3", "ui Button CenterToOrigin");
+		Do("key ctrl+n");
+		Assert.True(Win("Confirm").IsOpened);
+		Do("ui Confirm Cancel");
+		Assert.NotEmpty(Objects);
+		Do("key ctrl+n", "ui Confirm OK");
+		Assert.Empty(Objects);
+		Assert.Equal(GUIMain2013.Mode.Assembly, Mode);
+	}
+
+	[Fact]
+	public void D4_OpenDesignFile()
+	{
+		Dialog("key ctrl+o", "Open", null, 5);
+		Assert.Empty(Objects);
+		Dialog("key ctrl+o", "Open", Example("STEM", "SERVO_ARM"), 30);
+		Assert.Contains(Objects, o => o.name.StartsWith("SERVO_A1"));
+		Assert.Equal(GUIMain2013.Mode.Preview, Mode);
+	}
+
+	[Fact]
+	public void D5_SaveAndSaveAs()
+	{
+		string kept = Path.Combine(temp, "kept.dgn");
+		string other = Path.Combine(temp, "other.dgn");
+		File.WriteAllText(kept, "kept");
+		Do(30, "key ctrl+g", "ui Button Gallery");
+		// Save as onto an existing file, declined: the file stays, and the next save asks anew.
+		Dialog("key ctrl+shift+s", "Save", kept, 5);
+		Assert.True(Win("Confirm").IsOpened);
+		Do("ui Confirm Cancel");
+		Assert.Equal("kept", File.ReadAllText(kept));
+		Dialog("key ctrl+s", "Save", other, 5);
+		Assert.Contains("<Robot>", File.ReadAllText(other));
+		// Save as onto it, accepted (once the "saved" notice is closed).
+		Do("ui Message OK");
+		Dialog("key ctrl+shift+s", "Save", kept, 5);
+		Do("ui Confirm OK");
+		Assert.Contains("<Robot>", File.ReadAllText(kept));
+	}
+
+	[Fact]
+	public void D6_AutosaveAndRestore()
+	{
+		string tmp = Path.Combine(temp, "design.tmp");
+		Do(30, "key ctrl+g", "ui Button Gallery");
+		Do("key f3", "ui Button CenterToOrigin");
+		Assert.False(File.Exists(tmp));
+		Do(70);
+		Assert.True(File.Exists(tmp));
+		// The next start offers to restore it.
+		Restart();
+		Assert.True(Win("Confirm").IsOpened);
+		Do(30, "ui Confirm OK");
+		Assert.NotEmpty(Objects);
+	}
+
+	[Fact]
+	public void D7_OpenExampleFromGallery()
+	{
+		Do("key ctrl+g");
+		Assert.True(Win("Gallery").IsOpened);
+		Do("ui Gallery Category(Clone) #2", "ui Gallery Robot(Clone)");
+		Do(30, "ui Button Gallery");
+		Assert.Contains(Objects, o => o.name.StartsWith("CTRL_C1"));
+		Assert.Equal(GUIMain2013.Mode.Preview, Mode);
+	}
+
+	[Fact]
+	public void D30_OpenHomepageAndSupport()
+	{
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try
+		{
+			Do("ui Button Homepage", "ui Button Support");
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		Assert.Contains("OpenURL: http://www.", output.ToString());
+		Assert.Contains("OpenURL: http://support.", output.ToString());
+	}
+
+	[Fact]
+	public void D31_QuitAsksFirst()
+	{
+		// Quitting ends the process, so the program runs as a child here.
+		string output = ProgramRun.Run(temp, null, "wait 10", "quit", "wait 3", "ui Confirm Cancel", "wait 3", "dump Robot",
+			"ui Button Quit", "wait 3", "ui Confirm OK", "wait 30", "dump Robot");
+		int first = output.IndexOf("Robot" + Environment.NewLine);
+		Assert.True(first >= 0, output);
+		Assert.Equal(-1, output.IndexOf("Robot" + Environment.NewLine, first + 1));
+	}
+}
+
+/// <summary>
+/// The designer screen built as the start builds it, with input lines and the state tests read.
+/// </summary>
+public abstract class FileJobHost : Host
+{
+	protected GameObject root;
+	protected GUIMain2013 main;
+	InputLines _input;
+
+	protected FileJobHost()
+	{
+		// Checked a moment ago: the updater is not run at the start unless a test asks for it.
+		Configuration.SetValue("LastUpdateCheckTime", DateTime.Now.ToString());
+		Start();
+	}
+
+	protected void Start()
+	{
+		root = DesignerScene.Build();
+		main = root.GetComponentInChildren<GUIMain2013>();
+		// Under the test runner, argument 1 is the runner's, not a design: started without one.
+		SetField(main, "_directlyLoading", false);
+		_input = new InputLines(root);
+		Do(10);
+	}
+
+	/// <summary>The program started again in the same folders.</summary>
+	protected void Restart()
+	{
+		StopDialogThread();
+		PlayerLoop.Reset();
+		Start();
+	}
+
+	/// <summary>Gives each line, then lets frames pass (5 after each line).</summary>
+	protected void Do(params string[] lines)
+	{
+		Do(5, lines);
+	}
+
+	protected void Do(int frames, params string[] lines)
+	{
+		foreach (string line in lines)
+		{
+			_input.Enqueue(line);
+			for (int i = 0; i < 5; i++)
+			{
+				_input.Frame();
+				PlayerLoop.Frame();
+			}
+		}
+		for (int i = 0; i < frames; i++)
+		{
+			_input.Frame();
+			PlayerLoop.Frame();
+		}
+	}
+
+	protected Window Win(string key)
+	{
+		foreach (Window w in root.GetComponentsInChildren<Window>(true))
+		{
+			if (w.name == key + " Window")
+				return w;
+		}
+		throw new ArgumentException(key);
+	}
+
+	protected GUIMain2013.Mode Mode
+	{
+		get { return (GUIMain2013.Mode)Field(main, "_currentMode"); }
+	}
+
+	/// <summary>The design's objects: the robot's children that are still there.</summary>
+	protected Transform[] Objects
+	{
+		get
+		{
+			Transform robot = main.robot.transform;
+			System.Collections.Generic.List<Transform> list = new System.Collections.Generic.List<Transform>();
+			for (int i = 0; i < robot.childCount; i++)
+			{
+				if (robot.GetChild(i).gameObject.activeSelf)
+					list.Add(robot.GetChild(i));
+			}
+			return list.ToArray();
+		}
+	}
+
+	/// <summary>
+	/// Gives the line that opens the file dialog of that key, and answers the dialog with a path
+	/// (OK) or null (Cancel) as its callbacks answer, once the dialog thread takes it up.
+	/// </summary>
+	protected void Dialog(string line, string key, string path, int frames)
+	{
+		System.Threading.ManualResetEvent answered = new System.Threading.ManualResetEvent(false);
+		WinformThread thread = (WinformThread)Field(main, "_winformThread");
+		thread.taskList[key].onOpenDialog = () =>
+		{
+			if (path != null)
+			{
+				SetField(main, "_fileFullPath", path);
+				SetField(main, "_fileName", Path.GetFileNameWithoutExtension(path));
+			}
+			SetField(main, path != null ? "_doStartAsyncMethod" : "_doCancelAsyncMethod", true);
+			SetField(main, "_doCloseDim", true);
+			answered.Set();
+		};
+		Do(0, line);
+		Assert.True(answered.WaitOne(20000), "no dialog after " + line + " " + Field(main, "_FileIO") + " [" + Field(main, "_file_Name") + "]");
+		Do(frames);
+	}
+
+	protected static object Field(object o, string name)
+	{
+		return FieldInfoOf(o, name).GetValue(o);
+	}
+
+	protected static void SetField(object o, string name, object value)
+	{
+		FieldInfoOf(o, name).SetValue(o, value);
+	}
+
+	static FieldInfo FieldInfoOf(object o, string name)
+	{
+		for (Type t = o.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (f != null)
+				return f;
+		}
+		throw new MissingFieldException(name);
+	}
+
+	/// <summary>The screen's dialog thread loops until killed; the process goes on here.</summary>
+	void StopDialogThread()
+	{
+		object thread = Field(main, "_winformThread");
+		if (thread != null)
+			SetField(thread, "_isPlayingOpenThread", false);
+	}
+
+	public override void Dispose()
+	{
+		StopDialogThread();
+		base.Dispose();
+	}
+}
+
+/// <summary>The program itself, run as a child process with input lines.</summary>
+public static class ProgramRun
+{
+	public static string Dir
+	{
+		get { return AppDomain.CurrentDomain.BaseDirectory; }
+	}
+
+	/// <summary>Runs Designer.exe [design] with the lines on its input; returns its output.</summary>
+	public static string Run(string home, string design, params string[] lines)
+	{
+		ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(Dir, "Designer.exe") + "\"" + (design != null ? " \"" + design + "\"" : string.Empty));
+		info.UseShellExecute = false;
+		info.RedirectStandardInput = true;
+		info.RedirectStandardOutput = true;
+		info.RedirectStandardError = true;
+		info.WorkingDirectory = Dir;
+		info.EnvironmentVariables["XDG_CONFIG_HOME"] = home;
+		info.EnvironmentVariables["MONO_IOMAP"] = "all";
+		using (Process p = Process.Start(info))
+		{
+			System.Threading.Tasks.Task<string> error = p.StandardError.ReadToEndAsync();
+			System.Threading.Tasks.Task<string> output = p.StandardOutput.ReadToEndAsync();
+			try
+			{
+				foreach (string line in lines)
+					p.StandardInput.WriteLine(line);
+				p.StandardInput.Flush();
+			}
+			catch (IOException)
+			{
+				// Ended before reading its input: the output tells why.
+			}
+			bool ended = p.WaitForExit(60000);
+			if (!ended)
+				p.Kill();
+			string all = output.Result + error.Result;
+			Assert.True(ended, "the program did not end: " + all);
+			return all;
+		}
+	}
+}
