@@ -13,6 +13,18 @@ public static class DesignerScene
 	public static GameObject Build()
 	{
 		SceneKit kit = new SceneKit();
+		// The keys GUIMain2013.OnKey gives the same commands.
+		kit.hints = new Dictionary<MethodName, string> {
+			{ MethodName.NewFile, "Ctrl+N" }, { MethodName.OpenFile, "Ctrl+O" }, { MethodName.SaveFile, "Ctrl+S" },
+			{ MethodName.SaveAsFile, "Ctrl+Shift+S" }, { MethodName.Undo, "Ctrl+Z" }, { MethodName.Redo, "Ctrl+Y" },
+			{ MethodName.AddPart, "P" }, { MethodName.ChangePart, "C" }, { MethodName.Delete, "Del" },
+			{ MethodName.Attach, "T" }, { MethodName.Move, "M" }, { MethodName.LookAtThis, "F" },
+			{ MethodName.LookAtOrigin, "F" }, { MethodName.Grouping, "G" }, { MethodName.Ungrouping, "U" },
+			{ MethodName.Hide, "H" }, { MethodName.GroupEdit, "E" }, { MethodName.AddEvent, "A" },
+			{ MethodName.AddMoveEvent, "M" }, { MethodName.AddHideEvent, "H" }, { MethodName.SaveEvent, "V" },
+			{ MethodName.SaveView, "V" }, { MethodName.EditEvent, "E" }, { MethodName.DeleteEvent, "Del" },
+			{ MethodName.ViewAlignPrev, "," }, { MethodName.ViewAlignNext, "." }, { MethodName.PlaySlide, "Space" },
+			{ MethodName.PrevSlide, "Left" }, { MethodName.NextSlide, "Right" } };
 
 		// Catalogues the editor baked into the scene: filled once, before any window reads them.
 		GameObject catalogues = new GameObject("Catalogues");
@@ -142,7 +154,6 @@ public static class DesignerScene
 		PartSelectWindow partBrowser = kit.Window<PartSelectWindow>(windowRoot, "Part Browser", true, true);
 		FillSelectWindow(kit, partBrowser, templates, true);
 		partBrowser._dataSet = parts;
-		partBrowser.onOK = () => mainGo.SendMessage("AddPart");
 		main._partBrowser = partBrowser;
 
 		ConnectorSelectWindow connectorBrowser = kit.Window<ConnectorSelectWindow>(windowRoot, "Connector Browser", true, true);
@@ -150,7 +161,6 @@ public static class DesignerScene
 		connectorBrowser._dataSet = connectors;
 		connectorBrowser.fullyToggle = SceneKit.Button<UIToggleButton>(connectorBrowser.gameObject, "Attach Fully", "Attach fully");
 		connectorBrowser.fullyToggle.autoChangeState = true;
-		connectorBrowser.onOK = () => mainGo.SendMessage("AddConnector");
 		main._connectorBrowser = connectorBrowser;
 
 		GalleryWindow gallery = kit.Window<GalleryWindow>(windowRoot, "Gallery", false, true);
@@ -365,10 +375,10 @@ public static class DesignerScene
 		{
 			kit.Command(menuBar, m);
 		}
-		SceneKit.Button<UICommonButton>(menuBar, "Button Settings", "Settings").onClick += settings.Open;
-		SceneKit.Button<UICommonButton>(menuBar, "Button Parts List", "Parts list").onClick += partListWindow.Open;
+		SceneKit.Hint(SceneKit.Button<UICommonButton>(menuBar, "Button Settings", "Settings"), "F9").onClick += settings.Open;
+		SceneKit.Hint(SceneKit.Button<UICommonButton>(menuBar, "Button Parts List", "Parts list"), "F10").onClick += partListWindow.Open;
 		SceneKit.Button<UICommonButton>(menuBar, "Button Release Notes", "Release notes").onClick += release.Open;
-		kit.Call(menuBar, "Button Screenshot", "ScreenShot", null);
+		SceneKit.Hint(kit.Call(menuBar, "Button Screenshot", "ScreenShot", null), "F12");
 		kit.Call(menuBar, "Button Check Updates", "CheckForUpdates", null);
 		kit.Call(menuBar, "Button Homepage", "OnClickOpenHomepage", null);
 		kit.Call(menuBar, "Button Support", "OnClickOpenSupport", null);

@@ -12,6 +12,8 @@ public class SceneKit
 	public GameObject receiver;
 	public Camera uiCamera;
 	public readonly List<Window> windows = new List<Window>();
+	/// <summary>Shortcut hints of the menu commands, shown beside their captions.</summary>
+	public Dictionary<MethodName, string> hints = new Dictionary<MethodName, string>();
 
 	public static GameObject Node(GameObject parent, string name)
 	{
@@ -77,6 +79,20 @@ public class SceneKit
 		UICommonButton button = Button<UICommonButton>(parent, "Button " + method, method.ToString());
 		GameObject target = receiver;
 		button.onClick += () => target.SendMessage("MethodHandle", method);
+		string hint;
+		if (hints.TryGetValue(method, out hint))
+		{
+			Hint(button, hint);
+		}
+		return button;
+	}
+
+	/// <summary>
+	/// A shortcut hint beside a button's caption; the settings show or hide all of them.
+	/// </summary>
+	public static T Hint<T>(T button, string text) where T : UIStateButton
+	{
+		Label(button.gameObject, "Shortcut", text).gameObject.AddComponent<UIShortcutLabel>();
 		return button;
 	}
 

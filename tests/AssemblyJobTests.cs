@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 /// <summary>
 /// Assembly jobs of the designer: add and place a part (D8), attach fixers and cables (D9),
@@ -11,45 +9,13 @@ using Xunit.Abstractions;
 /// </summary>
 public class AssemblyJobTests : Host
 {
-	readonly ITestOutputHelper _out;
-	GameObject _root;
-	GUIMain2013 _main;
-	InputLines _input;
-
-	public AssemblyJobTests(ITestOutputHelper output)
-	{
-		_out = output;
-	}
-
 	/// <summary>The screen as the start builds it, then a new design (empty robot, Assembly mode).</summary>
 	void Start()
 	{
-		_root = DesignerScene.Build();
-		_main = _root.GetComponentInChildren<GUIMain2013>();
-		_input = new InputLines(_root);
-		// The runner's argument 1 is opened as a design and fails: let that load end.
-		_main.robot.DoneLoad = true;
+		BuildDesigner();
+		// No design was loaded at the start: the robot's load never ended.
+		main.robot.DoneLoad = true;
 		Run(10, "ui Button NewFile");
-	}
-
-	void Run(int frames, params string[] lines)
-	{
-		foreach (string l in lines) _input.Enqueue(l);
-		for (int i = 0; i < frames; i++) { _input.Frame(); PlayerLoop.Frame(); }
-	}
-
-	T Field<T>(string name)
-	{
-		return (T)typeof(GUIMain2013).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(_main);
-	}
-
-	Robot Robot { get { return _main.robot; } }
-
-	/// <summary>Where the 3D camera shows a point, as an input line's pixel pair.</summary>
-	string At(Vector3 world)
-	{
-		Vector3 v = _main._3Dcamera.WorldToScreenPoint(world);
-		return Mathf.RoundToInt(v.x) + " " + Mathf.RoundToInt(v.y);
 	}
 
 	/// <summary>The "ui" name of the list row whose data (a name or a definition) is key.</summary>
@@ -57,7 +23,7 @@ public class AssemblyJobTests : Host
 	{
 		for (int n = 0; n < list.ItemCount; n++)
 		{
-			GameObject go = _input.Find(rowName + " #" + n);
+			GameObject go = input.Find(rowName + " #" + n);
 			object data = go != null && go.activeInHierarchy ? go.GetComponent<UIItemBase>().GetData(attribute) : null;
 			if (data != null && (data is TextAsset ? ((TextAsset)data).name : data.ToString()) == key)
 				return rowName + " #" + n;
@@ -75,8 +41,8 @@ public class AssemblyJobTests : Host
 	Part Pick(string key, string category, Vector3 ground)
 	{
 		Run(8, "key p");
-		Run(8, "ui " + Row(_main._partBrowser._List_01, "Part Browser Category(Clone)", 0, category));
-		Run(8, "ui " + Row(_main._partBrowser, key), "wait 2", "ui Part Browser OK");
+		Run(8, "ui " + Row(main._partBrowser._List_01, "Part Browser Category(Clone)", 0, category));
+		Run(8, "ui " + Row(main._partBrowser, key), "wait 2", "ui Part Browser OK");
 		Run(4, "mouse " + At(ground));
 		return Field<Part>("_addedPart");
 	}
@@ -128,15 +94,15 @@ public class AssemblyJobTests : Host
 		Run(8, "click " + At(Vector3.zero));
 		// The wide rivet is refused with a message.
 		Run(8, "click " + HoleAt(frame, 0, "top"), "wait 2", "key t");
-		Assert.True(_main._connectorBrowser.IsOpened);
-		Run(8, "ui " + Row(_main._connectorBrowser, "RIVET_5"), "wait 2", "ui Connector Browser OK");
-		Assert.True(_main.confirmWindow.IsOpened);
-		Assert.Contains("larger in diameter", _main.confirmWindow.textViewer.Text);
+		Assert.True(main._connectorBrowser.IsOpened);
+		Run(8, "ui " + Row(main._connectorBrowser, "RIVET_5"), "wait 2", "ui Connector Browser OK");
+		Assert.True(main.confirmWindow.IsOpened);
+		Assert.Contains("larger in diameter", main.confirmWindow.textViewer.Text);
 		Assert.Empty(Robot.GetComponentsInChildren<Fixer>());
 		Run(8, "ui Confirm OK");
 
 		Run(8, "click " + HoleAt(frame, 0, "top"), "wait 2", "key t");
-		Run(8, "ui " + Row(_main._connectorBrowser, "RIVET_3"), "wait 2", "ui Connector Browser OK");
+		Run(8, "ui " + Row(main._connectorBrowser, "RIVET_3"), "wait 2", "ui Connector Browser OK");
 		Run(30);
 		Fixer fixer = Assert.Single(frame.GetComponentsInChildren<Fixer>());
 		Assert.Equal("RIVET_3", fixer.xml.name);
@@ -147,7 +113,7 @@ public class AssemblyJobTests : Host
 		Port port = sensor.GetComponentInChildren<Port>();
 		Run(8, "click " + At(port.GetComponent<Collider>().bounds.center), "wait 2", "key t");
 		Assert.Same(port, Field<Port>("_selectedPort"));
-		Run(8, "ui " + Row(_main._connectorBrowser, "CABLE_3P"), "wait 2", "ui Connector Browser OK");
+		Run(8, "ui " + Row(main._connectorBrowser, "CABLE_3P"), "wait 2", "ui Connector Browser OK");
 		Run(30);
 		Cable cable = Assert.Single(sensor.GetComponentsInChildren<Cable>());
 		Assert.Equal("CABLE_3P", cable.xml.name);
@@ -164,22 +130,22 @@ public class AssemblyJobTests : Host
 		Run(8, "click " + At(Vector3.zero));
 		// The part: C opens the browser on its mesh; OK reloads it (an undo step).
 		Run(25, "click " + ClickAt(frame), "wait 2", "key c");
-		Assert.True(_main._partBrowser.IsOpened);
-		Run(25, "ui " + Row(_main._partBrowser, "FRAME_1x3"), "wait 2", "ui Part Browser OK");
-		Assert.False(_main._partBrowser.IsOpened);
+		Assert.True(main._partBrowser.IsOpened);
+		Run(25, "ui " + Row(main._partBrowser, "FRAME_1x3"), "wait 2", "ui Part Browser OK");
+		Assert.False(main._partBrowser.IsOpened);
 		Assert.Equal("FRAME_1x3", frame.xml.name);
 		Assert.Equal(3, frame.GetComponentsInChildren<Hole>().Length);
 
 		// The fixer: its browser shows only fixers of its mesh (one of the two rivets).
 		Run(25, "click " + HoleAt(frame, 0, "top"), "wait 2", "key t");
-		Run(25, "ui " + Row(_main._connectorBrowser, "RIVET_3"), "wait 2", "ui Connector Browser OK");
+		Run(25, "ui " + Row(main._connectorBrowser, "RIVET_3"), "wait 2", "ui Connector Browser OK");
 		Run(30);
 		Fixer fixer = frame.GetComponentInChildren<Fixer>();
 		Run(25, "click " + ClickAt(fixer), "wait 2", "key c");
 		Assert.Same(fixer, Field<Fixer>("_selectedFixer"));
-		Assert.True(_main._connectorBrowser.IsOpened);
-		Assert.Equal(1, _main._connectorBrowser._MainList.ItemCount);
-		Run(25, "ui " + Row(_main._connectorBrowser, "RIVET_3"), "wait 2", "ui Connector Browser OK");
+		Assert.True(main._connectorBrowser.IsOpened);
+		Assert.Equal(1, main._connectorBrowser._MainList.ItemCount);
+		Run(25, "ui " + Row(main._connectorBrowser, "RIVET_3"), "wait 2", "ui Connector Browser OK");
 		Assert.Equal("RIVET_3", fixer.xml.name);
 		Assert.Same(frame.transform, fixer.transform.parent);
 	}
@@ -197,7 +163,7 @@ public class AssemblyJobTests : Host
 		Run(25, "click " + ClickAt(frame), "wait 2", "key ctrl+c");
 		Part copy = Field<Part>("_addedPart");
 		Assert.NotNull(copy);
-		Assert.False(_main._partBrowser.IsOpened);
+		Assert.False(main._partBrowser.IsOpened);
 		Run(25, "mouse " + At(new Vector3(-40f, 0f, 40f)), "wait 2", "click " + At(new Vector3(-40f, 0f, 40f)));
 		Assert.Equal("FRAME_1x3", copy.xml.name);
 		Assert.InRange(copy.transform.position.z, 39f, 41f);
@@ -217,9 +183,9 @@ public class AssemblyJobTests : Host
 	/// <summary>A drag of the gizmo handle that moves the selection by amount along the handle's axis.</summary>
 	string Drag(GizmoAxis handle, Vector3 axis, float amount)
 	{
-		Camera cam = _main._3Dcamera;
+		Camera cam = main._3Dcamera;
 		Vector3 start = cam.WorldToScreenPoint(handle.GetComponent<Collider>().bounds.center);
-		float depth = (cam.transform.position - _main.gizmo.transform.position).magnitude;
+		float depth = (cam.transform.position - main.gizmo.transform.position).magnitude;
 		Vector3 step = cam.ScreenToWorldPoint(new Vector3(start.x, start.y + 1f, depth)) - cam.ScreenToWorldPoint(new Vector3(start.x, start.y, depth));
 		float pixels = amount / Vector3.Dot(step, axis);
 		return string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag 0 {0} {1} {0} {2}", start.x, start.y, start.y + pixels);
@@ -237,10 +203,10 @@ public class AssemblyJobTests : Host
 		Assert.Same(b, Field<Part>("_selectedPart"));
 		// Up by 2.1 (its lower holes just above the other's upper ones), then, seen from the top,
 		// over the other frame: released there, it snaps down onto it.
-		Run(20, Drag(_main.gizmo.y_Translate, Vector3.up, 2.1f));
+		Run(20, Drag(main.gizmo.y_Translate, Vector3.up, 2.1f));
 		Assert.InRange(b.transform.position.y, 2.05f, 2.15f);
 		Run(40, "pick View Popup = Top");
-		Run(20, Drag(_main.gizmo.z_Translate, Vector3.forward, -b.transform.position.z - 0.3f));
+		Run(20, Drag(main.gizmo.z_Translate, Vector3.forward, -b.transform.position.z - 0.3f));
 		Vector3 top = a.GetComponentsInChildren<Hole>()[1].transform.Find("top").position;
 		Vector3 bottom = b.GetComponentsInChildren<Hole>()[1].transform.Find("bottom").position;
 		Assert.True((top - bottom).magnitude < 0.01f, top + " " + bottom);
@@ -258,12 +224,12 @@ public class AssemblyJobTests : Host
 		Vector3 aAt = a.transform.position, bAt = b.transform.position;
 		// Two holes of one part: refused with a message.
 		Run(25, "click " + HoleAt(a, 0, "top"), "keydown shift", "click " + HoleAt(a, 2, "top"), "keyup shift", "wait 2", "key m");
-		Assert.True(_main.confirmWindow.IsOpened);
-		Assert.Equal("You can not move between the same parts.", _main.confirmWindow.textViewer.Text);
+		Assert.True(main.confirmWindow.IsOpened);
+		Assert.Equal("You can not move between the same parts.", main.confirmWindow.textViewer.Text);
 		Run(8, "ui Confirm OK");
 		Assert.True(a.transform.position == aAt && b.transform.position == bAt);
 		Run(25, "click " + HoleAt(b, 0, "top"), "keydown shift", "click " + HoleAt(a, 0, "top"), "keyup shift", "wait 2", "key m");
-		Assert.False(_main.confirmWindow.IsOpened);
+		Assert.False(main.confirmWindow.IsOpened);
 		Run(90);
 		// b's hole sits on a's, facing it.
 		Transform from = b.GetComponentsInChildren<Hole>()[0].transform.Find("top");
@@ -282,14 +248,14 @@ public class AssemblyJobTests : Host
 		Run(8, "click " + At(new Vector3(0f, 0f, 30f)));
 		// C with nothing selected, T with a part selected: no browser.
 		Run(8, "key c");
-		Assert.False(_main._partBrowser.IsOpened);
+		Assert.False(main._partBrowser.IsOpened);
 		Run(25, "click " + ClickAt(a), "wait 2", "key t");
-		Assert.False(_main._connectorBrowser.IsOpened);
+		Assert.False(main._connectorBrowser.IsOpened);
 		// M with three holes: the count message.
 		Run(40, "click " + HoleAt(a, 0, "top"), "keydown shift", "click " + HoleAt(b, 0, "top"),
 			"click " + HoleAt(b, 2, "top"), "keyup shift", "wait 2", "key m");
 		Assert.Equal(3, Field<ArrayList>("_selectedObjects").Count);
-		Assert.True(_main.confirmWindow.IsOpened);
-		Assert.Equal("2 or 4 holes should be selected.", _main.confirmWindow.textViewer.Text);
+		Assert.True(main.confirmWindow.IsOpened);
+		Assert.Equal("2 or 4 holes should be selected.", main.confirmWindow.textViewer.Text);
 	}
 }

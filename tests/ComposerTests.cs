@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -7,26 +6,17 @@ using Xunit;
 /// </summary>
 public class ComposerTests : Host
 {
-	readonly GameObject _root;
-	readonly InputLines _input;
-
 	public ComposerTests()
 	{
-		_root = ComposerScene.Build();
-		_input = new InputLines(_root);
+		root = ComposerScene.Build();
+		input = new InputLines(root);
 		Do("wait 2");
 	}
 
 	/// <summary>Feeds the lines and runs the frames their steps take, and a few more.</summary>
 	void Do(params string[] lines)
 	{
-		foreach (string line in lines)
-			_input.Enqueue(line);
-		for (int i = 0; i < 12 * lines.Length; i++)
-		{
-			_input.Frame();
-			PlayerLoop.Frame();
-		}
+		Run(12 * lines.Length, lines);
 	}
 
 	T Shown<T>() where T : Object
@@ -36,14 +26,13 @@ public class ComposerTests : Host
 
 	ItemView Preview()
 	{
-		ComposerGUI gui = _root.GetComponentInChildren<ComposerGUI>();
-		return (ItemView)typeof(ComposerGUI).GetField("_itemView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gui);
+		return (ItemView)Field(root.GetComponentInChildren<ComposerGUI>(), "_itemView");
 	}
 
 	[Fact]
 	public void C1_StartShowsMenu()
 	{
-		PartBrowser browser = _root.GetComponentInChildren<PartBrowser>();
+		PartBrowser browser = root.GetComponentInChildren<PartBrowser>();
 		Assert.False(browser.enabled);
 		Do("gui Part");
 		Assert.True(browser.enabled);

@@ -14,7 +14,7 @@ public class DataTests : Host
 
 	public DataTests()
 	{
-		DesignerScene.Build();
+		BuildDesigner();
 		Frames(3);
 	}
 
@@ -71,16 +71,15 @@ public class DataTests : Host
 	[Fact]
 	public void EveryExampleDesignLoads()
 	{
-		Robot robot = (Robot)Object.FindObjectOfType(typeof(Robot));
+		Robot robot = Robot;
 		foreach (DGNData data in GameObject.Find("Example Catalogue").GetComponent<DGNCategoryDataHelper>().dgnData)
 		{
 			foreach (DGNDataUnit unit in data.unit)
 			{
-				string log = LibraryTests.Logged(() =>
+				string log = Logged(() =>
 				{
 					robot.Load(unit.asset, LoadOption.Design);
-					for (int i = 0; i < 100 && !robot.DoneLoad; i++)
-						Frames(1);
+					AwaitLoad(robot);
 					Frames(2);
 				});
 				Assert.True(robot.DoneLoad, unit.asset.name);

@@ -1,6 +1,4 @@
-using System;
 using System.Collections;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -10,48 +8,25 @@ using Xunit;
 /// </summary>
 public class EditJobTests : Host
 {
-	GUIMain2013 _main;
-	InputLines _input;
-
 	/// <summary>
 	/// The screen as the start builds it, the first gallery example (two frames, part 0 at the
 	/// origin, part 1 at (6, -2, 0)) open, Assembly mode.
 	/// </summary>
 	void Start()
 	{
-		GameObject root = DesignerScene.Build();
-		_main = root.GetComponentInChildren<GUIMain2013>();
-		_input = new InputLines(root);
+		BuildDesigner();
 		Run(2, "ui Tab Gallery", "ui Gallery Robot(Clone) #0", "ui Button Gallery", "wait 10", "key f3");
-		Assert.Equal(2, _main._ObjectList.items.Count);
+		Assert.Equal(2, main._ObjectList.items.Count);
 	}
 
 	/// <summary>Gives the lines, runs frames until they are all done, then the given frames more.</summary>
-	void Run(int frames, params string[] lines)
+	new void Run(int frames, params string[] lines)
 	{
-		foreach (string l in lines) _input.Enqueue(l);
-		FieldInfo steps = typeof(InputLines).GetField("_steps", BindingFlags.Instance | BindingFlags.NonPublic);
-		FieldInfo queued = typeof(InputLines).GetField("_lines", BindingFlags.Instance | BindingFlags.NonPublic);
-		while (((ICollection)steps.GetValue(_input)).Count > 0 || ((ICollection)queued.GetValue(_input)).Count > 0)
-		{
-			_input.Frame(); PlayerLoop.Frame();
-		}
-		for (int i = 0; i < frames; i++) { _input.Frame(); PlayerLoop.Frame(); }
+		base.Run(0, lines);
+		while (!InputDone)
+			base.Run(1);
+		base.Run(frames);
 	}
-
-	T Field<T>(string name)
-	{
-		return (T)typeof(GUIMain2013).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(_main);
-	}
-
-	/// <summary>Where the 3D camera shows a point, as an input line's pixel pair.</summary>
-	string At(Vector3 world)
-	{
-		Vector3 s = _main._3Dcamera.WorldToScreenPoint(world);
-		return ((int)s.x) + " " + ((int)s.y);
-	}
-
-	Robot Robot { get { return _main.robot; } }
 
 	ArrayList Selected { get { return Field<ArrayList>("_selectedObjects"); } }
 
@@ -69,15 +44,15 @@ public class EditJobTests : Host
 		Start();
 		Run(2, Click(0));
 		Assert.Equal(new object[] { Part(0).GetComponent<BaseObject>() }, Selected.ToArray());
-		Assert.True(_main.gizmo.visible);
-		Assert.Equal("Frame 1x3", _main._BottomAssembly._infoLabel.text);
+		Assert.True(main.gizmo.visible);
+		Assert.Equal("Frame 1x3", main._BottomAssembly._infoLabel.text);
 		Run(2, "keydown shift", Click(1), "keyup shift");
 		Assert.Equal(2, Selected.Count);
-		Assert.Equal(2, _main.gizmo.MovableObjectCount);
+		Assert.Equal(2, main.gizmo.MovableObjectCount);
 		// A click on empty space drops the selection (the list's picks are reset without picking again).
 		Run(2, "click 100 700");
 		Assert.Empty(Selected);
-		Assert.False(_main.gizmo.visible);
+		Assert.False(main.gizmo.visible);
 		Run(2, "drag 0 300 300 700 500");
 		Assert.Equal(2, Selected.Count);
 		Run(2, "ui Object Row(Clone) #1");
@@ -89,7 +64,7 @@ public class EditJobTests : Host
 		Assert.Equal(new object[] { top.Find("select").GetComponent<BaseObject>() }, Field<ArrayList>("_coSelectedObjects").ToArray());
 	}
 
-	int Undos { get { return _main.UndoCount; } }
+	int Undos { get { return main.UndoCount; } }
 
 	[Fact]
 	public void D12_MoveAndRotate()
@@ -103,12 +78,12 @@ public class EditJobTests : Host
 		Run(2, Click(1), "key x", "key d");
 		Near(new Vector3(90f, 90f, 0f), p1.eulerAngles);
 		Near(p1.rotation, bo.rotation);
-		Assert.Equal("90", _main._rotation[1].text);
+		Assert.Equal("90", main._rotation[1].text);
 		Assert.Equal(2, Undos);
 		Run(40, "ui Input PosX", "type \\b\\b\\b\\b20\\n");
 		Near(new Vector3(20f, -2f, 0f), p1.position);
 		Assert.Equal(3, Undos);
-		Vector3 handle = _main.gizmo.x_Translate.collider.bounds.center;
+		Vector3 handle = main.gizmo.x_Translate.collider.bounds.center;
 		Run(2, "drag 0 " + At(handle) + " " + At(handle + new Vector3(10f, 0f, 0f)));
 		Assert.True(p1.position.x > 25f);
 		Near(p1.position, bo.position);
@@ -116,14 +91,14 @@ public class EditJobTests : Host
 		// A single hole opens the hinge window; its slider turns the part about the hole.
 		Transform select = p1.GetComponentInChildren<Hole>().transform.Find("top/select");
 		Run(2, "click " + At(select.collider.bounds.center));
-		Assert.True(_main._hingeWindow.IsOpened);
+		Assert.True(main._hingeWindow.IsOpened);
 		Quaternion before = p1.rotation;
 		Run(2, "uidrag Hinge Angle 60 0");
-		Assert.Equal(30f, _main._hingeAngle.Degree);
+		Assert.Equal(30f, main._hingeAngle.Degree);
 		Assert.NotEqual(before, p1.rotation);
 		Near(p1.rotation, bo.rotation);
 		Run(2, "click 100 700");
-		Assert.False(_main._hingeWindow.IsOpened);
+		Assert.False(main._hingeWindow.IsOpened);
 		Assert.Equal(5, Undos);
 	}
 
@@ -133,10 +108,10 @@ public class EditJobTests : Host
 		Start();
 		// Delete with nothing selected does nothing.
 		Run(2, "key del");
-		Assert.Equal(2, _main._ObjectList.items.Count);
+		Assert.Equal(2, main._ObjectList.items.Count);
 		Run(2, "ui Object Row(Clone) #1", "key del");
 		Assert.False(Part(1).gameObject.activeSelf);
-		Assert.Single(_main._ObjectList.items);
+		Assert.Single(main._ObjectList.items);
 		Assert.Equal(1, Undos);
 		// The autosave copy is written a second after the edit.
 		Run(70);
@@ -156,11 +131,11 @@ public class EditJobTests : Host
 		Group group = Robot.GetComponentInChildren<Group>();
 		Assert.Equal(group.transform, p0.parent);
 		Assert.Equal(group.transform, p1.parent);
-		Assert.Single(_main._ObjectList.items);
+		Assert.Single(main._ObjectList.items);
 		Run(2, "key e");
 		Assert.True(Field<bool>("_groupEditing"));
-		Assert.True(_main._groupEditWindow.IsOpened);
-		Assert.Equal(2, _main._ObjectList.items.Count);
+		Assert.True(main._groupEditWindow.IsOpened);
+		Assert.Equal(2, main._ObjectList.items.Count);
 		Run(2, "ui Button Group Edit Done");
 		Assert.False(Field<bool>("_groupEditing"));
 		Run(2, "dblui Object Row(Clone) #0");
@@ -168,7 +143,7 @@ public class EditJobTests : Host
 		Run(2, "ui Button Group Edit Done", "ui Object Row(Clone) #0", "key u");
 		Assert.False(group.gameObject.activeSelf);
 		Assert.Equal(Robot.transform, p0.parent);
-		Assert.Equal(2, _main._ObjectList.items.Count);
+		Assert.Equal(2, main._ObjectList.items.Count);
 		Assert.Equal(2, Undos);
 	}
 
@@ -179,14 +154,14 @@ public class EditJobTests : Host
 		BaseObject bo = Part(0).GetComponent<BaseObject>();
 		// H with nothing selected hides nothing and the Show All button stays off.
 		Run(2, "key h");
-		Assert.False(_main._ShowAll[0].IsEnabled);
+		Assert.False(main._ShowAll[0].IsEnabled);
 		Run(2, "ui Object Row(Clone) #0", "key h");
 		Assert.False(bo.visible);
 		Assert.False(Part(0).collider.enabled);
-		Assert.Equal("Show All", _main._ShowAll[0].label.text);
+		Assert.Equal("Show All", main._ShowAll[0].label.text);
 		Run(2, "ui Button ShowAll");
 		Assert.True(bo.visible);
-		Assert.False(_main._ShowAll[0].IsEnabled);
+		Assert.False(main._ShowAll[0].IsEnabled);
 	}
 
 	[Fact]
@@ -227,7 +202,7 @@ public class EditJobTests : Host
 	public void D21_Camera()
 	{
 		Start();
-		Transform cam = _main._3Dcamera.transform;
+		Transform cam = main._3Dcamera.transform;
 		OrbitControl orbit = cam.GetComponent<OrbitControl>();
 		float x = orbit.xAngle;
 		Run(2, "drag 1 400 300 500 300");
@@ -237,7 +212,7 @@ public class EditJobTests : Host
 		Assert.True(Vector3.Distance(cam.position, orbit.lookAtPos) < d);
 		// The wheel over a menu does not zoom.
 		d = Vector3.Distance(cam.position, orbit.lookAtPos);
-		Run(2, "mouse " + Screen(_input.Find("Button Camera Up")), "wheel 1");
+		Run(2, "mouse " + Screen(input.Find("Button Camera Up")), "wheel 1");
 		Assert.Equal(d, Vector3.Distance(cam.position, orbit.lookAtPos));
 		Run(40, "pick View Popup = Top");
 		Near(Vector3.down, cam.forward);
@@ -265,25 +240,15 @@ public class EditJobTests : Host
 		Run(2, "key esc", "click " + At(select.collider.bounds.center), "key del");
 		Assert.True(Part(1).gameObject.activeSelf);
 		Assert.Equal(new object[] { select.GetComponent<BaseObject>() }, Selected.ToArray());
-		Transform cam = _main._3Dcamera.transform;
+		Transform cam = main._3Dcamera.transform;
 		Vector3 pos = cam.position;
 		Run(2, "mouse 500 380", "keydown ctrl", "wheel 1", "keyup ctrl", "pick View Popup = Free");
 		Near(pos, cam.position);
 	}
 
-	static void Near(Vector3 expected, Vector3 actual)
-	{
-		Assert.True(expected == actual, "expected " + expected + ", got " + actual);
-	}
-
-	static void Near(Quaternion expected, Quaternion actual)
-	{
-		Assert.True(expected == actual, "expected " + expected + ", got " + actual);
-	}
-
 	string Screen(GameObject ui)
 	{
-		Vector3 s = _main._2Dcamera.WorldToScreenPoint(ui.transform.position);
+		Vector3 s = main._2Dcamera.WorldToScreenPoint(ui.transform.position);
 		return ((int)s.x) + " " + ((int)s.y);
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,11 +10,6 @@ using Xunit;
 /// </summary>
 public class FileJobTests : FileJobHost
 {
-	static string Example(string series, string name)
-	{
-		return Path.Combine(Path.Combine(Path.Combine(Path.Combine(ProgramRun.Dir, "Resources"), "XML/Robot"), series), name + ".xml");
-	}
-
 	[Fact]
 	public void D1_StartOpensDesignFromCommandLine()
 	{
@@ -112,19 +106,9 @@ public class FileJobTests : FileJobHost
 	[Fact]
 	public void D30_OpenHomepageAndSupport()
 	{
-		TextWriter console = Console.Out;
-		StringWriter output = new StringWriter();
-		Console.SetOut(output);
-		try
-		{
-			Do("ui Button Homepage", "ui Button Support");
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
-		Assert.Contains("OpenURL: http://www.", output.ToString());
-		Assert.Contains("OpenURL: http://support.", output.ToString());
+		string output = Logged(() => Do("ui Button Homepage", "ui Button Support"));
+		Assert.Contains("OpenURL: http://www.", output);
+		Assert.Contains("OpenURL: http://support.", output);
 	}
 
 	[Fact]
@@ -144,31 +128,21 @@ public class FileJobTests : FileJobHost
 /// </summary>
 public abstract class FileJobHost : Host
 {
-	protected GameObject root;
-	protected GUIMain2013 main;
-	InputLines _input;
-
 	protected FileJobHost()
 	{
-		// Checked a moment ago: the updater is not run at the start unless a test asks for it.
-		Configuration.SetValue("LastUpdateCheckTime", DateTime.Now.ToString());
 		Start();
 	}
 
 	protected void Start()
 	{
-		root = DesignerScene.Build();
-		main = root.GetComponentInChildren<GUIMain2013>();
-		// Under the test runner, argument 1 is the runner's, not a design: started without one.
-		SetField(main, "_directlyLoading", false);
-		_input = new InputLines(root);
+		BuildDesigner();
 		Do(10);
 	}
 
 	/// <summary>The program started again in the same folders.</summary>
 	protected void Restart()
 	{
-		StopDialogThread();
+		StopDialogThreads();
 		PlayerLoop.Reset();
 		Start();
 	}
@@ -182,34 +156,13 @@ public abstract class FileJobHost : Host
 	protected void Do(int frames, params string[] lines)
 	{
 		foreach (string line in lines)
-		{
-			_input.Enqueue(line);
-			for (int i = 0; i < 5; i++)
-			{
-				_input.Frame();
-				PlayerLoop.Frame();
-			}
-		}
-		for (int i = 0; i < frames; i++)
-		{
-			_input.Frame();
-			PlayerLoop.Frame();
-		}
-	}
-
-	protected Window Win(string key)
-	{
-		foreach (Window w in root.GetComponentsInChildren<Window>(true))
-		{
-			if (w.name == key + " Window")
-				return w;
-		}
-		throw new ArgumentException(key);
+			Run(5, line);
+		Run(frames);
 	}
 
 	protected GUIMain2013.Mode Mode
 	{
-		get { return (GUIMain2013.Mode)Field(main, "_currentMode"); }
+		get { return Field<GUIMain2013.Mode>("_currentMode"); }
 	}
 
 	/// <summary>The design's objects: the robot's children that are still there.</summary>
@@ -235,56 +188,21 @@ public abstract class FileJobHost : Host
 	protected void Dialog(string line, string key, string path, int frames)
 	{
 		System.Threading.ManualResetEvent answered = new System.Threading.ManualResetEvent(false);
-		WinformThread thread = (WinformThread)Field(main, "_winformThread");
+		WinformThread thread = Field<WinformThread>("_winformThread");
 		thread.taskList[key].onOpenDialog = () =>
 		{
 			if (path != null)
 			{
-				SetField(main, "_fileFullPath", path);
-				SetField(main, "_fileName", Path.GetFileNameWithoutExtension(path));
+				Set(main, "_fileFullPath", path);
+				Set(main, "_fileName", Path.GetFileNameWithoutExtension(path));
 			}
-			SetField(main, path != null ? "_doStartAsyncMethod" : "_doCancelAsyncMethod", true);
-			SetField(main, "_doCloseDim", true);
+			Set(main, path != null ? "_doStartAsyncMethod" : "_doCancelAsyncMethod", true);
+			Set(main, "_doCloseDim", true);
 			answered.Set();
 		};
 		Do(0, line);
 		Assert.True(answered.WaitOne(20000), "no dialog after " + line + " " + Field(main, "_FileIO") + " [" + Field(main, "_file_Name") + "]");
 		Do(frames);
-	}
-
-	protected static object Field(object o, string name)
-	{
-		return FieldInfoOf(o, name).GetValue(o);
-	}
-
-	protected static void SetField(object o, string name, object value)
-	{
-		FieldInfoOf(o, name).SetValue(o, value);
-	}
-
-	static FieldInfo FieldInfoOf(object o, string name)
-	{
-		for (Type t = o.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null)
-				return f;
-		}
-		throw new MissingFieldException(name);
-	}
-
-	/// <summary>The screen's dialog thread loops until killed; the process goes on here.</summary>
-	void StopDialogThread()
-	{
-		object thread = Field(main, "_winformThread");
-		if (thread != null)
-			SetField(thread, "_isPlayingOpenThread", false);
-	}
-
-	public override void Dispose()
-	{
-		StopDialogThread();
-		base.Dispose();
 	}
 }
 

@@ -9,42 +9,18 @@ using Xunit;
 /// </summary>
 public class LibraryTests : Host
 {
-	readonly InputLines _input;
 	readonly GameObject _dialogs;
 
 	public LibraryTests()
 	{
 		_dialogs = new GameObject("Dialogs");
 		// The composer's BaseGUI is the screen that draws the message box.
-		_input = new InputLines(ComposerScene.Build());
+		input = new InputLines(ComposerScene.Build());
 	}
 
 	void Do(params string[] lines)
 	{
-		foreach (string line in lines)
-			_input.Enqueue(line);
-		for (int i = 0; i < 6 * lines.Length; i++)
-		{
-			_input.Frame();
-			PlayerLoop.Frame();
-		}
-	}
-
-	/// <summary>What the code logs while act runs (standard output and error).</summary>
-	internal static string Logged(Action act)
-	{
-		TextWriter o = Console.Out, e = Console.Error;
-		StringWriter w = new StringWriter();
-		Console.SetOut(w);
-		Console.SetError(w);
-		try { act(); }
-		finally { Console.SetOut(o); Console.SetError(e); }
-		return w.ToString();
-	}
-
-	static TextAsset Asset(string path)
-	{
-		return (TextAsset)Resources.Load(path, typeof(TextAsset));
+		Run(6 * lines.Length, lines);
 	}
 
 	[Fact]

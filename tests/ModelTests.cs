@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Xml;
 using UnityEngine;
 using Xunit;
@@ -14,22 +13,15 @@ using Xunit;
 /// </summary>
 public class ModelTests : Host
 {
-	GUIMain2013 main;
 	Robot robot;
 
 	void Open()
 	{
-		DesignerScene.Build();
+		BuildDesigner();
 		Frames(5);
-		main = (GUIMain2013)GUIMainBase.Instance;
 		robot = Robot.Instance;
 		robot.New();
 		Frames(1);
-	}
-
-	static TextAsset Asset(string path)
-	{
-		return (TextAsset)Resources.Load(path, typeof(TextAsset));
 	}
 
 	// As the main screen's AddPart: a part from its definition, under the robot, then placed.
@@ -49,66 +41,10 @@ public class ModelTests : Host
 		return ((Hole)part.holes[hole]).transform.Find(point).GetComponent<SnapPoint>();
 	}
 
-	static object Call(object target, string name, params object[] args)
-	{
-		foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-		{
-			ParameterInfo[] ps = m.GetParameters();
-			if (m.Name != name || ps.Length != args.Length)
-			{
-				continue;
-			}
-			bool fits = true;
-			for (int i = 0; i < ps.Length; i++)
-			{
-				fits &= args[i] == null || ps[i].ParameterType.IsInstanceOfType(args[i]);
-			}
-			if (fits)
-			{
-				return m.Invoke(target, args);
-			}
-		}
-		throw new MissingMethodException(target.GetType().Name, name);
-	}
-
-	static void Set(object target, string name, object value)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-			FieldInfo f = t.GetField(name, all);
-			PropertyInfo p = t.GetProperty(name, all);
-			if (f != null)
-			{
-				f.SetValue(target, value);
-				return;
-			}
-			if (p != null)
-			{
-				p.SetValue(target, value, null);
-				return;
-			}
-		}
-		throw new MissingMemberException(target.GetType().Name, name);
-	}
-
 	void Load(string path)
 	{
 		robot.Load(path, LoadOption.Design);
-		for (int i = 0; i < 100 && !robot.DoneLoad; i++)
-		{
-			Frames(1);
-		}
-	}
-
-	static void Near(Vector3 expected, Vector3 actual, float eps = 0.01f)
-	{
-		Assert.True((expected - actual).magnitude < eps, "expected " + expected + " got " + actual);
-	}
-
-	static void Near(Quaternion expected, Quaternion actual)
-	{
-		Assert.True(Quaternion.Angle(expected, actual) < 0.1f, "expected " + expected + " got " + actual);
+		AwaitLoad(robot);
 	}
 
 	// Every saved object of the design: guid -> kind, key, parent guid, local pose, events.

@@ -233,4 +233,56 @@ public class SlipTests : Host
 		Assert.Equal("kept", File.ReadAllText(other));
 		Assert.True(File.Exists(first));
 	}
+
+	[Fact]
+	public void Slip02_NoSnapBetweenSameFacingHoles()
+	{
+		Open();
+		// A frame on its side (hole tops facing +z) and a servo turned so its hole face also faces
+		// +z, 0.1 over the middle top (servo + (0, 6, 15)), clear of the bottom point and the hole's
+		// select plate: the two face the same way, so there is no face to meet.
+		Part frame = Add("Frame", "FRAME_1x3", Vector3.zero);
+		Part servo = Add("Actuator", "SERVO_A1", new Vector3(0f, -6f, -13.9f));
+		frame.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
+		servo.transform.localRotation = Quaternion.Euler(-90f, 0f, 0f);
+		frame.GetComponent<BaseObject>().SaveTransform();
+		servo.GetComponent<BaseObject>().SaveTransform();
+		main.SendMessage("DrawObjectList");
+		Do("ui Object Row(Clone) #1");
+		// A one-pixel drag down by the gizmo's y handle, magnetic snap on.
+		Vector3 handle = main._3Dcamera.WorldToScreenPoint(main.gizmo.y_Translate.GetComponent<Collider>().bounds.center);
+		int x = Mathf.RoundToInt(handle.x), y = Mathf.RoundToInt(handle.y);
+		Do("drag 0 " + x + " " + y + " " + x + " " + (y - 1), "wait 5");
+		Assert.InRange(servo.transform.position.y, -6.5f, -6.05f);
+		Assert.Equal(-13.9f, servo.transform.position.z, 3);
+	}
+
+	[Fact]
+	public void Slip06_CtrlCOnAFixerChangesNothing()
+	{
+		Open();
+		Part frame = Add("Frame", "FRAME_1x3", Vector3.zero);
+		Vector3 normal = Vector3.zero;
+		SnapPoint top = ((Hole)frame.holes[0]).transform.Find("top").GetComponent<SnapPoint>();
+		Fixer fixer = robot.AttachFixer((TextAsset)Resources.Load("XML/Fixer/RIVET_3", typeof(TextAsset)), top, ref normal, true);
+		Frames(1);
+		Do("click " + At(fixer.GetComponent<Collider>().bounds.center), "wait 2");
+		Assert.Same(fixer, Field(main, "_selectedFixer"));
+		// Copy takes only parts and groups: with a fixer it does nothing, and nothing else runs.
+		Do("key ctrl+c", "wait 2");
+		Assert.False(main._connectorBrowser.IsOpened);
+		Assert.Single(robot.GetComponentsInChildren<Fixer>());
+	}
+
+	[Fact]
+	public void Slip09_ViewAlignPastTheLastStep()
+	{
+		Open();
+		// One part from the browser: its Move step, then its Visible step.
+		Do("key p", "ui Part Browser Item(Clone)", "ui Part Browser OK", "click 300 300", "wait 2", "key f4", "wait 5");
+		Do("ui Event Row(Clone) #0", "wait 2");
+		Assert.Equal(AniSlideEvent.Type.Move, ((AniSlideEvent)Field(main, "_selectedEvent")).type);
+		// "." looks for the next step with a view: past the Visible step there is none.
+		Assert.DoesNotContain("Exception", Logged("key Period", "wait 2"));
+	}
 }

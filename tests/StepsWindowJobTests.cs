@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 /// <summary>
 /// Assembly steps (History), playing them (Play), robot info, parts list, settings, help,
@@ -11,33 +10,16 @@ using Xunit.Abstractions;
 /// </summary>
 public class StepsWindowJobTests : Host
 {
-	readonly ITestOutputHelper _out;
-	GameObject _root;
-	GUIMain2013 _main;
-	InputLines _input;
-
-	public StepsWindowJobTests(ITestOutputHelper output)
+	public StepsWindowJobTests()
 	{
-		_out = output;
-		Configuration.SetValue("LastUpdateCheckTime", DateTime.Now.ToString());
-		_root = DesignerScene.Build();
-		_main = _root.GetComponentInChildren<GUIMain2013>();
-		// Argument 1 is the test runner's, not a design: started without one.
-		Set(_main, "_directlyLoading", false);
-		_input = new InputLines(_root);
+		BuildDesigner();
 		Frames(5);
 	}
 
 	/// <summary>Feeds the lines and runs frames enough for them (a few a line, and their waits).</summary>
 	void Run(params string[] lines)
 	{
-		int frames = 5;
-		foreach (string l in lines)
-		{
-			_input.Enqueue(l);
-			frames += l.StartsWith("wait ") ? int.Parse(l.Substring(5)) : 8;
-		}
-		for (int i = 0; i < frames; i++) { _input.Frame(); PlayerLoop.Frame(); }
+		Run(FramesFor(5, 8, lines), lines);
 	}
 
 	/// <summary>The example with a controller, a servo and a cable (six steps), from the gallery.</summary>
@@ -46,20 +28,7 @@ public class StepsWindowJobTests : Host
 		Run("key ctrl+g", "wait 5", "ui Gallery Category(Clone) #2", "ui Gallery Robot(Clone)", "ui Button Gallery", "wait 20");
 	}
 
-	static System.Reflection.FieldInfo FieldOf(object o, string name)
-	{
-		for (Type t = o.GetType(); t != null; t = t.BaseType)
-		{
-			System.Reflection.FieldInfo f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
-			if (f != null) return f;
-		}
-		throw new MissingFieldException(name);
-	}
-
-	static object Get(object o, string name) { return FieldOf(o, name).GetValue(o); }
-	static void Set(object o, string name, object v) { FieldOf(o, name).SetValue(o, v); }
-
-	AniSlideShow Show { get { return _main.robot.aniSlideShow; } }
+	AniSlideShow Show { get { return main.robot.aniSlideShow; } }
 
 	string Order()
 	{
@@ -78,7 +47,7 @@ public class StepsWindowJobTests : Host
 		LoadExample();
 		Run("key f4");
 		Assert.Equal("CABLE_3P[2]:Move CABLE_3P[2]:Visible SERVO_A1[1]:Move SERVO_A1[1]:Visible CTRL_C1[0]:Move CTRL_C1[0]:Visible", Order());
-		Assert.Equal(3, _main._EventList.ItemCount);
+		Assert.Equal(3, main._EventList.ItemCount);
 		// M with nothing picked adds nothing.
 		Run("key m");
 		Assert.Equal(6, Show.eventCount);
@@ -91,8 +60,8 @@ public class StepsWindowJobTests : Host
 		Step(2).viewPos = new Vector3(0f, 300f, -10f);
 		Run("ui " + Row + " #2", "key comma", "wait 90");
 		AniSlideEvent controller = Step(4);
-		Assert.Equal(controller, Get(_main, "_selectedEvent"));
-		Assert.True(Vector3.Distance(new Vector3(0f, 300f, -10f), _main._3Dcamera.transform.position) < 1f, _main._3Dcamera.transform.position.ToString());
+		Assert.Equal(controller, Field<AniSlideEvent>("_selectedEvent"));
+		Assert.True(Vector3.Distance(new Vector3(0f, 300f, -10f), main._3Dcamera.transform.position) < 1f, main._3Dcamera.transform.position.ToString());
 
 		// Edit it: the object is moved to a new start, and saved.
 		Run("ui Button EditEvent");
@@ -109,13 +78,13 @@ public class StepsWindowJobTests : Host
 
 		// Saved in the design file in the new order.
 		string file = Path.Combine(temp, "steps.dgn");
-		_main.robot.Save(file);
+		main.robot.Save(file);
 		string xml = File.ReadAllText(file);
 		Assert.Contains("startPos=\"(0, 90, 0)\"", xml);
 	}
 
-	Vector3 Controller { get { return _main.robot.transform.Find("CTRL_C1[0]").localPosition; } }
-	bool Playing { get { return (bool)Get(_main, "_playing"); } }
+	Vector3 Controller { get { return main.robot.transform.Find("CTRL_C1[0]").localPosition; } }
+	bool Playing { get { return Field<bool>("_playing"); } }
 
 	[Fact]
 	public void D23_PlaySteps()
@@ -135,7 +104,7 @@ public class StepsWindowJobTests : Host
 		Assert.InRange(y, 0.5f, 39.5f);
 		Run("key space");
 		Assert.False(Playing);
-		Assert.Equal("2", _main._currentLabel.text);
+		Assert.Equal("2", main._currentLabel.text);
 
 		// Next and previous step by one, paused.
 		Run("key right", "wait 60");
@@ -161,27 +130,20 @@ public class StepsWindowJobTests : Host
 		Assert.Equal(-1, Show.currentIndex);
 	}
 
-	Window Win(string key)
-	{
-		foreach (Window w in _root.GetComponentsInChildren<Window>(true))
-			if (w.name == key + " Window") return w;
-		throw new ArgumentException(key);
-	}
-
 	[Fact]
 	public void D24_RobotInfoAndThumbnail()
 	{
 		LoadExample();
 		// Cancelled: nothing changes.
 		Run("ui Button Info", "key shift+tab", "type  X", "ui Robot Info Cancel");
-		Assert.Equal("Controller and Servo", _main.robot.name);
+		Assert.Equal("Controller and Servo", main.robot.name);
 		// Shift+Tab goes from the description back to the author, then to the name.
 		Run("ui Button Info", "key shift+tab", "wait 20", "key shift+tab", "type \\b\\b\\b\\b\\bArm", "ui Button Capture", "ui Robot Info OK");
 		Assert.False(Win("Robot Info").IsOpened);
-		Assert.Equal("Controller and Arm", _main.robot.name);
-		Assert.Equal(160, _main.robot.image.width);
+		Assert.Equal("Controller and Arm", main.robot.name);
+		Assert.Equal(160, main.robot.image.width);
 		string file = Path.Combine(temp, "info.dgn");
-		_main.robot.Save(file);
+		main.robot.Save(file);
 		string xml = File.ReadAllText(file);
 		Assert.Contains("name=\"Controller and Arm\"", xml);
 		Assert.Contains("<Image>", xml);
@@ -193,7 +155,7 @@ public class StepsWindowJobTests : Host
 	{
 		LoadExample();
 		Run("ui Button Parts List");
-		PartList list = _root.GetComponentInChildren<PartList>();
+		PartList list = root.GetComponentInChildren<PartList>();
 		Assert.True(Win("Parts List").IsOpened);
 		Assert.Equal("2", list._totalLabel.text);
 		List<string> counts = new List<string>();
@@ -210,13 +172,13 @@ public class StepsWindowJobTests : Host
 		Assert.False(Win("Settings").IsOpened);
 		Assert.Equal("True", Configuration.GetValue("hotkeys"));
 		Assert.Equal("6mm", Configuration.GetValue("grid_interval"));
-		ViewGrid grid = _main._3Dcamera.GetComponent<ViewGrid>();
+		ViewGrid grid = main._3Dcamera.GetComponent<ViewGrid>();
 		Assert.Equal(6f, grid.sizeUnitGrid.x);
 		Assert.Equal(ColorLibrary.Instance.Find("grid03"), grid.lineColor);
 		// Stored: the next start reads them, and the language.
 		Configuration.SetValue("Language", "ko");
 		PlayerLoop.Reset();
-		_root = DesignerScene.Build();
+		BuildDesigner();
 		Frames(3);
 		Assert.Equal("ko", Localization.Instance.currentLanguageCode);
 		Assert.Equal(6f, Root3D.Instance.camera3D.GetComponent<ViewGrid>().sizeUnitGrid.x);
@@ -264,7 +226,7 @@ public class StepsWindowJobTests : Host
 		Environment.CurrentDirectory = temp;
 		try
 		{
-			Set(_main, "_fileName", "robot");
+			Set(main, "_fileName", "robot");
 			Run("ui Button Screenshot", "key f12");
 			Assert.True(File.Exists(Path.Combine(temp, "Screenshot/robot_1.png")));
 			Assert.True(File.Exists(Path.Combine(temp, "Screenshot/robot_2.png")));
@@ -287,19 +249,19 @@ public class StepsWindowJobTests : Host
 		Assert.True(Win("Settings").IsOpened);
 		// Mode keys do nothing while a window is open.
 		Run("key f3");
-		Assert.Equal(GUIMain2013.Mode.Main, (GUIMain2013.Mode)Get(_main, "_currentMode"));
+		Assert.Equal(GUIMain2013.Mode.Main, Field<GUIMain2013.Mode>("_currentMode"));
 		Run("key return");
 		Assert.False(Win("Settings").IsOpened);
 		// Arrows move the pick in a list that has the key focus.
 		LoadExample();
 		Run("key f4", "ui " + Row + " #0", "key down");
-		Assert.Equal(1, _main._EventList.PickedItem.ItemID);
+		Assert.Equal(1, main._EventList.PickedItem.ItemID);
 	}
 
 	[Fact]
 	public void D33_LogPanel()
 	{
-		UIList3 list = _main.logger.list;
+		UIList3 list = main.logger.list;
 		for (int i = 0; i < 21; i++)
 			GUIMainBase.Log(GUIMainBase.LogType.Notice, "line " + i);
 		GUIMainBase.Log(GUIMainBase.LogType.Error, "bad\nthing");
@@ -322,12 +284,12 @@ public class StepsWindowJobTests : Host
 		Assert.Equal(6, Show.eventCount);
 		Run("ui Button DeleteAllEvent", "ui Confirm OK");
 		Assert.Equal(0, Show.eventCount);
-		Assert.Empty(_main.robot.GetComponentsInChildren<AniSlideEvent>());
-		Assert.Equal(0, _main._EventList.ItemCount);
+		Assert.Empty(main.robot.GetComponentsInChildren<AniSlideEvent>());
+		Assert.Equal(0, main._EventList.ItemCount);
 		// Play with no steps: the play button stays put; a speed that does not parse is ignored.
 		Run("key f5", "ui Button StopSlide", "key space");
 		Assert.False(Playing);
-		_main.SendMessage("ChangePlaySpeed", "fast");
+		main.SendMessage("ChangePlaySpeed", "fast");
 		Assert.False(Playing);
 	}
 }

@@ -10,30 +10,16 @@ using Xunit;
 /// </summary>
 public class UiTests : Host
 {
-	GameObject _root;
-	GUIMain2013 _main;
-	InputLines _input;
-
 	void Start()
 	{
-		// The key focus stack is static: lists of an earlier screen must not take the keys.
-		while (UIItemsRootControl.keyFocusedStack.RemoveCurrent()) { }
-		_root = DesignerScene.Build();
-		_main = _root.GetComponentInChildren<GUIMain2013>();
-		_input = new InputLines(_root);
+		BuildDesigner();
 		Frames(5);
 	}
 
 	/// <summary>Input lines, then frames until they are all applied and a few more.</summary>
 	void Run(params string[] lines)
 	{
-		int frames = 10;
-		foreach (string l in lines)
-		{
-			_input.Enqueue(l);
-			frames += l.StartsWith("wait ") ? int.Parse(l.Substring(5)) : 8;
-		}
-		for (int i = 0; i < frames; i++) { _input.Frame(); PlayerLoop.Frame(); }
+		Run(FramesFor(10, 8, lines), lines);
 	}
 
 	/// <summary>
@@ -49,7 +35,7 @@ public class UiTests : Host
 		string file = Path.Combine(temp, "frames.dgn");
 		File.WriteAllText(file, "<Robot><General name=\"F\" author=\"A\" desc=\"\" eventNum=\"" + n + "\"><View position=\"(0, 0, -100)\" target=\"(0, 0, 0)\" /></General><Objects>" + objects + "</Objects></Robot>");
 		// The open the dialog's OK starts (a failed load at the start must not block it).
-		_main.gameObject.SendMessage("OpenFile", file);
+		main.gameObject.SendMessage("OpenFile", file);
 		Frames(30);
 	}
 
@@ -60,7 +46,7 @@ public class UiTests : Host
 
 	BaseObject Row(int id)
 	{
-		return (BaseObject)_main._ObjectList.FindItemByID(id).GetData().attributes[1];
+		return (BaseObject)main._ObjectList.FindItemByID(id).GetData().attributes[1];
 	}
 
 	[Fact]
@@ -69,7 +55,7 @@ public class UiTests : Host
 		Start();
 		Design(5);
 		Run("ui Tab Assembly");
-		UIList3 list = _main._ObjectList;
+		UIList3 list = main._ObjectList;
 		Assert.Equal(5, list.ItemCount);
 
 		Run("ui Object Row(Clone) #1");
@@ -99,7 +85,7 @@ public class UiTests : Host
 		Start();
 		Design(5);
 		Run("ui Tab Assembly", "ui Object Row(Clone) #0", "key up");
-		UIList3 list = _main._ObjectList;
+		UIList3 list = main._ObjectList;
 		Assert.Equal(new[] { 0 }, Picked(list));
 		Run("key down", "key down");
 		Assert.Equal(new[] { 2 }, Picked(list));
@@ -135,7 +121,7 @@ public class UiTests : Host
 		UIItemsRootControl items = GUIMainBase.FindCurrentItemsRoot();
 		Assert.Equal("Part Browser Items", items.name);
 		Assert.Equal(0, items.PickedItem.ItemID);
-		Assert.NotEqual(string.Empty, _main._partBrowser._label.text);
+		Assert.NotEqual(string.Empty, main._partBrowser._label.text);
 		Run("key shift+tab");
 		Assert.Equal("Object List", GUIMainBase.FindCurrentItemsRoot().name);
 	}
@@ -146,8 +132,8 @@ public class UiTests : Host
 		Start();
 		Design(3);
 		Run("ui Tab History");
-		UIList3 list = _main._EventList;
-		Func<string> order = () => string.Join(",", _main.robot.aniSlideShow.eventOrders.Cast<AniSlideEvent>().Select(e => e.name));
+		UIList3 list = main._EventList;
+		Func<string> order = () => string.Join(",", main.robot.aniSlideShow.eventOrders.Cast<AniSlideEvent>().Select(e => e.name));
 		Assert.Equal("FRAME_1x3[0],FRAME_1x3[1],FRAME_1x3[2]", order());
 
 		// Pressing without holding long enough is no drag: nothing moves.
@@ -157,7 +143,7 @@ public class UiTests : Host
 		// Held past the grab time and dragged one and a half rows down: the first step goes second.
 		Run("down 0", "uipress Event Row(Clone) #0", "wait 20", "uidrag Event Row(Clone) #0 0 -60", "uirelease Event Row(Clone) #0", "up 0");
 		Assert.Equal("FRAME_1x3[1],FRAME_1x3[0],FRAME_1x3[2]", order());
-		Assert.Equal(new[] { 0, 1, 2 }, _main.robot.aniSlideShow.eventOrders.Cast<AniSlideEvent>().Select(e => e.Index).ToArray());
+		Assert.Equal(new[] { 0, 1, 2 }, main.robot.aniSlideShow.eventOrders.Cast<AniSlideEvent>().Select(e => e.Index).ToArray());
 		// The list is drawn again in the new order.
 		Assert.Equal("FRAME_1x3[1]", list.FindItemByID(0).GetData<AniSlideEvent>(1).name);
 	}
@@ -166,7 +152,7 @@ public class UiTests : Host
 	public void LogPanel_KeepsTheNewestTwentyLines()
 	{
 		Start();
-		UIList3 list = _main.logger.list;
+		UIList3 list = main.logger.list;
 		for (int i = 0; i < 25; i++)
 		{
 			GUIMainBase.Log(GUIMainBase.LogType.Notice, "line " + i + (i == 24 ? "\nmore" : ""));
@@ -188,7 +174,7 @@ public class UiTests : Host
 		Start();
 		Design(2);
 		Run("ui Tab Assembly", "ui Object Row(Clone) #1");
-		UINumericInput2 posX = _main._position[0];
+		UINumericInput2 posX = main._position[0];
 		Vector3 before = Row(1).transform.localPosition;
 
 		// Letters only: the field stays empty and nothing is sent.
@@ -212,11 +198,11 @@ public class UiTests : Host
 
 		PlayerLoop.Reset();
 		Start();
-		UISettingWindow settings = _root.GetComponentsInChildren<UISettingWindow>(true)[0];
+		UISettingWindow settings = root.GetComponentsInChildren<UISettingWindow>(true)[0];
 		Assert.Equal("12mm", settings.gridInterval.selection);
 		Assert.Equal("red", settings.gridColor.selection);
 		Assert.True(settings.hotkeys.IsChecked);
-		ViewGrid grid = _main._3Dcamera.GetComponent<ViewGrid>();
+		ViewGrid grid = main._3Dcamera.GetComponent<ViewGrid>();
 		Assert.Equal(12f, grid.sizeUnitGrid.x);
 	}
 
@@ -229,10 +215,10 @@ public class UiTests : Host
 		// Deleting a part leaves the design edited, so a new file asks first.
 		Run("ui Tab Assembly");
 		Run("ui Object Row(Clone) #0", "ui Button Delete");
-		Assert.Equal(1, _main._ObjectList.ItemCount);
+		Assert.Equal(1, main._ObjectList.ItemCount);
 		Run("ui Button NewFile");
-		UILabel message = _main.confirmWindow.textViewer.label;
-		Assert.True(_main.confirmWindow.IsOpened);
+		UILabel message = main.confirmWindow.textViewer.label;
+		Assert.True(main.confirmWindow.IsOpened);
 		Assert.Equal("저장하지 않고 계속하시겠습니까?", message.text);
 
 		Localization.Instance.ChangeLanguage("English");
@@ -240,9 +226,9 @@ public class UiTests : Host
 
 		// Escape is left to a selected text field; then it cancels: the design stays.
 		Run("uiselect Input PosX", "key esc");
-		Assert.True(_main.confirmWindow.IsOpened);
+		Assert.True(main.confirmWindow.IsOpened);
 		Run("uiselect Object Row(Clone) #0", "key esc");
-		Assert.False(_main.confirmWindow.IsOpened);
-		Assert.Equal(1, _main._ObjectList.ItemCount);
+		Assert.False(main.confirmWindow.IsOpened);
+		Assert.Equal(1, main._ObjectList.ItemCount);
 	}
 }

@@ -4,21 +4,6 @@ using UnityEngine;
 static public class NGUITools
 {
 	/// <summary>
-	/// New empty child, on the parent's layer.
-	/// </summary>
-	static public GameObject AddChild (GameObject parent)
-	{
-		GameObject go = new GameObject();
-		Transform t = go.transform;
-		t.parent = parent.transform;
-		t.localPosition = Vector3.zero;
-		t.localRotation = Quaternion.identity;
-		t.localScale = Vector3.one;
-		go.layer = parent.layer;
-		return go;
-	}
-
-	/// <summary>
 	/// Clone of the prefab as a child, on the parent's layer, with its local pose reset.
 	/// </summary>
 	static public GameObject AddChild (GameObject parent, GameObject prefab)

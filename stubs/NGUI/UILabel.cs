@@ -25,11 +25,7 @@ public class UILabel : UIWidget
 		set { mText = value ?? ""; }
 	}
 
-	public bool multiLine
-	{
-		get { return mMultiline; }
-		set { mMultiline = value; }
-	}
+	public bool multiLine { get { return mMultiline; } }
 
 	public Effect effectStyle
 	{

@@ -1,6 +1,4 @@
 // Stand-in of the Unity engine: Behaviour, a component that can be enabled and disabled.
-using System;
-
 namespace UnityEngine
 {
 	public class Behaviour : Component

@@ -1,6 +1,4 @@
 // Stand-in of the Unity engine: BoxCollider, a box in the object's local space.
-using System;
-
 namespace UnityEngine
 {
 	public class BoxCollider : Collider

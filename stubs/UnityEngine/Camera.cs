@@ -1,7 +1,6 @@
 // Stand-in of the Unity engine: Camera. Draws nothing; projects between world, viewport and
 // screen as Unity does (looks down its +Z, screen origin bottom-left, pixels of Screen or of the
 // target texture).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,24 +22,19 @@ namespace UnityEngine
 		[SerializeField]
 		float m_Depth;
 		[SerializeField]
-		int m_CullingMask = -1;
-		[SerializeField]
 		CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
 		[SerializeField]
 		Color m_BackgroundColor = new Color(0.192156866f, 0.3019608f, 0.4745098f, 0.0196078438f);
 		[SerializeField]
 		RenderTexture m_TargetTexture;
-		float m_Aspect = -1f;
 
-		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
 		public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
 		public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
 		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
 		public float depth { get { return m_Depth; } set { m_Depth = value; } }
-		public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
 		public CameraClearFlags clearFlags { get { return m_ClearFlags; } set { m_ClearFlags = value; } }
-		public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
+		public Color backgroundColor { get { return m_BackgroundColor; } }
 		public RenderTexture targetTexture { get { return m_TargetTexture; } set { m_TargetTexture = value; } }
 
 		// Normalized viewport rectangle, clamped to 0..1 as Unity.
@@ -65,30 +59,17 @@ namespace UnityEngine
 				float w = TargetWidth, h = TargetHeight;
 				return new Rect(m_Rect.x * w, m_Rect.y * h, m_Rect.width * w, m_Rect.height * h);
 			}
-			set
-			{
-				float w = TargetWidth, h = TargetHeight;
-				rect = new Rect(value.x / w, value.y / h, value.width / w, value.height / h);
-			}
 		}
 
-		public int pixelWidth { get { return (int)pixelRect.width; } }
-		public int pixelHeight { get { return (int)pixelRect.height; } }
-
-		// Width over height of the viewport unless set.
+		// Width over height of the viewport.
 		public float aspect
 		{
 			get
 			{
-				if (m_Aspect > 0f)
-					return m_Aspect;
 				Rect p = pixelRect;
 				return p.height > 0f ? p.width / p.height : 1f;
 			}
-			set { m_Aspect = value; }
 		}
-
-		public void ResetAspect() { m_Aspect = -1f; }
 
 		// The first enabled camera on an active object tagged "MainCamera".
 		public static Camera main

@@ -1,7 +1,5 @@
 // Stand-in of the Unity engine: Collider, the base of the colliders; its world bounds are what
 // the stand-in physics tests.
-using System;
-
 namespace UnityEngine
 {
 	public class Collider : Component
@@ -16,11 +14,6 @@ namespace UnityEngine
 
 		// World axis-aligned box of the collider's shape.
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
-		{
-			return Physics.RaycastCollider(this, ray, out hitInfo, distance);
-		}
 
 		// The world AABB of a local box through the transform.
 		internal Bounds WorldBounds(Vector3 localCenter, Vector3 localSize)

@@ -6,8 +6,6 @@ namespace UnityEngine
 	{
 		internal Collider m_Collider;
 
-		public Collider collider { get { return m_Collider; } }
-		public GameObject gameObject { get { return m_Collider != null ? m_Collider.gameObject : null; } }
 		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
 	}
 }

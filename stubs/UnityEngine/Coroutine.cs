@@ -33,8 +33,6 @@ namespace UnityEngine
 		internal static List<Coroutine> s_Running = new List<Coroutine>();
 
 		MonoBehaviour m_Owner;
-		IEnumerator m_Routine;
-		string m_MethodName;
 		Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		internal bool m_Done;
 
@@ -48,12 +46,10 @@ namespace UnityEngine
 		{
 		}
 
-		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
 			Coroutine co = new Coroutine();
 			co.m_Owner = owner;
-			co.m_Routine = routine;
-			co.m_MethodName = methodName;
 			co.m_Stack.Push(routine);
 			s_Running.Add(co);
 			co.Step();
@@ -157,18 +153,6 @@ namespace UnityEngine
 		{
 			m_Done = true;
 			s_Running.Remove(this);
-		}
-
-		internal static void Stop(MonoBehaviour owner, Coroutine routine, IEnumerator enumerator, string methodName)
-		{
-			foreach (Coroutine co in s_Running.ToArray())
-			{
-				if (!ReferenceEquals(co.m_Owner, owner))
-					continue;
-				if ((routine != null && co == routine) || (enumerator != null && co.m_Routine == enumerator)
-					|| (methodName != null && co.m_MethodName == methodName))
-					co.Kill();
-			}
 		}
 
 		internal static void StopAll(MonoBehaviour owner)

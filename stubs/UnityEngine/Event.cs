@@ -1,7 +1,6 @@
 // Stand-in of the Unity engine: Event, the IMGUI event of the current OnGUI call. Key events come
 // from InputDevice through a queue; PlayerLoop brackets each frame's OnGUI pass with BeginOnGUI()
 // and EndOnGUI() (stand-in only).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,67 +16,21 @@ namespace UnityEngine
 			m_Type = EventType.Layout;
 		}
 
-		public Event(Event other)
-		{
-			m_Type = other.m_Type;
-			keyCode = other.keyCode;
-			character = other.character;
-			modifiers = other.modifiers;
-			mousePosition = other.mousePosition;
-			delta = other.delta;
-			button = other.button;
-			clickCount = other.clickCount;
-		}
-
 		public static Event current { get; set; }
 
-		public EventType type { get { return m_Type; } set { m_Type = value; } }
+		public EventType type { get { return m_Type; } }
 		public KeyCode keyCode { get; set; }
 		public char character { get; set; }
 		public EventModifiers modifiers { get; set; }
 		// GUI coordinates: origin top-left.
 		public Vector2 mousePosition { get; set; }
-		public Vector2 delta { get; set; }
-		public int button { get; set; }
-		public int clickCount { get; set; }
 
 		public bool shift
 		{
 			get { return (modifiers & EventModifiers.Shift) != 0; }
-			set { modifiers = value ? modifiers | EventModifiers.Shift : modifiers & ~EventModifiers.Shift; }
 		}
-
-		public bool control
-		{
-			get { return (modifiers & EventModifiers.Control) != 0; }
-			set { modifiers = value ? modifiers | EventModifiers.Control : modifiers & ~EventModifiers.Control; }
-		}
-
-		public bool alt
-		{
-			get { return (modifiers & EventModifiers.Alt) != 0; }
-			set { modifiers = value ? modifiers | EventModifiers.Alt : modifiers & ~EventModifiers.Alt; }
-		}
-
-		public bool command
-		{
-			get { return (modifiers & EventModifiers.Command) != 0; }
-			set { modifiers = value ? modifiers | EventModifiers.Command : modifiers & ~EventModifiers.Command; }
-		}
-
-		public bool functionKey { get { return (modifiers & EventModifiers.FunctionKey) != 0; } }
 
 		public bool isKey { get { return m_Type == EventType.KeyDown || m_Type == EventType.KeyUp; } }
-
-		public bool isMouse
-		{
-			get { return m_Type == EventType.MouseMove || m_Type == EventType.MouseDown || m_Type == EventType.MouseUp || m_Type == EventType.MouseDrag; }
-		}
-
-		public void Use()
-		{
-			m_Type = EventType.Used;
-		}
 
 		internal static void Enqueue(EventType type, KeyCode key, char character, EventModifiers modifiers)
 		{

@@ -1,7 +1,6 @@
 // Stand-in of the Unity engine: GUI, the IMGUI controls. Nothing is drawn. A control acts when
 // InputDevice.AimGUI named its text or control name during the OnGUI pass; the focused text field
 // takes the typed text (Input.inputString).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -30,7 +29,6 @@ namespace UnityEngine
 				}
 				return s_Skin;
 			}
-			set { s_Skin = value; }
 		}
 
 		public static Color color { get; set; }
@@ -198,25 +196,12 @@ namespace UnityEngine
 			return Window(id, clientRect, func, new GUIContent(text), skin.window);
 		}
 
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent content)
-		{
-			return Window(id, clientRect, func, content, skin.window);
-		}
-
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style)
-		{
-			return Window(id, clientRect, func, new GUIContent(text), style);
-		}
-
 		// The window function runs at once.
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent content, GUIStyle style)
 		{
 			func(id);
 			return clientRect;
 		}
-
-		public static void DragWindow() { }
-		public static void DragWindow(Rect position) { }
 
 		public static void Label(Rect position, string text) { }
 		public static void Label(Rect position, Texture image) { }
@@ -226,17 +211,11 @@ namespace UnityEngine
 
 		public static void Box(Rect position, string text) { }
 		public static void Box(Rect position, Texture image) { }
-		public static void Box(Rect position, GUIContent content) { }
-		public static void Box(Rect position, string text, GUIStyle style) { }
-		public static void Box(Rect position, GUIContent content, GUIStyle style) { }
 
 		public static void DrawTexture(Rect position, Texture image) { }
 
 		public static bool Button(Rect position, string text) { return Clicked(new GUIContent(text)); }
-		public static bool Button(Rect position, Texture image) { return Clicked(new GUIContent(image)); }
 		public static bool Button(Rect position, GUIContent content) { return Clicked(content); }
-		public static bool Button(Rect position, string text, GUIStyle style) { return Clicked(new GUIContent(text)); }
-		public static bool Button(Rect position, Texture image, GUIStyle style) { return Clicked(new GUIContent(image)); }
 		public static bool Button(Rect position, GUIContent content, GUIStyle style) { return Clicked(content); }
 
 		public static bool Toggle(Rect position, bool value, string text) { return Flip(value, new GUIContent(text)); }
@@ -245,12 +224,7 @@ namespace UnityEngine
 		public static bool Toggle(Rect position, bool value, GUIContent content, GUIStyle style) { return Flip(value, content); }
 
 		public static string TextField(Rect position, string text) { return Edit(text, -1, false, skin.textField); }
-		public static string TextField(Rect position, string text, int maxLength) { return Edit(text, maxLength, false, skin.textField); }
-		public static string TextField(Rect position, string text, GUIStyle style) { return Edit(text, -1, false, style); }
-		public static string TextField(Rect position, string text, int maxLength, GUIStyle style) { return Edit(text, maxLength, false, style); }
 
-		public static string TextArea(Rect position, string text) { return Edit(text, -1, true, skin.textArea); }
-		public static string TextArea(Rect position, string text, int maxLength) { return Edit(text, maxLength, true, skin.textArea); }
 		public static string TextArea(Rect position, string text, GUIStyle style) { return Edit(text, -1, true, style); }
 		public static string TextArea(Rect position, string text, int maxLength, GUIStyle style) { return Edit(text, maxLength, true, style); }
 	}

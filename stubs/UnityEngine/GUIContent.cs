@@ -7,8 +7,6 @@ namespace UnityEngine
 		public Texture image;
 		public string tooltip = "";
 
-		public static GUIContent none { get { return new GUIContent(""); } }
-
 		public GUIContent()
 		{
 		}
@@ -16,37 +14,6 @@ namespace UnityEngine
 		public GUIContent(string text)
 		{
 			this.text = text;
-		}
-
-		public GUIContent(Texture image)
-		{
-			this.image = image;
-		}
-
-		public GUIContent(string text, Texture image)
-		{
-			this.text = text;
-			this.image = image;
-		}
-
-		public GUIContent(string text, string tooltip)
-		{
-			this.text = text;
-			this.tooltip = tooltip;
-		}
-
-		public GUIContent(string text, Texture image, string tooltip)
-		{
-			this.text = text;
-			this.image = image;
-			this.tooltip = tooltip;
-		}
-
-		public GUIContent(GUIContent src)
-		{
-			text = src.text;
-			image = src.image;
-			tooltip = src.tooltip;
 		}
 	}
 }

@@ -1,42 +1,30 @@
 // Stand-in of the Unity engine: GUILayout, the auto-laid-out IMGUI controls. Nothing is laid out
 // or drawn; the controls act as those of GUI.
-using System;
-
 namespace UnityEngine
 {
 	public class GUILayout
 	{
 		static readonly Rect s_NoRect = new Rect(0f, 0f, 0f, 0f);
 
-		public static GUILayoutOption Width(float width) { return new GUILayoutOption(GUILayoutOption.Type.fixedWidth, width); }
-		public static GUILayoutOption Height(float height) { return new GUILayoutOption(GUILayoutOption.Type.fixedHeight, height); }
-		public static GUILayoutOption MinWidth(float minWidth) { return new GUILayoutOption(GUILayoutOption.Type.minWidth, minWidth); }
-		public static GUILayoutOption MaxWidth(float maxWidth) { return new GUILayoutOption(GUILayoutOption.Type.maxWidth, maxWidth); }
-		public static GUILayoutOption MinHeight(float minHeight) { return new GUILayoutOption(GUILayoutOption.Type.minHeight, minHeight); }
-		public static GUILayoutOption MaxHeight(float maxHeight) { return new GUILayoutOption(GUILayoutOption.Type.maxHeight, maxHeight); }
-		public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption(GUILayoutOption.Type.stretchWidth, expand); }
-		public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption(GUILayoutOption.Type.stretchHeight, expand); }
+		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
+		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
+		public static GUILayoutOption MinWidth(float minWidth) { return new GUILayoutOption(); }
+		public static GUILayoutOption MinHeight(float minHeight) { return new GUILayoutOption(); }
+		public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption(); }
+		public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption(); }
 
 		public static void BeginArea(Rect screenRect) { }
-		public static void BeginArea(Rect screenRect, GUIStyle style) { }
 		public static void EndArea() { }
 
 		public static void BeginHorizontal(params GUILayoutOption[] options) { }
-		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
 		public static void EndHorizontal() { }
-
-		public static void BeginVertical(params GUILayoutOption[] options) { }
-		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
-		public static void EndVertical() { }
 
 		// Nothing scrolls: the position comes back unchanged.
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, params GUILayoutOption[] options) { return scrollPosition; }
-		public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle style, params GUILayoutOption[] options) { return scrollPosition; }
 		public static void EndScrollView() { }
 
 		public static void Space(float pixels) { }
-		public static void FlexibleSpace() { }
 
 		public static void Label(string text, params GUILayoutOption[] options) { }
 		public static void Label(Texture image, params GUILayoutOption[] options) { }
@@ -44,17 +32,9 @@ namespace UnityEngine
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
 		public static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { }
 
-		public static void Box(string text, params GUILayoutOption[] options) { }
 		public static void Box(Texture image, params GUILayoutOption[] options) { }
-		public static void Box(GUIContent content, params GUILayoutOption[] options) { }
-		public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { }
-		public static void Box(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { }
 
 		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Button(s_NoRect, text); }
-		public static bool Button(Texture image, params GUILayoutOption[] options) { return GUI.Button(s_NoRect, image); }
-		public static bool Button(GUIContent content, params GUILayoutOption[] options) { return GUI.Button(s_NoRect, content); }
-		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Button(s_NoRect, text, style); }
-		public static bool Button(Texture image, GUIStyle style, params GUILayoutOption[] options) { return GUI.Button(s_NoRect, image, style); }
 		public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return GUI.Button(s_NoRect, content, style); }
 
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUI.Toggle(s_NoRect, value, text); }
@@ -62,13 +42,6 @@ namespace UnityEngine
 		public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Toggle(s_NoRect, value, text, style); }
 		public static bool Toggle(bool value, GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return GUI.Toggle(s_NoRect, value, content, style); }
 
-		public static string TextField(string text, params GUILayoutOption[] options) { return GUI.TextField(s_NoRect, text); }
-		public static string TextField(string text, int maxLength, params GUILayoutOption[] options) { return GUI.TextField(s_NoRect, text, maxLength); }
-		public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.TextField(s_NoRect, text, style); }
-		public static string TextField(string text, int maxLength, GUIStyle style, params GUILayoutOption[] options) { return GUI.TextField(s_NoRect, text, maxLength, style); }
-
-		public static string TextArea(string text, params GUILayoutOption[] options) { return GUI.TextArea(s_NoRect, text); }
-		public static string TextArea(string text, int maxLength, params GUILayoutOption[] options) { return GUI.TextArea(s_NoRect, text, maxLength); }
 		public static string TextArea(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.TextArea(s_NoRect, text, style); }
 		public static string TextArea(string text, int maxLength, GUIStyle style, params GUILayoutOption[] options) { return GUI.TextArea(s_NoRect, text, maxLength, style); }
 	}

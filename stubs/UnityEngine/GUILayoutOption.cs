@@ -1,27 +1,10 @@
-// Stand-in of the Unity engine: GUILayoutOption, a size rule for a GUILayout control.
+// Stand-in of the Unity engine: GUILayoutOption, a size rule for a GUILayout control (nothing is laid out, so it holds none).
 namespace UnityEngine
 {
 	public sealed class GUILayoutOption
 	{
-		internal enum Type
+		internal GUILayoutOption()
 		{
-			fixedWidth,
-			fixedHeight,
-			minWidth,
-			maxWidth,
-			minHeight,
-			maxHeight,
-			stretchWidth,
-			stretchHeight
-		}
-
-		internal Type type;
-		internal object value;
-
-		internal GUILayoutOption(Type type, object value)
-		{
-			this.type = type;
-			this.value = value;
 		}
 	}
 }

@@ -3,15 +3,10 @@ namespace UnityEngine
 {
 	public sealed class GUISkin : Object
 	{
-		public Font font;
-		public GUIStyle box = Make("box", TextAnchor.UpperCenter);
 		public GUIStyle button = Make("button", TextAnchor.MiddleCenter);
-		public GUIStyle toggle = Make("toggle", TextAnchor.UpperLeft);
 		public GUIStyle label = Make("label", TextAnchor.UpperLeft);
 		public GUIStyle textField = Make("textfield", TextAnchor.UpperLeft);
-		public GUIStyle textArea = Make("textarea", TextAnchor.UpperLeft);
 		public GUIStyle window = Make("window", TextAnchor.UpperCenter);
-		public GUIStyle scrollView = Make("scrollview", TextAnchor.UpperLeft);
 		public GUISettings settings = new GUISettings();
 
 		static GUIStyle Make(string name, TextAnchor alignment)

@@ -1,7 +1,5 @@
 // Stand-in of the Unity engine: GUIStyle, the look of an IMGUI control. Nothing is drawn; sizes
 // are estimated from the font size (an average glyph is 0.6 of it wide, a line 1.2 of it high).
-using System;
-
 namespace UnityEngine
 {
 	public class GUIStyle
@@ -70,8 +68,6 @@ namespace UnityEngine
 
 		internal float TextWidth(string line) { return Mathf.Ceil(line.Length * FontPixels * 0.6f); }
 
-		public float lineHeight { get { return LineHeight; } }
-
 		// Size of the content without word wrap: widest line by the number of lines, plus padding.
 		public Vector2 CalcSize(GUIContent content)
 		{
@@ -94,17 +90,6 @@ namespace UnityEngine
 				}
 			}
 			return new Vector2(width + padding.horizontal, height + padding.vertical);
-		}
-
-		public float CalcHeight(GUIContent content, float width)
-		{
-			if (!wordWrap)
-				return CalcSize(content).y;
-			float inner = Mathf.Max(1f, width - padding.horizontal);
-			int lines = 0;
-			foreach (string line in (content.text ?? "").Split('\n'))
-				lines += Math.Max(1, Mathf.CeilToInt(TextWidth(line) / inner));
-			return lines * LineHeight + padding.vertical;
 		}
 	}
 }

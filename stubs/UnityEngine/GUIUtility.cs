@@ -22,13 +22,5 @@ namespace UnityEngine
 			}
 			return o;
 		}
-
-		internal static object QueryStateObject(Type t, int controlID)
-		{
-			object o;
-			if (s_StateObjects.TryGetValue(controlID, out o) && o.GetType() == t)
-				return o;
-			return null;
-		}
 	}
 }

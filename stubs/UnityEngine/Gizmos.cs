@@ -3,8 +3,6 @@ namespace UnityEngine
 {
 	public sealed class Gizmos
 	{
-		public static Color color { get; set; }
-
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 		public static void DrawWireSphere(Vector3 center, float radius) { }

@@ -22,12 +22,9 @@ namespace UnityEngine
 		internal static Vector3 s_MousePosition;
 		internal static Vector3 s_LastFrameMousePosition;
 		internal static float s_Scroll;
-		internal static Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 		internal static string s_InputString = "";
 
 		public static Vector3 mousePosition { get { return s_MousePosition; } }
-
-		public static Vector2 mouseScrollDelta { get { return new Vector2(0f, s_Scroll); } }
 
 		public static string inputString { get { return s_InputString; } }
 
@@ -59,9 +56,6 @@ namespace UnityEngine
 
 		public static float GetAxis(string axisName)
 		{
-			float value;
-			if (s_Axes.TryGetValue(axisName, out value))
-				return value;
 			switch (axisName)
 			{
 				case "Mouse X": return (s_MousePosition.x - s_LastFrameMousePosition.x) * MouseAxisScale;
@@ -74,14 +68,12 @@ namespace UnityEngine
 		}
 
 		// Stand-in only: called by PlayerLoop at the end of each frame. Clears the Down/Up states,
-		// the wheel, the axes set with InputDevice.SetAxis and the typed text, and starts the mouse
-		// movement of the next frame.
+		// the wheel and the typed text, and starts the mouse movement of the next frame.
 		public static void EndFrame()
 		{
 			s_Down.Clear();
 			s_Up.Clear();
 			s_Scroll = 0f;
-			s_Axes.Clear();
 			s_InputString = "";
 			s_LastFrameMousePosition = s_MousePosition;
 		}

@@ -1,9 +1,6 @@
 // Stand-in of the Unity engine: InputDevice (stand-in only, no Unity class), the setters through
 // which the start and the tests play the user: it feeds Input, the Event queue of OnGUI and the
 // IMGUI controls.
-using System;
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	public static class InputDevice
@@ -56,12 +53,6 @@ namespace UnityEngine
 		public static void Scroll(float notches)
 		{
 			Input.s_Scroll += notches;
-		}
-
-		// The value Input.GetAxis returns for this frame.
-		public static void SetAxis(string axisName, float value)
-		{
-			Input.s_Axes[axisName] = value;
 		}
 
 		// Typed text for Input.inputString and the focused IMGUI text field ('\b' deletes).

@@ -1,5 +1,4 @@
 // Stand-in of the Unity engine: Mesh, vertex data with its local bounds.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,8 +15,6 @@ namespace UnityEngine
 		{
 		}
 
-		public int vertexCount { get { return m_Vertices.Length; } }
-
 		// Setting the vertices recomputes the bounds, as Unity.
 		public Vector3[] vertices
 		{
@@ -29,34 +26,7 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3[] normals
-		{
-			get { return (Vector3[])m_Normals.Clone(); }
-			set { m_Normals = value != null ? (Vector3[])value.Clone() : new Vector3[0]; }
-		}
-
-		public Vector2[] uv
-		{
-			get { return (Vector2[])m_UV.Clone(); }
-			set { m_UV = value != null ? (Vector2[])value.Clone() : new Vector2[0]; }
-		}
-
-		public int[] triangles
-		{
-			get { return (int[])m_Triangles.Clone(); }
-			set { m_Triangles = value != null ? (int[])value.Clone() : new int[0]; }
-		}
-
-		public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
-
-		public void Clear()
-		{
-			m_Vertices = new Vector3[0];
-			m_Normals = new Vector3[0];
-			m_UV = new Vector2[0];
-			m_Triangles = new int[0];
-			m_Bounds = new Bounds();
-		}
+		public Bounds bounds { get { return m_Bounds; } }
 
 		public void RecalculateBounds()
 		{
@@ -69,28 +39,6 @@ namespace UnityEngine
 			for (int i = 1; i < m_Vertices.Length; i++)
 				b.Encapsulate(m_Vertices[i]);
 			m_Bounds = b;
-		}
-
-		// Face normals averaged per vertex.
-		public void RecalculateNormals()
-		{
-			Vector3[] n = new Vector3[m_Vertices.Length];
-			for (int i = 0; i + 2 < m_Triangles.Length; i += 3)
-			{
-				int a = m_Triangles[i], b = m_Triangles[i + 1], c = m_Triangles[i + 2];
-				Vector3 face = Vector3.Cross(m_Vertices[b] - m_Vertices[a], m_Vertices[c] - m_Vertices[a]);
-				n[a] += face;
-				n[b] += face;
-				n[c] += face;
-			}
-			for (int i = 0; i < n.Length; i++)
-				n[i] = n[i].normalized;
-			m_Normals = n;
-		}
-
-		public void CombineMeshes(CombineInstance[] combine)
-		{
-			CombineMeshes(combine, true, true);
 		}
 
 		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes)

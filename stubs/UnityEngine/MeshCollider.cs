@@ -1,17 +1,12 @@
 // Stand-in of the Unity engine: MeshCollider; its shape is tested as the mesh's bounds.
-using System;
-
 namespace UnityEngine
 {
 	public class MeshCollider : Collider
 	{
 		[SerializeField]
 		Mesh m_Mesh;
-		[SerializeField]
-		bool m_Convex;
 
 		public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
-		public bool convex { get { return m_Convex; } set { m_Convex = value; } }
 
 		// As Unity, a new MeshCollider takes the mesh of the object's MeshFilter.
 		void Awake()

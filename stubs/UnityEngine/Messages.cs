@@ -72,11 +72,6 @@ namespace UnityEngine
 			return m;
 		}
 
-		internal static bool Has(MonoBehaviour target, string name)
-		{
-			return FindCached(target.GetType(), name) != null;
-		}
-
 		// A message without argument; false when the script has no such method.
 		internal static bool Call(MonoBehaviour target, string name)
 		{

@@ -1,7 +1,5 @@
 // Stand-in of the Unity engine: MonoBehaviour, the base of scripts; messages and coroutines.
-using System;
 using System.Collections;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -70,59 +68,12 @@ namespace UnityEngine
 		// Runs the routine at once up to its first yield.
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			return StartCoroutine(routine, null);
-		}
-
-		Coroutine StartCoroutine(IEnumerator routine, string methodName)
-		{
 			if (!m_GameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			return Coroutine.Start(this, routine, methodName);
-		}
-
-		public Coroutine StartCoroutine(string methodName)
-		{
-			return StartCoroutine(methodName, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = Messages.Find(GetType(), methodName, value != null ? value.GetType() : null, value != null);
-			if (m == null)
-			{
-				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-				return null;
-			}
-			object r = m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value });
-			return StartCoroutine((IEnumerator)r, methodName);
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			Coroutine.Stop(this, null, null, methodName);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Coroutine.Stop(this, null, routine, null);
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			Coroutine.Stop(this, routine, null, null);
-		}
-
-		public void StopAllCoroutines()
-		{
-			Coroutine.StopAll(this);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
+			return Coroutine.Start(this, routine);
 		}
 	}
 }

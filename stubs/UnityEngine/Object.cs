@@ -103,24 +103,11 @@ namespace UnityEngine
 			PlayerLoop.QueueDestroy(obj);
 		}
 
-		public static void Destroy(Object obj, float t)
-		{
-			if (t <= 0f)
-				Destroy(obj);
-			else if (!IsNullLike(obj))
-				PlayerLoop.QueueDestroyAt(obj, Time.time + t);
-		}
-
 		public static void DestroyImmediate(Object obj)
 		{
 			if (IsNullLike(obj))
 				return;
 			obj.DestroyNow();
-		}
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-		{
-			DestroyImmediate(obj);
 		}
 
 		internal virtual void DestroyNow()
@@ -144,11 +131,6 @@ namespace UnityEngine
 		public static Object Instantiate(Object original)
 		{
 			return Cloner.Instantiate(original, null, null);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Cloner.Instantiate(original, position, rotation);
 		}
 
 		// A plain copy of an object that is not part of a scene (mesh, material ...).

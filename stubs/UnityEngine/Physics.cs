@@ -1,16 +1,11 @@
 // Stand-in of the Unity engine: Physics. Rays are tested against the world bounds of enabled
 // colliders on active objects; trigger contacts are found by overlapping bounds.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public class Physics
 	{
-		public const int IgnoreRaycastLayer = 1 << 2;
-		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
-
 		// Pairs that touched at the last SimulateTriggers call, by ordered instance ids.
 		static Dictionary<long, Collider[]> s_Contacts = new Dictionary<long, Collider[]>();
 
@@ -36,32 +31,9 @@ namespace UnityEngine
 			float d;
 			if (!b.IntersectRay(ray, out d) || d > maxDistance)
 				return false;
-			hit.m_Point = ray.GetPoint(d);
 			hit.m_Distance = d;
 			hit.m_Collider = c;
-			hit.m_Normal = BoxNormal(b, hit.m_Point);
 			return true;
-		}
-
-		// Normal of the box face nearest the point.
-		static Vector3 BoxNormal(Bounds b, Vector3 p)
-		{
-			Vector3 local = p - b.center;
-			Vector3 e = b.extents;
-			int axis = 0;
-			float best = -1f;
-			for (int i = 0; i < 3; i++)
-			{
-				float v = e[i] > 0f ? Mathf.Abs(local[i]) / e[i] : 1f;
-				if (v > best)
-				{
-					best = v;
-					axis = i;
-				}
-			}
-			Vector3 n = Vector3.zero;
-			n[axis] = local[axis] >= 0f ? 1f : -1f;
-			return n;
 		}
 
 		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
@@ -79,49 +51,11 @@ namespace UnityEngine
 			return hits.ToArray();
 		}
 
-		public static RaycastHit[] RaycastAll(Ray ray, float distance)
-		{
-			return RaycastAll(ray, distance, DefaultRaycastLayers);
-		}
-
-		public static RaycastHit[] RaycastAll(Ray ray)
-		{
-			return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers);
-		}
-
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			RaycastHit[] hits = RaycastAll(ray, distance, layerMask);
 			hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
 			return hits.Length > 0;
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
-		{
-			return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-		{
-			return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Ray ray, float distance, int layerMask)
-		{
-			RaycastHit hitInfo;
-			return Raycast(ray, out hitInfo, distance, layerMask);
-		}
-
-		public static bool Raycast(Ray ray, float distance)
-		{
-			RaycastHit hitInfo;
-			return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Ray ray)
-		{
-			RaycastHit hitInfo;
-			return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
 		}
 
 		// Stand-in only, called by PlayerLoop once a frame: colliders whose world bounds overlap,

@@ -69,11 +69,6 @@ namespace UnityEngine
 			s_DestroyQueue.Add(o);
 		}
 
-		internal static void QueueDestroyAt(Object o, float time)
-		{
-			s_TimedDestroy.Add(new KeyValuePair<Object, float>(o, time));
-		}
-
 		static bool Runs(MonoBehaviour mb)
 		{
 			return !mb.m_Destroyed && mb.m_Started && mb.m_Enabled && mb.m_GameObject.activeInHierarchy;

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -19,16 +18,6 @@ namespace UnityEngine
 		{
 			get { return s_Root ?? Path.Combine(Application.BaseDirectory, "Resources"); }
 			set { s_Root = value; }
-		}
-
-		public static Object Load(string path)
-		{
-			return Load(path, typeof(Object));
-		}
-
-		public static T Load<T>(string path) where T : Object
-		{
-			return (T)Load(path, typeof(T));
 		}
 
 		public static Object Load(string path, Type systemTypeInstance)
@@ -57,11 +46,6 @@ namespace UnityEngine
 					return LoadFile(f);
 			}
 			return null;
-		}
-
-		public static Object[] LoadAll(string path)
-		{
-			return LoadAll(path, typeof(Object));
 		}
 
 		// Every asset of the type in the folder and its subfolders.

@@ -9,7 +9,7 @@ namespace UnityEngine
 
 		public static int width { get { return s_Width; } }
 		public static int height { get { return s_Height; } }
-		public static bool fullScreen { get { return s_FullScreen; } set { s_FullScreen = value; } }
+		public static bool fullScreen { get { return s_FullScreen; } }
 
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{

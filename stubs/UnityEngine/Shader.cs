@@ -1,13 +1,9 @@
 // Stand-in of the Unity engine: Shader, known by name only.
-using System;
-
 namespace UnityEngine
 {
 	public sealed class Shader : Object
 	{
 		public static int globalMaximumLOD { get; set; }
-
-		public int maximumLOD { get; set; }
 
 		Shader(string shaderName)
 		{

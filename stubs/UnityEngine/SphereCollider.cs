@@ -1,6 +1,4 @@
 // Stand-in of the Unity engine: SphereCollider, a sphere in the object's local space.
-using System;
-
 namespace UnityEngine
 {
 	public class SphereCollider : Collider

@@ -6,16 +6,13 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		string m_Text = "";
-		byte[] m_Bytes = new byte[0];
 
 		public string text { get { return m_Text; } }
-		public byte[] bytes { get { return m_Bytes; } }
 
 		internal static TextAsset FromBytes(string name, byte[] data)
 		{
 			TextAsset t = new TextAsset();
 			t.name = name;
-			t.m_Bytes = data;
 			string s = new UTF8Encoding(false).GetString(data);
 			t.m_Text = s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
 			return t;

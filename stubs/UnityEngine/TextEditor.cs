@@ -37,17 +37,5 @@ namespace UnityEngine
 			pos = (content.text ?? "").Length;
 			selectPos = pos;
 		}
-
-		public void MoveTextStart()
-		{
-			pos = 0;
-			selectPos = 0;
-		}
-
-		public void SelectAll()
-		{
-			selectPos = 0;
-			pos = (content.text ?? "").Length;
-		}
 	}
 }

@@ -13,13 +13,11 @@ namespace UnityEngine
 		int m_Width;
 		int m_Height;
 		TextureFormat m_Format;
-		bool m_MipMap;
 		Color32[] m_Pixels;
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
 			m_Format = format;
-			m_MipMap = mipmap;
 			Allocate(width, height);
 		}
 
@@ -34,9 +32,8 @@ namespace UnityEngine
 			m_Pixels = new Color32[width * height];
 		}
 
-		public override int width { get { return m_Width; } set { throw new Exception("not implemented"); } }
-		public override int height { get { return m_Height; } set { throw new Exception("not implemented"); } }
-		public TextureFormat format { get { return m_Format; } }
+		public override int width { get { return m_Width; } }
+		public override int height { get { return m_Height; } }
 
 		bool HasAlpha { get { return m_Format != TextureFormat.RGB24 && m_Format != TextureFormat.RGB565; } }
 
@@ -66,50 +63,7 @@ namespace UnityEngine
 			return m_Pixels[y * m_Width + x];
 		}
 
-		public Color[] GetPixels()
-		{
-			Color[] colors = new Color[m_Pixels.Length];
-			for (int i = 0; i < colors.Length; i++)
-				colors[i] = m_Pixels[i];
-			return colors;
-		}
-
-		public void SetPixels(Color[] colors)
-		{
-			if (colors.Length != m_Pixels.Length)
-				throw new ArgumentException("Texture2D.SetPixels: size of data to be filled was larger than the size of data available in the source array.");
-			for (int i = 0; i < colors.Length; i++)
-				m_Pixels[i] = Store(colors[i]);
-		}
-
-		public Color32[] GetPixels32()
-		{
-			return (Color32[])m_Pixels.Clone();
-		}
-
-		public void SetPixels32(Color32[] colors)
-		{
-			for (int i = 0; i < colors.Length && i < m_Pixels.Length; i++)
-				m_Pixels[i] = Store(colors[i]);
-		}
-
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-
-		public bool Resize(int width, int height)
-		{
-			Allocate(width, height);
-			return true;
-		}
-
-		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-		{
-			m_Format = format;
-			m_MipMap = hasMipMap;
-			Allocate(width, height);
-			return true;
-		}
 
 		// Nothing is drawn: the active render texture holds the colour its camera cleared it to,
 		// and the screen reads as black.
@@ -122,11 +76,6 @@ namespace UnityEngine
 			for (int y = 0; y < h; y++)
 				for (int x = 0; x < w; x++)
 					SetPixel(destX + x, destY + y, fill);
-		}
-
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
-		{
-			ReadPixels(source, destX, destY);
 		}
 
 		// Replaces size and pixels with the PNG or JPG image; false when the data is no image.

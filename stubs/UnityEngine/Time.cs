@@ -1,5 +1,4 @@
 // Stand-in of the Unity engine: Time, the clock of the frame loop.
-using System;
 using System.Diagnostics;
 
 namespace UnityEngine
@@ -16,7 +15,6 @@ namespace UnityEngine
 		public static float timeSinceLevelLoad { get { return s_Time; } }
 		public static float realtimeSinceStartup { get { return (float)s_Real.Elapsed.TotalSeconds; } }
 		public static int frameCount { get { return s_FrameCount; } }
-		public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = value; } }
 
 		internal static void Advance(float seconds)
 		{
