@@ -172,6 +172,18 @@ public class SlipTests : Host
 	}
 
 	[Fact]
+	public void Slip03_GroupEditDoneRebuildsWithAValidRotation()
+	{
+		Open();
+		Add("Frame", "FRAME_1x3", Vector3.zero);
+		Add("Frame", "FRAME_1x3", new Vector3(40f, 0f, 0f));
+		PickBoth();
+		Do("key g", "wait 2", "key e", "wait 2");
+		Assert.NotNull(robot.GetComponentInChildren<Group>());
+		Assert.DoesNotContain("Invalid rotation", Logged("ui Button Group Edit Done", "wait 2"));
+	}
+
+	[Fact]
 	public void Slip04_CenterAfterDelete()
 	{
 		Open();

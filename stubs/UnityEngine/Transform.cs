@@ -23,7 +23,7 @@ namespace UnityEngine
 		}
 
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
+		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = Valid(value); } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 
 		public Vector3 localEulerAngles
@@ -41,7 +41,15 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
-			set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
+			set { m_LocalRotation = m_Parent == null ? Valid(value) : Quaternion.Inverse(m_Parent.rotation) * Valid(value); }
+		}
+
+		// As the engine: a rotation of length zero is no rotation; it is reported as an error.
+		static Quaternion Valid(Quaternion q)
+		{
+			if (q.x == 0f && q.y == 0f && q.z == 0f && q.w == 0f)
+				Debug.LogError("Invalid rotation: the quaternion " + q + " has length zero");
+			return q;
 		}
 
 		public Vector3 eulerAngles
