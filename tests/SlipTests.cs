@@ -1,8 +1,6 @@
-using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,87 +9,32 @@ using Xunit;
 /// </summary>
 public class SlipTests : Host
 {
-	GUIMain2013 main;
-	Robot robot;
-	InputLines input;
-
 	void Open()
 	{
-		GameObject screen = DesignerScene.Build();
-		input = new InputLines(screen);
+		BuildDesigner();
 		Frames(5);
-		main = (GUIMain2013)GUIMainBase.Instance;
-		robot = Robot.Instance;
-		// The runner's argument is taken for a design; its failed load leaves the progress window
-		// up and the file guard on.
-		main.progressWindow.Close();
-		typeof(GUIMain2013).GetField("_FileIO", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, false);
 		Do("ui Button NewFile", "wait 5");
 	}
 
-	// Gives the input lines as the input device does, a few frames each.
+	// Gives the input lines as the input device does: 3 frames, 4 a line, n + 1 for "wait n".
 	void Do(params string[] lines)
 	{
-		int frames = 3;
-		foreach (string line in lines)
-		{
-			input.Enqueue(line);
-			frames += line.StartsWith("wait ") ? int.Parse(line.Substring(5)) + 1 : 4;
-		}
-		for (int i = 0; i < frames; i++)
-		{
-			input.Frame();
-			PlayerLoop.Frame();
-		}
+		Run(FramesFor(3, 4, lines) + lines.Count(l => l.StartsWith("wait ")), lines);
 	}
 
 	Part Add(string category, string key, Vector3 pos)
 	{
-		Part part = robot.AddPart((TextAsset)Resources.Load("XML/Part/" + category + "/" + key, typeof(TextAsset)));
-		part.transform.parent = robot.transform;
+		Part part = Robot.AddPart(Asset("XML/Part/" + category + "/" + key));
+		part.transform.parent = Robot.transform;
 		part.transform.localPosition = pos;
 		part.GetComponent<BaseObject>().SaveTransform();
 		Frames(1);
 		return part;
 	}
 
-	static object Field(object o, string name)
-	{
-		return typeof(GUIMain2013).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-	}
-
-	// Screen pixels of a world point in the 3D view, as an input line's "x y".
-	string At(Vector3 world)
-	{
-		Vector3 p = main._3Dcamera.WorldToScreenPoint(world);
-		return Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y);
-	}
-
 	static Vector3 Top(Part part, int hole)
 	{
 		return ((Hole)part.holes[hole]).transform.Find("top/select").GetComponent<BoxCollider>().bounds.center;
-	}
-
-	// Runs the lines with the error log captured; returns what was logged.
-	string Logged(params string[] lines)
-	{
-		TextWriter was = Console.Error;
-		StringWriter err = new StringWriter();
-		Console.SetError(err);
-		try
-		{
-			Do(lines);
-		}
-		finally
-		{
-			Console.SetError(was);
-		}
-		return err.ToString();
-	}
-
-	static void Near(Vector3 expected, Vector3 actual)
-	{
-		Assert.True((expected - actual).magnitude < 0.01f, "expected " + expected + " got " + actual);
 	}
 
 	// Both parts picked in the object list, the second with Ctrl held.
@@ -109,9 +52,9 @@ public class SlipTests : Host
 		Add("Frame", "FRAME_1x3", new Vector3(40f, 0f, 0f));
 		PickBoth();
 		Do("key ctrl+c");
-		Group copy = robot.GetComponentsInChildren<Group>().Single();
+		Group copy = Robot.GetComponentsInChildren<Group>().Single();
 		Assert.Equal(2, copy.GetComponentsInChildren<Part>().Length);
-		Assert.Equal(4, robot.GetComponentsInChildren<Part>().Length);
+		Assert.Equal(4, Robot.GetComponentsInChildren<Part>().Length);
 	}
 
 	[Fact]
@@ -122,7 +65,7 @@ public class SlipTests : Host
 		Do("key p", "ui Part Browser Item(Clone)", "ui Part Browser OK", "click 300 300", "wait 2");
 		Do("key p", "ui Part Browser Item(Clone)", "ui Part Browser OK", "click 500 300", "wait 2");
 		Do("key f5", "wait 5");
-		AniSlideShow show = robot.aniSlideShow;
+		AniSlideShow show = Robot.aniSlideShow;
 		Assert.Equal(4, show.eventCount);
 		int before = show.currentIndex;
 		// Read in the frame of the pick, before the step plays out.
@@ -140,7 +83,7 @@ public class SlipTests : Host
 		Open();
 		Add("Frame", "FRAME_1x3", Vector3.zero);
 		Do("key f4", "ui Button MakeHistory", "wait 5");
-		Assert.DoesNotContain("Exception", Logged("ui Button ExitEventEdit", "ui Button ViewAlignNext", "ui Button ViewAlignPrev", "wait 3"));
+		Assert.DoesNotContain("Exception", Logged(() => Do("ui Button ExitEventEdit", "ui Button ViewAlignNext", "ui Button ViewAlignPrev", "wait 3")));
 	}
 
 	[Fact]
@@ -179,8 +122,8 @@ public class SlipTests : Host
 		Add("Frame", "FRAME_1x3", new Vector3(40f, 0f, 0f));
 		PickBoth();
 		Do("key g", "wait 2", "key e", "wait 2");
-		Assert.NotNull(robot.GetComponentInChildren<Group>());
-		Assert.DoesNotContain("Invalid rotation", Logged("ui Button Group Edit Done", "wait 2"));
+		Assert.NotNull(Robot.GetComponentInChildren<Group>());
+		Assert.DoesNotContain("Invalid rotation", Logged(() => Do("ui Button Group Edit Done", "wait 2")));
 	}
 
 	[Fact]
@@ -193,7 +136,7 @@ public class SlipTests : Host
 		main.SendMessage("DrawObjectList");
 		Do("ui Object Row(Clone) #2", "key del", "wait 2", "ui Button CenterToOrigin", "wait 5");
 		Assert.False(gone.gameObject.activeSelf);
-		Part[] left = robot.GetComponentsInChildren<Part>();
+		Part[] left = Robot.GetComponentsInChildren<Part>();
 		Assert.Equal(2, left.Length);
 		Near(Vector3.zero, (left[0].transform.position + left[1].transform.position) / 2f);
 	}
@@ -207,20 +150,18 @@ public class SlipTests : Host
 		Do("click " + At(Top(a, 0)), "keydown shift", "click " + At(Top(b, 0)), "click " + At(Top(a, 1)), "click " + At(Top(b, 1)), "keyup shift");
 		Assert.Equal(4, ((ArrayList)Field(main, "_selectedObjects")).Count);
 		Do("key m", "wait 120");
-		Assert.Equal(2, robot.transform.childCount);
+		Assert.Equal(2, Robot.transform.childCount);
 	}
 
 	// The save dialog, answered with a path as the user would pick it there.
 	void SaveDialogPicks(string path)
 	{
-		BindingFlags f = BindingFlags.NonPublic | BindingFlags.Instance;
-		WinformThread dialogs = (WinformThread)typeof(GUIMainBase).GetField("_winformThread", f).GetValue(main);
-		dialogs.taskList["Save"].onOpenDialog = () =>
+		((WinformThread)Field(main, "_winformThread")).taskList["Save"].onOpenDialog = () =>
 		{
-			typeof(GUIMainBase).GetField("_fileFullPath", f).SetValue(main, path);
-			typeof(GUIMainBase).GetField("_fileName", f).SetValue(main, Path.GetFileNameWithoutExtension(path));
-			typeof(GUIMainBase).GetField("_doStartAsyncMethod", f).SetValue(main, true);
-			typeof(GUIMainBase).GetField("_doCloseDim", f).SetValue(main, true);
+			Set(main, "_fileFullPath", path);
+			Set(main, "_fileName", Path.GetFileNameWithoutExtension(path));
+			Set(main, "_doStartAsyncMethod", true);
+			Set(main, "_doCloseDim", true);
 		};
 	}
 
@@ -276,14 +217,14 @@ public class SlipTests : Host
 		Part frame = Add("Frame", "FRAME_1x3", Vector3.zero);
 		Vector3 normal = Vector3.zero;
 		SnapPoint top = ((Hole)frame.holes[0]).transform.Find("top").GetComponent<SnapPoint>();
-		Fixer fixer = robot.AttachFixer((TextAsset)Resources.Load("XML/Fixer/RIVET_3", typeof(TextAsset)), top, ref normal, true);
+		Fixer fixer = Robot.AttachFixer(Asset("XML/Fixer/RIVET_3"), top, ref normal, true);
 		Frames(1);
 		Do("click " + At(fixer.GetComponent<Collider>().bounds.center), "wait 2");
 		Assert.Same(fixer, Field(main, "_selectedFixer"));
 		// Copy takes only parts and groups: with a fixer it does nothing, and nothing else runs.
 		Do("key ctrl+c", "wait 2");
 		Assert.False(main._connectorBrowser.IsOpened);
-		Assert.Single(robot.GetComponentsInChildren<Fixer>());
+		Assert.Single(Robot.GetComponentsInChildren<Fixer>());
 	}
 
 	[Fact]
@@ -295,6 +236,6 @@ public class SlipTests : Host
 		Do("ui Event Row(Clone) #0", "wait 2");
 		Assert.Equal(AniSlideEvent.Type.Move, ((AniSlideEvent)Field(main, "_selectedEvent")).type);
 		// "." looks for the next step with a view: past the Visible step there is none.
-		Assert.DoesNotContain("Exception", Logged("key Period", "wait 2"));
+		Assert.DoesNotContain("Exception", Logged(() => Do("key Period", "wait 2")));
 	}
 }

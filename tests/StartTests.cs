@@ -9,40 +9,27 @@ using Xunit;
 /// </summary>
 public class StartTests : Host
 {
-	readonly GameObject _root;
-	readonly GUIMain2013 _main;
-	readonly InputLines _input;
-
 	public StartTests()
 	{
-		Configuration.SetValue("LastUpdateCheckTime", DateTime.Now.ToString());
-		_root = DesignerScene.Build();
-		_main = _root.GetComponentInChildren<GUIMain2013>();
-		_main.GetType().GetField("_directlyLoading", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(_main, false);
-		_input = new InputLines(_root);
+		BuildDesigner();
 		Frames(5);
 	}
 
+	// The lines, then 10 frames and 8 a line.
 	void Run(params string[] lines)
 	{
-		int frames = 10;
-		foreach (string l in lines)
-		{
-			_input.Enqueue(l);
-			frames += l.StartsWith("wait ") ? int.Parse(l.Substring(5)) : 8;
-		}
-		for (int i = 0; i < frames; i++) { _input.Frame(); PlayerLoop.Frame(); }
+		Run(FramesFor(10, 8, lines), lines);
 	}
 
 	Transform Find(string name)
 	{
-		return _root.GetComponentsInChildren<Transform>(true).First(t => t.name == name);
+		return root.GetComponentsInChildren<Transform>(true).First(t => t.name == name);
 	}
 
 	[Fact]
 	public void EveryMenuCommandHasAButton()
 	{
-		string[] names = _root.GetComponentsInChildren<Transform>(true).Select(t => t.name).ToArray();
+		string[] names = root.GetComponentsInChildren<Transform>(true).Select(t => t.name).ToArray();
 		// Copy has no case in MethodHandle (Ctrl+C copies), None is no command.
 		foreach (MethodName m in Enum.GetValues(typeof(MethodName)))
 		{
@@ -72,12 +59,12 @@ public class StartTests : Host
 		// The README's lines, up to the confirmation (its OK ends the process).
 		Run("key ctrl+g", "wait 5", "ui Gallery Category(Clone) #2", "ui Gallery Robot(Clone)", "ui Button Gallery", "wait 20",
 			"ui Tab Play", "key space", "wait 120");
-		Assert.NotNull(_main.robot.transform.Find("CTRL_C1[0]"));
-		Assert.Equal(GUIMain2013.Mode.Play, _main.GetType().GetField("_currentMode", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(_main));
-		Assert.NotEqual("0", _main._currentLabel.text);
+		Assert.NotNull(Robot.transform.Find("CTRL_C1[0]"));
+		Assert.Equal(GUIMain2013.Mode.Play, Field<GUIMain2013.Mode>("_currentMode"));
+		Assert.NotEqual("0", main._currentLabel.text);
 		Run("quit", "wait 5");
-		Assert.True(Find("Confirm Window").GetComponent<Window>().IsOpened);
+		Assert.True(Win("Confirm").IsOpened);
 		Run("ui Confirm Cancel");
-		Assert.False(Find("Confirm Window").GetComponent<Window>().IsOpened);
+		Assert.False(Win("Confirm").IsOpened);
 	}
 }
