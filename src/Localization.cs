@@ -34,21 +34,8 @@ public class Localization : SingletonBase<Localization>
 	/// </summary>
 	public Action<string> onChangeLanguage;
 
-	string _currentLanguage;
 	string _currentLanguageCode;
 	Dictionary<string, string> _texts;
-
-	/// <summary>
-	/// The SystemLanguage name of the loaded language, e.g. "Korean".
-	/// </summary>
-	public string currentLanguage
-	{
-		get
-		{
-			_LoadDefault();
-			return _currentLanguage;
-		}
-	}
 
 	/// <summary>
 	/// The ISO 639-1 code of the loaded language, e.g. "ko".
@@ -104,7 +91,6 @@ public class Localization : SingletonBase<Localization>
 		}
 
 		_texts = asset == null ? new Dictionary<string, string>() : _Parse(asset.text);
-		_currentLanguage = systemLanguageName;
 		_currentLanguageCode = _ConvertSystemLanguageToIso639_1(systemLanguageName);
 
 		if (onChangeLanguage != null)
@@ -140,12 +126,11 @@ public class Localization : SingletonBase<Localization>
 
 		TextAsset asset = Resources.Load("Localization/" + DefaultLanguage, typeof(TextAsset)) as TextAsset;
 		_texts = asset == null ? new Dictionary<string, string>() : _Parse(asset.text);
-		_currentLanguage = DefaultLanguage;
 		_currentLanguageCode = _ConvertSystemLanguageToIso639_1(DefaultLanguage);
 	}
 
 	/// <summary>
-	/// "key = text" a line, split at the first " = " (or '='); both sides trimmed.
+	/// "key = text" a line, split at the first '='; both sides trimmed.
 	/// </summary>
 	static Dictionary<string, string> _Parse(string data)
 	{
@@ -159,21 +144,13 @@ public class Localization : SingletonBase<Localization>
 				continue;
 			}
 
-			int idx = line.IndexOf(" = ");
-			int skip = 3;
-			if (idx < 0)
-			{
-				idx = line.IndexOf('=');
-				skip = 1;
-			}
+			int idx = line.IndexOf('=');
 			if (idx <= 0)
 			{
 				continue;
 			}
 
-			string key = line.Substring(0, idx).Trim();
-			string text = line.Substring(idx + skip).Trim().Replace("\\n", "\n");
-			texts[key] = text;
+			texts[line.Substring(0, idx).Trim()] = line.Substring(idx + 1).Trim();
 		}
 
 		return texts;

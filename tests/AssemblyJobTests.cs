@@ -74,8 +74,8 @@ public class AssemblyJobTests : Host
 		Assert.InRange(part.transform.position.x, 19.5f, 20.5f);
 		Assert.InRange(part.transform.position.z, 9.5f, 10.5f);
 		Run(4, "key left");
-		float yaw = part.transform.eulerAngles.y;
-		Assert.True(Mathf.Abs(Mathf.DeltaAngle(yaw, 0f)) > 45f, "rotated " + yaw);
+		float turned = Quaternion.Angle(Quaternion.identity, part.transform.rotation);
+		Assert.True(turned > 45f, "rotated " + turned);
 		Run(8, "click " + At(new Vector3(20f, 0f, 10f)));
 		Assert.True(Field<Part>("_addedPart") == null);
 		Assert.Same(Robot.transform, part.transform.parent);

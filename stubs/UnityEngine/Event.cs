@@ -66,7 +66,7 @@ namespace UnityEngine
 			Vector3 mouse = Input.mousePosition;
 			e.mousePosition = new Vector2(mouse.x, Screen.height - mouse.y);
 			if (e.modifiers == EventModifiers.None)
-				e.modifiers = CurrentModifiers();
+				e.modifiers = InputDevice.Modifiers();
 			current = e;
 			GUI.BeginPass();
 		}
@@ -76,18 +76,6 @@ namespace UnityEngine
 		{
 			GUI.EndPass();
 			current = null;
-		}
-
-		static EventModifiers CurrentModifiers()
-		{
-			EventModifiers m = EventModifiers.None;
-			if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))
-				m |= EventModifiers.Shift;
-			if (Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl))
-				m |= EventModifiers.Control;
-			if (Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(KeyCode.RightAlt))
-				m |= EventModifiers.Alt;
-			return m;
 		}
 	}
 }

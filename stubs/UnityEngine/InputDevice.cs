@@ -69,7 +69,7 @@ namespace UnityEngine
 			s_Aim = textOrName;
 		}
 
-		static EventModifiers Modifiers()
+		internal static EventModifiers Modifiers()
 		{
 			EventModifiers m = EventModifiers.None;
 			if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))

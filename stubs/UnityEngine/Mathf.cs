@@ -67,13 +67,5 @@ namespace UnityEngine
 		{
 			return Clamp(t - Floor(t / length) * length, 0f, length);
 		}
-
-		public static float DeltaAngle(float current, float target)
-		{
-			float delta = Repeat(target - current, 360f);
-			if (delta > 180f)
-				delta -= 360f;
-			return delta;
-		}
 	}
 }
