@@ -153,18 +153,6 @@ public class SlipTests : Host
 		Assert.Equal(2, Robot.transform.childCount);
 	}
 
-	// The save dialog, answered with a path as the user would pick it there.
-	void SaveDialogPicks(string path)
-	{
-		((WinformThread)Field(main, "_winformThread")).taskList["Save"].onOpenDialog = () =>
-		{
-			Set(main, "_fileFullPath", path);
-			Set(main, "_fileName", Path.GetFileNameWithoutExtension(path));
-			Set(main, "_doStartAsyncMethod", true);
-			Set(main, "_doCloseDim", true);
-		};
-	}
-
 	[Fact]
 	public void Slip07_SaveAsDeclinedKeepsThePath()
 	{
@@ -173,12 +161,11 @@ public class SlipTests : Host
 		string first = Path.Combine(temp, "first.dgn");
 		string other = Path.Combine(temp, "other.dgn");
 		File.WriteAllText(other, "kept");
-		SaveDialogPicks(first);
-		Do("key ctrl+s", "wait 3", "ui Message OK");
+		Dialog("key ctrl+s", "Save", first, 3);
+		Do("ui Message OK");
 		Assert.True(File.Exists(first));
 		// Save As onto an existing file, and "no" to the overwrite question.
-		SaveDialogPicks(other);
-		Do("key ctrl+shift+s", "wait 5");
+		Dialog("key ctrl+shift+s", "Save", other, 5);
 		Assert.True(main.confirmWindow.IsOpened);
 		Do("ui Confirm Cancel", "wait 2");
 		File.Delete(first);
