@@ -114,9 +114,12 @@ public class FileJobTests : FileJobHost
 	[Fact]
 	public void D31_QuitAsksFirst()
 	{
-		// Quitting ends the process, so the program runs as a child here.
-		string output = ProgramRun.Run(temp, null, "wait 10", "quit", "wait 3", "ui Confirm Cancel", "wait 3", "dump Robot",
-			"ui Button Quit", "wait 3", "ui Confirm OK", "wait 30", "dump Robot");
+		// Quitting ends the process, so the program runs as a child here. An edited design asks
+		// whether to go on without saving, then whether to quit; Cancel to either keeps it running.
+		string output = ProgramRun.Run(temp, null, "wait 10", "key ctrl+g", "wait 3", "ui Button Gallery", "wait 30", "key f3",
+			"ui Button CenterToOrigin", "wait 5", "quit", "wait 3", "ui Confirm Cancel", "wait 3", "ui Button Quit", "wait 3",
+			"ui Confirm OK", "wait 3", "ui Confirm Cancel", "wait 3", "dump Robot",
+			"ui Button Quit", "wait 3", "ui Confirm OK", "wait 3", "ui Confirm OK", "wait 30", "dump Robot");
 		int first = output.IndexOf("Robot" + Environment.NewLine);
 		Assert.True(first >= 0, output);
 		Assert.Equal(-1, output.IndexOf("Robot" + Environment.NewLine, first + 1));

@@ -14,6 +14,7 @@ namespace UnityEngine
 		static Queue<MonoBehaviour> s_PendingStart = new Queue<MonoBehaviour>();
 		static List<Object> s_DestroyQueue = new List<Object>();
 		static List<KeyValuePair<Object, float>> s_TimedDestroy = new List<KeyValuePair<Object, float>>();
+		static bool s_QuitRequested;
 		static bool s_SendingQuit;
 		static bool s_QuitCancelled;
 		internal static bool s_InEndOfFrame;
@@ -176,6 +177,8 @@ namespace UnityEngine
 			}
 
 			RunDestroys();
+			if (s_QuitRequested)
+				SendQuit();
 			Input.EndFrame();
 			Time.Advance(DeltaTime);
 		}
@@ -213,10 +216,17 @@ namespace UnityEngine
 			s_Scripts.Clear();
 		}
 
-		// Application.Quit: OnApplicationQuit to every script; a CancelQuit among them keeps running.
+		// Application.Quit takes the request; OnApplicationQuit goes to every script once the frame's
+		// work is done. A CancelQuit among them keeps running.
 		internal static void Quit()
 		{
-			if (IsQuitting || s_SendingQuit)
+			s_QuitRequested = true;
+		}
+
+		static void SendQuit()
+		{
+			s_QuitRequested = false;
+			if (IsQuitting)
 				return;
 			s_SendingQuit = true;
 			s_QuitCancelled = false;
@@ -251,6 +261,7 @@ namespace UnityEngine
 			s_TimedDestroy.Clear();
 			Coroutine.s_Running.Clear();
 			IsQuitting = false;
+			s_QuitRequested = false;
 			s_SendingQuit = false;
 			s_QuitCancelled = false;
 			s_InEndOfFrame = false;
