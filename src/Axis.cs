@@ -140,5 +140,5 @@ public enum SelectionType
     /// <summary>
     /// Kept last so it follows every real selection kind.
     /// </summary>
-    None, Nothing = None
+    None
 }

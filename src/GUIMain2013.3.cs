@@ -343,20 +343,20 @@ public partial class GUIMain2013 : GUIMainMiddle
             }
             else if (Input.GetKeyDown(KeyCode.V))
             {
-                // With nothing selected V saves the view; with an edited event it saves the event.
-                if (EventSelection == SelectionType.Nothing)
+                // With a step picked V saves the view as its own; with an edited step it saves the step.
+                if (EventSelection == SelectionType.Event)
                     MethodHandle(MethodName.SaveView);
                 else if (EventSelection == SelectionType.EventEdited)
                     SaveEvent();
             }
             else if (Input.GetKeyDown(KeyCode.E))
             {
-                if (EventSelection == SelectionType.Nothing)
+                if (EventSelection == SelectionType.Event)
                     MethodHandle(MethodName.EditEvent);
             }
             else if (Input.GetKeyDown(KeyCode.A))
             {
-                if (EventSelection == SelectionType.Nothing)
+                if (EventSelection == SelectionType.Event)
                     MethodHandle(MethodName.AddEvent);
             }
 

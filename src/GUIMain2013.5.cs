@@ -804,6 +804,7 @@ public partial class GUIMain2013 : GUIMainMiddle
         DrawEventList();
 
         // Picks nothing, so no event stays selected after the order changes.
+        _prevEventListID = -1;
         _EventList.onPick(null);
     }
 

@@ -52,22 +52,30 @@ public class StepsWindowJobTests : Host
 		Run("key m");
 		Assert.Equal(6, Show.eventCount);
 
-		// Drag the first step below the second: the servo's steps come first.
+		// Drag the first step below the second: the servo's steps come first. The row of the old
+		// pick then picks the step it shows.
 		Run("ui " + Row + " #0", "down 0", "uipress " + Row + " #0", "wait 30", "uidrag " + Row + " #0 0 -60", "uirelease " + Row + " #0", "up 0");
 		Assert.Equal("SERVO_A1[1]:Move SERVO_A1[1]:Visible CABLE_3P[2]:Move CABLE_3P[2]:Visible CTRL_C1[0]:Move CTRL_C1[0]:Visible", Order());
+		Run("ui " + Row + " #0");
+		Assert.Equal(Step(0), Field<AniSlideEvent>("_selectedEvent"));
 
-		// Pick the controller's step; "," aligns the view to the step before it (the cable's).
+		// Pick the controller's step; "," aligns the view to the step before it (the cable's), V
+		// saves that view as the picked step's.
 		Step(2).viewPos = new Vector3(0f, 300f, -10f);
 		Run("ui " + Row + " #2", "key comma", "wait 90");
 		AniSlideEvent controller = Step(4);
 		Assert.Equal(controller, Field<AniSlideEvent>("_selectedEvent"));
 		Assert.True(Vector3.Distance(new Vector3(0f, 300f, -10f), main._3Dcamera.transform.position) < 1f, main._3Dcamera.transform.position.ToString());
+		Run("key v");
+		Near(new Vector3(0f, 300f, -10f), controller.viewPos);
 
-		// Edit it: the object is moved to a new start, and saved.
-		Run("ui Button EditEvent");
-		controller.transform.localPosition = new Vector3(0f, 90f, 0f);
-		Run("ui Button SaveEvent");
-		Assert.Equal(new Vector3(0f, 90f, 0f), controller.startMovePos);
+		// E edits it: a gizmo drag moves the object to a new start, V saves it.
+		Run("key e");
+		Vector3 handle = main.gizmo.x_Translate.collider.bounds.center;
+		Run("drag 0 " + At(handle) + " " + At(handle + new Vector3(10f, 0f, 0f)));
+		Run("key v");
+		Vector3 start = controller.startMovePos;
+		Assert.True(start.x > 1f, start.ToString());
 		Assert.Equal(Vector3.zero, controller.endMovePos);
 
 		// Insert a hide step for it, then delete the picked step.
@@ -75,12 +83,17 @@ public class StepsWindowJobTests : Host
 		Assert.Equal(7, Show.eventCount);
 		Run("ui " + Row + " #0", "key del");
 		Assert.DoesNotContain("SERVO_A1[1]:Move", Order());
+		// A adds a step for the picked step's object.
+		int count = Show.eventCount;
+		Run("ui " + Row + " #0", "key a");
+		Assert.Equal(count + 1, Show.eventCount);
+		Assert.Equal(Field<AniSlideEvent>("_selectedEvent").gameObject, Step(0).gameObject);
 
 		// Saved in the design file in the new order.
 		string file = Path.Combine(temp, "steps.dgn");
 		main.robot.Save(file);
 		string xml = File.ReadAllText(file);
-		Assert.Contains("startPos=\"(0, 90, 0)\"", xml);
+		Assert.Contains("startPos=\"" + Common.VectorToString(start) + "\"", xml);
 	}
 
 	Vector3 Controller { get { return main.robot.transform.Find("CTRL_C1[0]").localPosition; } }
