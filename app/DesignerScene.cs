@@ -250,9 +250,6 @@ public static class DesignerScene
 			kit.Command(holes.gameObject, MethodName.LookAtThis),
 			kit.Command(holes.gameObject, MethodName.Attach),
 			kit.Command(holes.gameObject, MethodName.Move) };
-		holes._buttons[0].name = "Button Hole LookAtThis";
-		holes._buttons[1].name = "Button Hole Attach";
-		holes._buttons[2].name = "Button Hole Move";
 		main._partWindow_SnapAndPort = holes;
 		SelectionWindow playInfo = kit.Window<SelectionWindow>(windowRoot, "Play Info", false, false);
 		playInfo._partImage = SceneKit.Picture(playInfo.gameObject, "Image", null);
@@ -271,13 +268,17 @@ public static class DesignerScene
 		Window assemblyPanel = kit.Window<Window>(windowRoot, "Assembly Panel", false, false);
 		GameObject assembly = assemblyPanel.gameObject;
 		foreach (MethodName m in new MethodName[] {
-			MethodName.AddPart, MethodName.ChangePart, MethodName.Delete, MethodName.Attach,
-			MethodName.Move, MethodName.CenterToOrigin, MethodName.LookAtThis, MethodName.LookAtOrigin,
-			MethodName.Hide, MethodName.Grouping, MethodName.Ungrouping, MethodName.GroupEdit,
+			MethodName.AddPart, MethodName.CenterToOrigin, MethodName.LookAtOrigin,
 			MethodName.TransformToWorld, MethodName.TransformToLocal })
 		{
 			kit.Command(assembly, m);
 		}
+		// Commands on the selection, in the windows the bottom panel opens for it (the keys' rules).
+		Window objects = Commands(kit, windowRoot, "Object Commands", MethodName.Delete, MethodName.LookAtThis);
+		Window single = Commands(kit, windowRoot, "Single Commands", MethodName.ChangePart);
+		Window hide = Commands(kit, windowRoot, "Hide Commands", MethodName.Hide);
+		Window grouping = Commands(kit, windowRoot, "Grouping Commands", MethodName.Grouping);
+		Window group = Commands(kit, windowRoot, "Group Commands", MethodName.Ungrouping, MethodName.GroupEdit);
 		main._undoButton = kit.Command(assembly, MethodName.Undo);
 		main._redoButton = kit.Command(assembly, MethodName.Redo);
 		main._ObjectList = SceneKit.List(assembly, "Object List",
@@ -311,7 +312,14 @@ public static class DesignerScene
 		bottomAssembly._infoLabel = SceneKit.Label(bottomAssembly.gameObject, "Name", string.Empty);
 		bottomAssembly._infoImage = SceneKit.Picture(bottomAssembly.gameObject, "Image", null);
 		bottomAssembly._set = new List<WindowSet> {
-			Set(SelectionType.None, new Window[0], new Window[] { holes }),
+			Set(SelectionType.None, new Window[0], new Window[] { holes, objects, single, hide, grouping, group }),
+			Set(SelectionType.SinglePart, new Window[] { objects, single, hide }, new Window[0]),
+			Set(SelectionType.MultiPart, new Window[] { objects, hide, grouping }, new Window[0]),
+			Set(SelectionType.Group, new Window[] { objects, hide, group }, new Window[0]),
+			Set(SelectionType.SingleFixer, new Window[] { objects, single }, new Window[0]),
+			Set(SelectionType.MultiFixer, new Window[] { objects }, new Window[0]),
+			Set(SelectionType.SingleCable, new Window[] { objects, single }, new Window[0]),
+			Set(SelectionType.MultiCable, new Window[] { objects }, new Window[0]),
 			Set(SelectionType.SingleHole, new Window[] { holes }, new Window[0]),
 			Set(SelectionType.MultiHole, new Window[] { holes }, new Window[0]),
 			Set(SelectionType.SinglePort, new Window[] { holes }, new Window[0]) };
@@ -319,15 +327,15 @@ public static class DesignerScene
 
 		Window historyPanel = kit.Window<Window>(windowRoot, "History Panel", false, false);
 		GameObject history = historyPanel.gameObject;
-		foreach (MethodName m in new MethodName[] {
-			MethodName.AddEvent, MethodName.AddMoveEvent, MethodName.AddHideEvent,
-			MethodName.InsertMoveEvent, MethodName.InsertHideEvent, MethodName.SaveEvent,
-			MethodName.LoadEvent, MethodName.DeleteEvent, MethodName.DeleteAllEvent,
-			MethodName.ResetEvent, MethodName.ViewAlignPrev, MethodName.ViewAlignNext,
-			MethodName.EditEvent, MethodName.ExitEventEdit, MethodName.SaveView, MethodName.MakeHistory })
-		{
-			kit.Command(history, m);
-		}
+		kit.Command(history, MethodName.DeleteAllEvent);
+		kit.Command(history, MethodName.MakeHistory);
+		// Step commands, in the windows the bottom panel opens for the step selection.
+		Window step = Commands(kit, windowRoot, "Step Commands", MethodName.EditEvent, MethodName.AddEvent,
+			MethodName.SaveView, MethodName.DeleteEvent, MethodName.ViewAlignPrev, MethodName.ViewAlignNext);
+		Window objectSteps = Commands(kit, windowRoot, "Object Step Commands", MethodName.AddMoveEvent,
+			MethodName.AddHideEvent, MethodName.InsertMoveEvent, MethodName.InsertHideEvent);
+		Window stepEdit = Commands(kit, windowRoot, "Step Edit Commands", MethodName.SaveEvent,
+			MethodName.LoadEvent, MethodName.ResetEvent, MethodName.ExitEventEdit);
 		main._EventList = SceneKit.List(history, "Event List",
 			SceneKit.Row<UIListItem3>(templates, "Event Row", typeof(UITexture), typeof(UILabel), typeof(UILabel)).gameObject);
 		main._viewPopupHistory = SceneKit.Popup(history, "History View Popup", mainGo, "SetView", Views);
@@ -337,6 +345,11 @@ public static class DesignerScene
 		bottomHistory._infoLabel = SceneKit.Label(bottomHistory.gameObject, "Name", string.Empty);
 		bottomHistory._infoIndex = SceneKit.Label(bottomHistory.gameObject, "Index", "# --");
 		bottomHistory._infoImage = SceneKit.Picture(bottomHistory.gameObject, "Image", null);
+		bottomHistory._set = new List<WindowSet> {
+			Set(SelectionType.None, new Window[0], new Window[] { step, objectSteps, stepEdit }),
+			Set(SelectionType.Event, new Window[] { step, objectSteps }, new Window[0]),
+			Set(SelectionType.ToEditEvent, new Window[] { objectSteps }, new Window[0]),
+			Set(SelectionType.EventEdited, new Window[] { stepEdit }, new Window[0]) };
 		main._BottomHistory = bottomHistory;
 
 		main._grids = new UICheckbox[] {
@@ -410,7 +423,7 @@ public static class DesignerScene
 		{
 			panel.transform.localPosition = new Vector3(400f, 0f, 0f);
 		}
-		foreach (Window side in new Window[] { groupEdit, rotation, hinge, holes, playInfo })
+		foreach (Window side in new Window[] { groupEdit, rotation, hinge, holes, playInfo, objects, single, hide, grouping, group, step, objectSteps, stepEdit })
 		{
 			side.transform.localPosition = new Vector3(-400f, 0f, 0f);
 		}
@@ -546,6 +559,16 @@ public static class DesignerScene
 			group.tabList.Add(tab);
 		}
 		return group;
+	}
+
+	static Window Commands(SceneKit kit, GameObject windowRoot, string key, params MethodName[] methods)
+	{
+		Window window = kit.Window<Window>(windowRoot, key, false, false);
+		foreach (MethodName m in methods)
+		{
+			kit.Command(window.gameObject, m);
+		}
+		return window;
 	}
 
 	static WindowSet Set(SelectionType type, Window[] open, Window[] close)

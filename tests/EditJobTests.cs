@@ -123,11 +123,12 @@ public class EditJobTests : Host
 	public void D17_GroupUngroupEdit()
 	{
 		Start();
-		// G needs two or more parts.
+		// Grouping needs two or more parts, Ungrouping a group: with nothing selected neither acts.
 		Transform p0 = Part(0), p1 = Part(1);
+		Assert.DoesNotContain("Exception", Logged(() => Run(2, "ui Button Grouping", "ui Button Ungrouping")));
 		Run(2, Click(0), "key g");
 		Assert.Null(Robot.GetComponentInChildren<Group>());
-		Run(2, "drag 0 300 300 700 500", "key g");
+		Run(2, "drag 0 300 300 700 500", "ui Button Grouping");
 		Group group = Robot.GetComponentInChildren<Group>();
 		Assert.Equal(group.transform, p0.parent);
 		Assert.Equal(group.transform, p1.parent);
@@ -140,7 +141,7 @@ public class EditJobTests : Host
 		Assert.False(Field<bool>("_groupEditing"));
 		Run(2, "dblui Object Row(Clone) #0");
 		Assert.Equal(group.transform, Field<Transform>("_BaseTransform"));
-		Run(2, "ui Button Group Edit Done", "ui Object Row(Clone) #0", "key u");
+		Run(2, "ui Button Group Edit Done", "ui Object Row(Clone) #0", "ui Button Ungrouping");
 		Assert.False(group.gameObject.activeSelf);
 		Assert.Equal(Robot.transform, p0.parent);
 		Assert.Equal(2, main._ObjectList.items.Count);

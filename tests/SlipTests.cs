@@ -78,15 +78,6 @@ public class SlipTests : Host
 	}
 
 	[Fact]
-	public void Slip09_ExitEventEditWithNoEventPicked()
-	{
-		Open();
-		Add("Frame", "FRAME_1x3", Vector3.zero);
-		Do("key f4", "ui Button MakeHistory", "wait 5");
-		Assert.DoesNotContain("Exception", Logged(() => Do("ui Button ExitEventEdit", "ui Button ViewAlignNext", "ui Button ViewAlignPrev", "wait 3")));
-	}
-
-	[Fact]
 	public void Slip10_LookAtEndsOnThePart()
 	{
 		Open();

@@ -48,8 +48,8 @@ public class StepsWindowJobTests : Host
 		Run("key f4");
 		Assert.Equal("CABLE_3P[2]:Move CABLE_3P[2]:Visible SERVO_A1[1]:Move SERVO_A1[1]:Visible CTRL_C1[0]:Move CTRL_C1[0]:Visible", Order());
 		Assert.Equal(3, main._EventList.ItemCount);
-		// M with nothing picked adds nothing.
-		Run("key m");
+		// M with nothing picked adds nothing; no step command acts.
+		Assert.DoesNotContain("Exception", Logged(() => Run("key m", "ui Button LoadEvent")));
 		Assert.Equal(6, Show.eventCount);
 
 		// Drag the first step below the second: the servo's steps come first. The row of the old
@@ -77,6 +77,10 @@ public class StepsWindowJobTests : Host
 		Vector3 start = controller.startMovePos;
 		Assert.True(start.x > 1f, start.ToString());
 		Assert.Equal(Vector3.zero, controller.endMovePos);
+		// Edited again, LoadEvent puts it back at the saved start.
+		Run("key e", "drag 0 " + At(handle) + " " + At(handle + new Vector3(10f, 0f, 0f)), "ui Button LoadEvent");
+		Near(start, controller.transform.localPosition);
+		Run("ui Button ExitEventEdit");
 
 		// Insert a hide step for it, then delete the picked step.
 		Run("ui Button InsertHideEvent");
