@@ -223,11 +223,16 @@ public static class DesignerScene
 
 		Window tutorialWindow = SceneKit.Add<Window>(windowRoot, "Tutorial Window");
 		tutorialWindow.background = SceneKit.Sprite(tutorialWindow.gameObject, "Background", 600f, 400f);
-		SceneKit.Picture(tutorialWindow.gameObject, "Assembly", "Texture/Tutorial/Assembly");
-		SceneKit.Picture(tutorialWindow.gameObject, "History", "Texture/Tutorial/History");
 		UITutorial tutorial = SceneKit.Add<UITutorial>(windowRoot, "Tutorial");
 		tutorial.window = tutorialWindow;
 		tutorial.standBy = SceneKit.Node(tutorial.gameObject, "Stand By").transform;
+		// Each child of the window but its background is a page; each page closes the window.
+		foreach (string page in new string[] { "Assembly", "History" })
+		{
+			UITexture picture = SceneKit.Picture(tutorialWindow.gameObject, page, "Texture/Tutorial/" + page);
+			SceneKit.Button<UICommonButton>(picture.gameObject, "Tutorial Close", "Close").onClick += tutorialWindow.Close;
+			SceneKit.Button<UICommonButton>(menuBar, "Button Tutorial " + page, page + " tutorial").onClick += () => tutorial.OpenByName(page);
+		}
 
 		// Editing windows of the Assembly mode.
 		Window groupEdit = kit.Window<Window>(windowRoot, "Group Edit", false, false);

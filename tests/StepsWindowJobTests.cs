@@ -229,11 +229,14 @@ public class StepsWindowJobTests : Host
 		Assert.True(Shown("Assembly Help ko 1", help));
 		Assert.False(Shown("Assembly Help en 2", help));
 
-		UITutorial.Instance.OpenByName("History");
-		Frames(2);
+		// A tutorial page opens from its button and closes from its own.
+		Run("ui Button Tutorial History");
 		Assert.True(UITutorial.Instance.window.IsOpened);
 		Assert.Equal("History", UITutorial.Instance.currentTutorial.name);
 		Assert.True(UITutorial.Instance.currentTutorial.activeInHierarchy);
+		Run("ui Tutorial Close");
+		Assert.False(UITutorial.Instance.window.IsOpened);
+		Assert.False(UITutorial.Instance.currentTutorial.activeInHierarchy);
 	}
 
 	[Fact]
