@@ -512,12 +512,14 @@ public static class DesignerScene
 			window._List_02 = SceneKit.List(go, key + " Series", SceneKit.ToggleRow(templates, key + " Series Row").gameObject);
 			window._toggleButton_01 = SceneKit.Button<UIToggleButton>(go, key + " All Categories", "All");
 			window._toggleButton_02 = SceneKit.Button<UIToggleButton>(go, key + " All Series", "All");
+			window._toggleButton_02.autoChangeState = true;
 		}
 		else
 		{
 			window._List_01 = SceneKit.List(go, key + " Series", SceneKit.ToggleRow(templates, key + " Series Row").gameObject);
 			window._toggleButton_01 = SceneKit.Button<UIToggleButton>(go, key + " All Series", "All");
 		}
+		window._toggleButton_01.autoChangeState = true;
 		window._MainList = SceneKit.List(go, key + " Items",
 			SceneKit.Row<UIListItem3>(templates, key + " Item", typeof(UITexture)).gameObject);
 		window._image = SceneKit.Picture(go, key + " Preview", null);

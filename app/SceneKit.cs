@@ -194,6 +194,7 @@ public class SceneKit
 	{
 		ToggleListItem item = Row<ToggleListItem>(templates, name, typeof(UILabel), typeof(UILabel));
 		item._togglebutton = Button<UIToggleButton>(item.gameObject, "Toggle", string.Empty);
+		item._togglebutton.autoChangeState = true;
 		return item;
 	}
 

@@ -123,31 +123,61 @@ public class AssemblyJobTests : Host
 	}
 
 	[Fact]
-	public void D10_ChangePartAndFixer()
+	public void D10_ChangePartFixerAndCable()
 	{
 		Start();
 		Part frame = Pick("FRAME_1x3", "Frame", Vector3.zero);
 		Run(8, "click " + At(Vector3.zero));
-		// The part: C opens the browser on its mesh; OK reloads it (an undo step).
+		// After browsing another category, C opens the browser on the frame's mesh with no row,
+		// until All widens the categories (and narrows them again), or the frame row's own toggle
+		// (the first of the category rows) adds its category.
+		Run(8, "key p");
+		Run(8, "ui " + Row(main._partBrowser._List_01, "Part Browser Category(Clone)", 0, "Actuator"), "ui Part Browser Cancel");
 		Run(25, "click " + ClickAt(frame), "wait 2", "key c");
 		Assert.True(main._partBrowser.IsOpened);
-		Run(25, "ui " + Row(main._partBrowser, "FRAME_1x3"), "wait 2", "ui Part Browser OK");
+		Assert.Equal(0, main._partBrowser._MainList.ItemCount);
+		Run(8, "ui Part Browser All Categories");
+		Assert.Equal(2, main._partBrowser._MainList.ItemCount);
+		Run(8, "ui Part Browser All Categories");
+		Assert.Equal(0, main._partBrowser._MainList.ItemCount);
+		Run(8, "ui Toggle #0");
+		Assert.Equal(2, main._partBrowser._MainList.ItemCount);
+		// The other definition of the mesh: the part is reloaded from it (an undo step).
+		Run(25, "ui " + Row(main._partBrowser, "FRAME_1x3_BLUE"), "wait 2", "ui Part Browser OK");
 		Assert.False(main._partBrowser.IsOpened);
-		Assert.Equal("FRAME_1x3", frame.xml.name);
+		Assert.Equal("FRAME_1x3_BLUE", frame.xml.name);
 		Assert.Equal(3, frame.GetComponentsInChildren<Hole>().Length);
+		Run(8, "key ctrl+z");
+		Assert.Equal("FRAME_1x3", frame.xml.name);
 
-		// The fixer: its browser shows only fixers of its mesh (one of the two rivets).
+		// The fixer: its browser shows the fixers of its mesh (not the wide rivet).
 		Run(25, "click " + HoleAt(frame, 0, "top"), "wait 2", "key t");
 		Run(25, "ui " + Row(main._connectorBrowser, "RIVET_3"), "wait 2", "ui Connector Browser OK");
 		Run(30);
 		Fixer fixer = frame.GetComponentInChildren<Fixer>();
 		Run(25, "click " + ClickAt(fixer), "wait 2", "key c");
 		Assert.Same(fixer, Field<Fixer>("_selectedFixer"));
-		Assert.True(main._connectorBrowser.IsOpened);
-		Assert.Equal(1, main._connectorBrowser._MainList.ItemCount);
-		Run(25, "ui " + Row(main._connectorBrowser, "RIVET_3"), "wait 2", "ui Connector Browser OK");
-		Assert.Equal("RIVET_3", fixer.xml.name);
+		Assert.Equal(2, main._connectorBrowser._MainList.ItemCount);
+		Run(25, "ui " + Row(main._connectorBrowser, "RIVET_3_WHITE"), "wait 2", "ui Connector Browser OK");
+		Assert.Equal("RIVET_3_WHITE", fixer.xml.name);
 		Assert.Same(frame.transform, fixer.transform.parent);
+
+		// The cable on a sensor's port.
+		Part sensor = Pick("SENSOR_S1", "Sensor", new Vector3(40f, 0f, 0f));
+		Run(8, "click " + At(new Vector3(40f, 0f, 0f)));
+		Run(8, "click " + ClickAt(sensor.GetComponentInChildren<Port>()), "wait 2", "key t");
+		Run(8, "ui " + Row(main._connectorBrowser, "CABLE_3P"), "wait 2", "ui Connector Browser OK");
+		Run(30);
+		Cable cable = sensor.GetComponentInChildren<Cable>();
+		Run(25, "click " + ClickAt(cable), "wait 2", "key c");
+		Run(25, "ui " + Row(main._connectorBrowser, "CABLE_3P_WHITE"), "wait 2", "ui Connector Browser OK");
+		Assert.Equal("CABLE_3P_WHITE", cable.xml.name);
+		// Saved in the file.
+		string file = System.IO.Path.Combine(temp, "changed.dgn");
+		Robot.Save(file);
+		string xml = System.IO.File.ReadAllText(file);
+		Assert.Contains("RIVET_3_WHITE", xml);
+		Assert.Contains("CABLE_3P_WHITE", xml);
 	}
 
 	[Fact]

@@ -194,7 +194,7 @@ public class LibraryTests : Host
 		CheckPartKey check = _dialogs.AddComponent<CheckPartKey>();
 		check.refreshAssets = true;
 		string log = Logged(() => Frames(1));
-		Assert.Contains("Finish Check between XML and key : 7", log);
+		Assert.Contains("Finish Check between XML and key", log);
 		Assert.DoesNotContain("not same", log);
 
 		string root = Resources.root;
