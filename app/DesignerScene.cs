@@ -381,6 +381,8 @@ public static class DesignerScene
 		main._currentLabel = SceneKit.Label(play, "Current Step", "0");
 		main._countLabel = SceneKit.Label(play, "Step Count", "0");
 		main._playSpeedPopup = SceneKit.Popup(play, "Play Speed Popup", mainGo, "ChangePlaySpeed", "0.5x", "1x", "2x", "4x");
+		// The show's own speed (AniSlideShow._playSpeed), held as the scene holds it: no change is sent.
+		SceneKit.SerializedField(main._playSpeedPopup, "mSelectedItem", "1x");
 
 		// Menu bar: the mode tabs and the commands that are always there.
 		main._menuTab = Tabs(menuBar, "Menu Tabs", 0,

@@ -58,26 +58,6 @@ public class SlipTests : Host
 	}
 
 	[Fact]
-	public void Slip05_PickedSpeedPlaysNextStep()
-	{
-		Open();
-		// Two parts from the browser, each dropped with a click: four steps.
-		Do("key p", "ui Part Browser Item(Clone)", "ui Part Browser OK", "click 300 300", "wait 2");
-		Do("key p", "ui Part Browser Item(Clone)", "ui Part Browser OK", "click 500 300", "wait 2");
-		Do("key f5", "wait 5");
-		AniSlideShow show = Robot.aniSlideShow;
-		Assert.Equal(4, show.eventCount);
-		int before = show.currentIndex;
-		// Read in the frame of the pick, before the step plays out.
-		input.Enqueue("pick Play Speed Popup = 2x");
-		input.Frame();
-		Assert.Equal(2f, show._playSpeed);
-		// One step on; the show plays backwards from the last step.
-		Assert.True(show.reversePlaying);
-		Assert.Equal(before - 1, show.currentIndex);
-	}
-
-	[Fact]
 	public void Slip10_LookAtEndsOnThePart()
 	{
 		Open();

@@ -107,14 +107,16 @@ public class StepsWindowJobTests : Host
 	public void D23_PlaySteps()
 	{
 		LoadExample();
-		Run("key f5", "ui Button StopSlide");
+		// Entering Play starts nothing.
+		Run("key f5");
+		Assert.False(Playing);
 		Assert.Equal(-1, Show.currentIndex);
 		// Next while stopped: refused, nothing moves.
 		Run("key right");
 		Assert.Equal(-1, Show.currentIndex);
 
 		// Space plays: the last step first (the controller shown), then its move, animated.
-		Run("key space", "wait 150");
+		Run("key space", "wait 75");
 		Assert.True(Playing);
 		Assert.Equal(4, Show.currentIndex);
 		float y = Controller.y;
