@@ -300,6 +300,16 @@ public static class DesignerScene
 			SceneKit.Input<UINumericInput2>(assembly, "Input RotX", mainGo, "SetTransform"),
 			SceneKit.Input<UINumericInput2>(assembly, "Input RotY", mainGo, "SetTransform"),
 			SceneKit.Input<UINumericInput2>(assembly, "Input RotZ", mainGo, "SetTransform") };
+		// Each field's increase/decrease control: pressed, it takes the arrow keys, which step the field.
+		foreach (UINumericInput2[] fields in new UINumericInput2[][] { main._position, main._rotation })
+		{
+			foreach (UINumericInput2 field in fields)
+			{
+				GameObject stepper = SceneKit.Node(assembly, field.name.Replace("Input", "Step"));
+				stepper.AddComponent<BoxCollider>().size = new Vector3(20f, 30f, 1f);
+				stepper.AddComponent<RNguiIncreaseDecrease>().input = field;
+			}
+		}
 		main._viewPopupAssembly = SceneKit.Popup(assembly, "View Popup", mainGo, "SetView", Views);
 		// Camera pan buttons: held down, they pan (GUIMain2013.CameraMove Up, Down, Left, Right).
 		string[] moves = { "Up", "Down", "Left", "Right" };

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Arrow-key steps for a numeric input: while it is on top of keyFocusedStack, GUIMainBase calls
-/// CheckPressArrowKey (Up/Right add a step, Down/Left take one). A change tells the input
+/// CheckPressArrowKey (Up/Right add one, Down/Left take one). A change tells the input
 /// "OnInputChanged", as typing does, so a UINumericInput2 sends it on.
 /// </summary>
 public class RNguiIncreaseDecrease : MonoBehaviour
@@ -11,28 +11,35 @@ public class RNguiIncreaseDecrease : MonoBehaviour
 	public static DontOverlapStack<RNguiIncreaseDecrease> keyFocusedStack = new DontOverlapStack<RNguiIncreaseDecrease>();
 
 	public UIInput input;
-	public float step = 1f;
 
 	/// <summary>
-	/// Clicking the control gives it the arrow keys.
+	/// Pressing the control gives it the arrow keys, and takes them from the lists.
 	/// </summary>
 	void OnPress(bool pressed)
 	{
 		if (pressed)
 		{
 			keyFocusedStack.Current = this;
+			while (UIItemsRootControl.keyFocusedStack.RemoveCurrent()) { }
 		}
 	}
 
+	/// <summary>
+	/// The keys are the control's while it stays the selected UI object.
+	/// </summary>
 	public void CheckPressArrowKey()
 	{
+		if (UICamera.selectedObject != gameObject)
+		{
+			return;
+		}
 		if (Input.GetKeyDown(KeyCode.UpArrow) || Input.GetKeyDown(KeyCode.RightArrow))
 		{
-			_Step(step);
+			_Step(1f);
 		}
 		else if (Input.GetKeyDown(KeyCode.DownArrow) || Input.GetKeyDown(KeyCode.LeftArrow))
 		{
-			_Step(-step);
+			_Step(-1f);
 		}
 	}
 

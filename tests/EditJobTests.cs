@@ -83,11 +83,16 @@ public class EditJobTests : Host
 		Run(40, "ui Input PosX", "type \\b\\b\\b\\b20\\n");
 		Near(new Vector3(20f, -2f, 0f), p1.position);
 		Assert.Equal(3, Undos);
+		// A field's increase/decrease control, pressed, takes the arrow keys: they step its field.
+		Run(40, "ui Step PosZ", "key up", "key up", "key down", "key up");
+		Assert.Equal("2", main._position[2].text);
+		Near(new Vector3(20f, -2f, 2f), p1.position);
+		Assert.Equal(4, Undos);
 		Vector3 handle = main.gizmo.x_Translate.collider.bounds.center;
 		Run(2, "drag 0 " + At(handle) + " " + At(handle + new Vector3(10f, 0f, 0f)));
 		Assert.True(p1.position.x > 25f);
 		Near(p1.position, bo.position);
-		Assert.Equal(4, Undos);
+		Assert.Equal(5, Undos);
 		// A single hole opens the hinge window; its slider turns the part about the hole.
 		Transform select = p1.GetComponentInChildren<Hole>().transform.Find("top/select");
 		Run(2, "click " + At(select.collider.bounds.center));
@@ -99,7 +104,7 @@ public class EditJobTests : Host
 		Near(p1.rotation, bo.rotation);
 		Run(2, "click 100 700");
 		Assert.False(main._hingeWindow.IsOpened);
-		Assert.Equal(5, Undos);
+		Assert.Equal(6, Undos);
 	}
 
 	[Fact]
