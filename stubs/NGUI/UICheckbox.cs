@@ -3,20 +3,17 @@ using UnityEngine;
 
 public class UICheckbox : MonoBehaviour
 {
-	public delegate void OnStateChange (bool state);
-
 	public UISprite checkSprite;
 	public bool startsChecked = true;
 	public GameObject eventReceiver;
 	public string functionName = "OnActivate";
-	public OnStateChange onStateChange;
 
 	bool mChecked = true;
 	bool mStarted = false;
 
 	/// <summary>
-	/// The state. A change fades the check sprite, raises onStateChange and sends functionName to
-	/// eventReceiver with the state.
+	/// The state. A change fades the check sprite and sends functionName to eventReceiver with the
+	/// state.
 	/// </summary>
 	public bool isChecked
 	{
@@ -61,7 +58,6 @@ public class UICheckbox : MonoBehaviour
 				c.a = mChecked ? 1f : 0f;
 				TweenColor.Begin(checkSprite.gameObject, 0.2f, c);
 			}
-			if (onStateChange != null) onStateChange(mChecked);
 			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
 				eventReceiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
 		}

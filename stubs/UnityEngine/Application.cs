@@ -64,31 +64,17 @@ namespace UnityEngine
 			}
 		}
 
-		// From the user's culture (the invariant culture counts as English).
+		// From the user's culture: the languages that ship (the invariant culture counts as
+		// English), else Unknown, which the program's Localization falls back from.
 		public static SystemLanguage systemLanguage
 		{
 			get
 			{
-				CultureInfo c = CultureInfo.CurrentUICulture;
-				if (c.Equals(CultureInfo.InvariantCulture) || c.TwoLetterISOLanguageName == "iv")
+				string code = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
+				if (code == "ko")
+					return SystemLanguage.Korean;
+				if (code == "en" || code == "iv")
 					return SystemLanguage.English;
-				if (c.TwoLetterISOLanguageName == "zh")
-				{
-					string n = c.Name.ToLowerInvariant();
-					bool traditional = n.Contains("hant") || n.EndsWith("-tw") || n.EndsWith("-hk") || n.EndsWith("-mo");
-					return traditional ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
-				}
-				if (c.TwoLetterISOLanguageName == "nb" || c.TwoLetterISOLanguageName == "nn" || c.TwoLetterISOLanguageName == "no")
-					return SystemLanguage.Norwegian;
-				if (c.TwoLetterISOLanguageName == "hu")
-					return SystemLanguage.Hungarian;
-				CultureInfo neutral = c.IsNeutralCulture || c.Parent == null || c.Parent.Equals(CultureInfo.InvariantCulture) ? c : c.Parent;
-				string english = neutral.EnglishName.Split(' ', '(')[0];
-				foreach (string name in Enum.GetNames(typeof(SystemLanguage)))
-				{
-					if (name == english)
-						return (SystemLanguage)Enum.Parse(typeof(SystemLanguage), name);
-				}
 				return SystemLanguage.Unknown;
 			}
 		}
@@ -130,49 +116,8 @@ namespace UnityEngine
 
 	public enum SystemLanguage
 	{
-		Afrikaans = 0,
-		Arabic = 1,
-		Basque = 2,
-		Belarusian = 3,
-		Bulgarian = 4,
-		Catalan = 5,
-		Chinese = 6,
-		Czech = 7,
-		Danish = 8,
-		Dutch = 9,
 		English = 10,
-		Estonian = 11,
-		Faroese = 12,
-		Finnish = 13,
-		French = 14,
-		German = 15,
-		Greek = 16,
-		Hebrew = 17,
-		Hugarian = 18,
-		Icelandic = 19,
-		Indonesian = 20,
-		Italian = 21,
-		Japanese = 22,
 		Korean = 23,
-		Latvian = 24,
-		Lithuanian = 25,
-		Norwegian = 26,
-		Polish = 27,
-		Portuguese = 28,
-		Romanian = 29,
-		Russian = 30,
-		SerboCroatian = 31,
-		Slovak = 32,
-		Slovenian = 33,
-		Spanish = 34,
-		Swedish = 35,
-		Thai = 36,
-		Turkish = 37,
-		Ukrainian = 38,
-		Vietnamese = 39,
-		ChineseSimplified = 40,
-		ChineseTraditional = 41,
-		Unknown = 42,
-		Hungarian = 18
+		Unknown = 42
 	}
 }

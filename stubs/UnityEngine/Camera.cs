@@ -52,7 +52,7 @@ namespace UnityEngine
 		float TargetWidth { get { return m_TargetTexture != null ? m_TargetTexture.width : Screen.width; } }
 		float TargetHeight { get { return m_TargetTexture != null ? m_TargetTexture.height : Screen.height; } }
 
-		public Rect pixelRect
+		Rect pixelRect
 		{
 			get
 			{
@@ -84,7 +84,7 @@ namespace UnityEngine
 		}
 
 		// Enabled cameras on active objects, by depth.
-		public static Camera[] allCameras
+		static Camera[] allCameras
 		{
 			get
 			{
@@ -134,7 +134,7 @@ namespace UnityEngine
 			return transform.position + transform.rotation * local;
 		}
 
-		public Vector3 WorldToViewportPoint(Vector3 position)
+		Vector3 WorldToViewportPoint(Vector3 position)
 		{
 			Vector3 c = ToCameraSpace(position);
 			float hh = HalfHeight(c.z);
@@ -142,20 +142,20 @@ namespace UnityEngine
 			return new Vector3((c.x / hw + 1f) * 0.5f, (c.y / hh + 1f) * 0.5f, c.z);
 		}
 
-		public Vector3 ViewportToWorldPoint(Vector3 position)
+		Vector3 ViewportToWorldPoint(Vector3 position)
 		{
 			float hh = HalfHeight(position.z);
 			float hw = hh * aspect;
 			return FromCameraSpace(new Vector3((position.x * 2f - 1f) * hw, (position.y * 2f - 1f) * hh, position.z));
 		}
 
-		public Vector3 ScreenToViewportPoint(Vector3 position)
+		Vector3 ScreenToViewportPoint(Vector3 position)
 		{
 			Rect p = pixelRect;
 			return new Vector3((position.x - p.x) / p.width, (position.y - p.y) / p.height, position.z);
 		}
 
-		public Vector3 ViewportToScreenPoint(Vector3 position)
+		Vector3 ViewportToScreenPoint(Vector3 position)
 		{
 			Rect p = pixelRect;
 			return new Vector3(p.x + position.x * p.width, p.y + position.y * p.height, position.z);
@@ -173,7 +173,7 @@ namespace UnityEngine
 			return ViewportToWorldPoint(ScreenToViewportPoint(position));
 		}
 
-		public Ray ViewportPointToRay(Vector3 position)
+		Ray ViewportPointToRay(Vector3 position)
 		{
 			Vector3 origin = ViewportToWorldPoint(new Vector3(position.x, position.y, m_NearClipPlane));
 			if (m_Orthographic)

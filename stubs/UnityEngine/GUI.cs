@@ -32,20 +32,11 @@ namespace UnityEngine
 		}
 
 		public static Color color { get; set; }
-		public static Color backgroundColor { get; set; }
-		public static Color contentColor { get; set; }
 		public static bool enabled { get; set; }
-		public static bool changed { get; set; }
-		public static int depth { get; set; }
-		public static Matrix4x4 matrix { get; set; }
 
 		static GUI()
 		{
-			color = Color.white;
-			backgroundColor = Color.white;
-			contentColor = Color.white;
-			enabled = true;
-			matrix = Matrix4x4.identity;
+			BeginPass();
 		}
 
 		// Called by Event.BeginOnGUI / EndOnGUI around each OnGUI pass.
@@ -53,12 +44,8 @@ namespace UnityEngine
 		{
 			s_NextControlId = 0;
 			s_NextControlName = null;
-			changed = false;
 			color = Color.white;
-			backgroundColor = Color.white;
-			contentColor = Color.white;
 			enabled = true;
-			matrix = Matrix4x4.identity;
 		}
 
 		internal static void EndPass()
@@ -107,12 +94,7 @@ namespace UnityEngine
 
 		internal static bool Flip(bool value, GUIContent content)
 		{
-			if (Clicked(content))
-			{
-				changed = true;
-				return !value;
-			}
-			return value;
+			return Clicked(content) ? !value : value;
 		}
 
 		// The typed text goes into the focused field; an aimed field takes the focus first.
@@ -154,7 +136,6 @@ namespace UnityEngine
 				result = result.Substring(0, maxLength);
 			if (result != text)
 			{
-				changed = true;
 				editor.text = result;
 				editor.MoveTextEnd();
 			}

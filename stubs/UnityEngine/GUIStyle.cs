@@ -6,29 +6,14 @@ namespace UnityEngine
 	{
 		public string name = "";
 		public GUIStyleState normal = new GUIStyleState();
-		public GUIStyleState hover = new GUIStyleState();
 		public GUIStyleState active = new GUIStyleState();
-		public GUIStyleState focused = new GUIStyleState();
-		public GUIStyleState onNormal = new GUIStyleState();
-		public GUIStyleState onHover = new GUIStyleState();
-		public GUIStyleState onActive = new GUIStyleState();
-		public GUIStyleState onFocused = new GUIStyleState();
 		public RectOffset padding = new RectOffset();
-		public RectOffset margin = new RectOffset();
-		public Font font;
 		public int fontSize;
 		public FontStyle fontStyle;
 		public TextAnchor alignment;
 		public bool wordWrap;
-		public bool richText;
 		public TextClipping clipping;
 		public ImagePosition imagePosition;
-		public float fixedWidth;
-		public float fixedHeight;
-		public bool stretchWidth;
-		public bool stretchHeight;
-
-		public static GUIStyle none { get { return new GUIStyle(); } }
 
 		public GUIStyle()
 		{
@@ -38,27 +23,14 @@ namespace UnityEngine
 		{
 			name = other.name;
 			normal = other.normal.Copy();
-			hover = other.hover.Copy();
 			active = other.active.Copy();
-			focused = other.focused.Copy();
-			onNormal = other.onNormal.Copy();
-			onHover = other.onHover.Copy();
-			onActive = other.onActive.Copy();
-			onFocused = other.onFocused.Copy();
 			padding = other.padding.Copy();
-			margin = other.margin.Copy();
-			font = other.font;
 			fontSize = other.fontSize;
 			fontStyle = other.fontStyle;
 			alignment = other.alignment;
 			wordWrap = other.wordWrap;
-			richText = other.richText;
 			clipping = other.clipping;
 			imagePosition = other.imagePosition;
-			fixedWidth = other.fixedWidth;
-			fixedHeight = other.fixedHeight;
-			stretchWidth = other.stretchWidth;
-			stretchHeight = other.stretchHeight;
 		}
 
 		// 0 means the default font size, 13 as in Unity's default skin.

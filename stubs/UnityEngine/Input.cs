@@ -14,8 +14,6 @@ namespace UnityEngine
 		// "Mouse ScrollWheel" per wheel notch, as Unity on Windows.
 		internal const float ScrollAxisScale = 0.1f;
 
-		static readonly string[] s_DefaultAxes = { "Horizontal", "Vertical", "Fire1", "Fire2", "Fire3", "Jump", "Mouse X", "Mouse Y", "Mouse ScrollWheel", "Submit", "Cancel" };
-
 		internal static HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
 		internal static HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
 		internal static HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
@@ -62,9 +60,7 @@ namespace UnityEngine
 				case "Mouse Y": return (s_MousePosition.y - s_LastFrameMousePosition.y) * MouseAxisScale;
 				case "Mouse ScrollWheel": return s_Scroll * ScrollAxisScale;
 			}
-			if (Array.IndexOf(s_DefaultAxes, axisName) < 0)
-				throw new ArgumentException("Input Axis " + axisName + " is not setup.");
-			return 0f;
+			throw new ArgumentException("Input Axis " + axisName + " is not setup.");
 		}
 
 		// Stand-in only: called by PlayerLoop at the end of each frame. Clears the Down/Up states,

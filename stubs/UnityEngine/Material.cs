@@ -1,15 +1,12 @@
-// Stand-in of the Unity engine: Material, a shader and its named properties.
-using System.Collections.Generic;
+// Stand-in of the Unity engine: Material, a shader and its colour.
 
 namespace UnityEngine
 {
 	public class Material : Object
 	{
-		Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
-
 		public Material(Shader shader)
 		{
-			m_Colors["_Color"] = Color.white;
+			color = Color.white;
 		}
 
 		// A material from shader source text; the source is not compiled.
@@ -17,15 +14,7 @@ namespace UnityEngine
 		{
 		}
 
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-
-		public void SetColor(string propertyName, Color color) { m_Colors[propertyName] = color; }
-
-		public Color GetColor(string propertyName)
-		{
-			Color c;
-			return m_Colors.TryGetValue(propertyName, out c) ? c : Color.clear;
-		}
+		public Color color { get; set; }
 
 		// Nothing is drawn; the pass is always there.
 		public bool SetPass(int pass) { return true; }

@@ -9,13 +9,6 @@ namespace UnityEngine
 		internal bool m_Started;
 		internal bool m_StartQueued;
 
-		public bool useGUILayout { get; set; }
-
-		public MonoBehaviour()
-		{
-			useGUILayout = true;
-		}
-
 		internal override void OnActivated()
 		{
 			if (!m_Awoken)

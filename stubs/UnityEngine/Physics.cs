@@ -36,7 +36,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
+		static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
 		{
 			List<RaycastHit> hits = new List<RaycastHit>();
 			foreach (Collider c in ActiveColliders())
@@ -59,8 +59,8 @@ namespace UnityEngine
 		}
 
 		// Stand-in only, called by PlayerLoop once a frame: colliders whose world bounds overlap,
-		// one of them a trigger, get OnTriggerEnter (first time), OnTriggerStay (every call) and
-		// OnTriggerExit (once they part, or one is disabled, deactivated or destroyed).
+		// one of them a trigger, get OnTriggerStay (every call) and OnTriggerExit (once they part,
+		// or one is disabled, deactivated or destroyed).
 		public static void SimulateTriggers()
 		{
 			List<Collider> colliders = ActiveColliders();
@@ -91,11 +91,7 @@ namespace UnityEngine
 					Send("OnTriggerExit", pair.Value[0], pair.Value[1]);
 			}
 			foreach (KeyValuePair<long, Collider[]> pair in contacts)
-			{
-				if (!previous.ContainsKey(pair.Key))
-					Send("OnTriggerEnter", pair.Value[0], pair.Value[1]);
 				Send("OnTriggerStay", pair.Value[0], pair.Value[1]);
-			}
 		}
 
 		static long Key(Collider a, Collider b)

@@ -5,9 +5,8 @@ namespace UnityEngine
 	public class TextEditor
 	{
 		public GUIContent content = new GUIContent();
-		public GUIStyle style = GUIStyle.none;
+		public GUIStyle style = new GUIStyle();
 		public int pos;
-		public int selectPos;
 
 		public string text
 		{
@@ -35,7 +34,6 @@ namespace UnityEngine
 		public void MoveTextEnd()
 		{
 			pos = (content.text ?? "").Length;
-			selectPos = pos;
 		}
 	}
 }

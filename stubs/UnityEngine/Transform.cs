@@ -82,7 +82,7 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform parent, bool worldPositionStays)
+		void SetParent(Transform parent, bool worldPositionStays)
 		{
 			if (ReferenceEquals(parent, m_Parent))
 				return;
@@ -175,7 +175,7 @@ namespace UnityEngine
 			return new Vector3(Div(p.x, m_LocalScale.x), Div(p.y, m_LocalScale.y), Div(p.z, m_LocalScale.z));
 		}
 
-		public Vector3 TransformDirection(Vector3 direction)
+		Vector3 TransformDirection(Vector3 direction)
 		{
 			return rotation * direction;
 		}
