@@ -85,8 +85,8 @@ public class BaseObject : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A hidden object draws nothing, cannot be hit (collider off, Ignore Raycast layer) and
-	/// tells its other components through VisibleChanged.
+	/// A hidden object draws nothing, cannot be hit (collider off) and tells its other components
+	/// through VisibleChanged.
 	/// </summary>
 	public bool visible
 	{
@@ -103,7 +103,6 @@ public class BaseObject : MonoBehaviour
 			{
 				collider.enabled = value;
 			}
-			gameObject.layer = value ? _layer : LayerMask.NameToLayer("Ignore Raycast");
 
 			SendMessage("VisibleChanged", SendMessageOptions.DontRequireReceiver);
 		}

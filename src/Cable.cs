@@ -88,9 +88,9 @@ public class Cable : BaseComponent
 	}
 
 	/// <summary>
-	/// Loads from the assigned TextAsset. A failure is logged, not thrown.
+	/// Reads the assigned TextAsset and hands the document to use. A failure is logged, not thrown.
 	/// </summary>
-	public void Load(LoadOption option)
+	void _FromAsset(Action<XmlDocument> use)
 	{
 		if (xml == null)
 			return;
@@ -100,13 +100,21 @@ public class Cable : BaseComponent
 		{
 			StringReader sr = new StringReader(xml.text);
 			xmldoc.Load(XmlReader.Create(sr));
-			Load(xmldoc, option);
+			use(xmldoc);
 		}
 		catch (Exception e)
 		{
 			Debug.LogError("Failed to load from asset!");
 			Debug.LogError(e.Message);
 		}
+	}
+
+	/// <summary>
+	/// Loads from the assigned TextAsset.
+	/// </summary>
+	public void Load(LoadOption option)
+	{
+		_FromAsset(xmldoc => Load(xmldoc, option));
 	}
 
 	/// <summary>
@@ -233,21 +241,7 @@ public class Cable : BaseComponent
 	/// </summary>
 	public void Change(LoadOption option)
 	{
-		if (xml == null)
-			return;
-
-		XmlDocument xmldoc = new XmlDocument();
-		try
-		{
-			StringReader sr = new StringReader(xml.text);
-			xmldoc.Load(XmlReader.Create(sr));
-			Change(xmldoc, option);
-		}
-		catch (Exception e)
-		{
-			Debug.LogError("Failed to load from asset!");
-			Debug.LogError(e.Message);
-		}
+		_FromAsset(xmldoc => Change(xmldoc, option));
 	}
 
 	public void Change(XmlDocument xmldoc, LoadOption option)

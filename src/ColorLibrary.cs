@@ -14,10 +14,6 @@ public class ColorLibrary : SingletonBase<ColorLibrary>
 		public string key;
 		public Color color;
 
-		public ColorRef()
-		{
-		}
-
 		public ColorRef(string key, Color color)
 		{
 			this.key = key;

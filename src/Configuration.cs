@@ -12,7 +12,6 @@ public static class Configuration
 	const string FileName = "Configuration.txt";
 
 	static Dictionary<string, string> _values;
-	static string _valuesPath;
 
 	static string _FilePath
 	{
@@ -20,16 +19,15 @@ public static class Configuration
 	}
 
 	/// <summary>
-	/// Read once, on first use (again when the settings folder changes). Lines without '=' are skipped.
+	/// Read once, on first use. Lines without '=' are skipped.
 	/// </summary>
 	static Dictionary<string, string> _Values
 	{
 		get
 		{
-			if (_values == null || _valuesPath != _FilePath)
+			if (_values == null)
 			{
 				_values = new Dictionary<string, string>();
-				_valuesPath = _FilePath;
 
 				if (File.Exists(_FilePath))
 				{
@@ -62,12 +60,11 @@ public static class Configuration
 	}
 
 	/// <summary>
-	/// Stores the value and rewrites the settings file. Line breaks in the value are dropped, since
-	/// the file holds one setting a line; null is stored as empty.
+	/// Stores the value and rewrites the settings file; null is stored as empty.
 	/// </summary>
 	public static void SetValue(string key, string value)
 	{
-		_Values[key] = value == null ? string.Empty : value.Replace("\r", string.Empty).Replace("\n", string.Empty);
+		_Values[key] = value ?? string.Empty;
 
 		StringBuilder sb = new StringBuilder();
 		foreach (var pair in _Values)

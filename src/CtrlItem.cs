@@ -13,10 +13,6 @@ public class CtrlItem
 	public int minValue;
 	public int maxValue;
 
-	public CtrlItem()
-	{
-	}
-
 	public CtrlItem(int address, string name, int initValue, int minValue, int maxValue)
 	{
 		this.address = address;

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -25,27 +24,9 @@ public class CtrlTable : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Orders the items by address and keeps each default value inside its min..max range
-	/// (an item whose min is above its max has no range).
+	/// Called by Part after loading; the items stay as the definition gives them.
 	/// </summary>
 	public void RefreshTable()
 	{
-		Array.Sort(items, delegate(CtrlItem a, CtrlItem b) { return a.address.CompareTo(b.address); });
-
-		foreach (CtrlItem item in items)
-		{
-			if (item.minValue > item.maxValue)
-			{
-				continue;
-			}
-			if (item.initValue < item.minValue)
-			{
-				item.initValue = item.minValue;
-			}
-			if (item.initValue > item.maxValue)
-			{
-				item.initValue = item.maxValue;
-			}
-		}
 	}
 }

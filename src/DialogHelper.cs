@@ -18,50 +18,7 @@ public static class DialogHelper
 	public static void OpenOpenFileDialog(ref string initialDirectory, ref string fileName, ref string selectedExtension,
 		Action<string> onOK, Action<string> onCancel, Action onFail, params string[] extensions)
 	{
-		try
-		{
-			System.Windows.Forms.Application.EnableVisualStyles();
-
-			using (OpenFileDialog ofd = new OpenFileDialog())
-			{
-				if (!string.IsNullOrEmpty(initialDirectory))
-				{
-					ofd.InitialDirectory = initialDirectory;
-				}
-
-				ofd.Filter = _Filter(extensions);
-				ofd.FilterIndex = extensions.Length;
-				ofd.DefaultExt = extensions[0];
-				ofd.ValidateNames = true;
-				ofd.SupportMultiDottedExtensions = false;
-				ofd.AutoUpgradeEnabled = true;
-				ofd.AddExtension = false;
-
-				if (ofd.ShowDialog() == DialogResult.OK)
-				{
-					_Chosen(ofd.FileName, ofd.FilterIndex, extensions, ref initialDirectory, ref fileName, ref selectedExtension);
-					if (onOK != null)
-					{
-						onOK(ofd.FileName);
-					}
-				}
-				else
-				{
-					if (onCancel != null)
-					{
-						onCancel(ofd.FileName);
-					}
-				}
-			}
-		}
-		catch (Exception e)
-		{
-			Debug.LogError(e);
-			if (onFail != null)
-			{
-				onFail();
-			}
-		}
+		_Show(false, ref initialDirectory, ref fileName, ref selectedExtension, onOK, onCancel, onFail, extensions);
 	}
 
 	/// <summary>
@@ -71,45 +28,63 @@ public static class DialogHelper
 	public static void OpenSaveFileDialog(ref string initialDirectory, ref string fileName, ref string selectedExtension,
 		Action<string> onOK, Action<string> onCancel, Action onFail, params string[] extensions)
 	{
+		_Show(true, ref initialDirectory, ref fileName, ref selectedExtension, onOK, onCancel, onFail, extensions);
+	}
+
+	static void _Show(bool save, ref string initialDirectory, ref string fileName, ref string selectedExtension,
+		Action<string> onOK, Action<string> onCancel, Action onFail, string[] extensions)
+	{
 		try
 		{
 			System.Windows.Forms.Application.EnableVisualStyles();
 
-			using (SaveFileDialog sfd = new SaveFileDialog())
+			using (FileDialog dialog = save ? (FileDialog)new SaveFileDialog() : new OpenFileDialog())
 			{
 				if (!string.IsNullOrEmpty(initialDirectory))
 				{
-					sfd.InitialDirectory = initialDirectory;
+					dialog.InitialDirectory = initialDirectory;
 				}
 
-				if (string.IsNullOrEmpty(fileName))
+				if (save)
 				{
-					sfd.FileName = "NewRobot." + extensions[0];
+					if (string.IsNullOrEmpty(fileName))
+					{
+						dialog.FileName = "NewRobot." + extensions[0];
+					}
+					else
+					{
+						dialog.FileName = fileName + "." + extensions[0];
+					}
+				}
+
+				dialog.Filter = _Filter(extensions);
+				dialog.FilterIndex = save ? 1 : extensions.Length;
+				dialog.DefaultExt = extensions[0];
+				dialog.AddExtension = save;
+				if (save)
+				{
+					((SaveFileDialog)dialog).OverwritePrompt = false;
 				}
 				else
 				{
-					sfd.FileName = fileName + "." + extensions[0];
+					dialog.ValidateNames = true;
+					dialog.SupportMultiDottedExtensions = false;
+					dialog.AutoUpgradeEnabled = true;
 				}
 
-				sfd.Filter = _Filter(extensions);
-				sfd.FilterIndex = 1;
-				sfd.DefaultExt = extensions[0];
-				sfd.AddExtension = true;
-				sfd.OverwritePrompt = false;
-
-				if (sfd.ShowDialog() == DialogResult.OK)
+				if (dialog.ShowDialog() == DialogResult.OK)
 				{
-					_Chosen(sfd.FileName, sfd.FilterIndex, extensions, ref initialDirectory, ref fileName, ref selectedExtension);
+					_Chosen(dialog.FileName, dialog.FilterIndex, extensions, ref initialDirectory, ref fileName, ref selectedExtension);
 					if (onOK != null)
 					{
-						onOK(sfd.FileName);
+						onOK(dialog.FileName);
 					}
 				}
 				else
 				{
 					if (onCancel != null)
 					{
-						onCancel(sfd.FileName);
+						onCancel(dialog.FileName);
 					}
 				}
 			}

@@ -19,14 +19,6 @@ public class Localization : SingletonBase<Localization>
 	{
 		{ "en", "English" },
 		{ "ko", "Korean" },
-		{ "ja", "Japanese" },
-		{ "zh", "Chinese" },
-		{ "de", "German" },
-		{ "fr", "French" },
-		{ "es", "Spanish" },
-		{ "it", "Italian" },
-		{ "pt", "Portuguese" },
-		{ "ru", "Russian" },
 	};
 
 	/// <summary>

@@ -2,18 +2,14 @@ using UnityEngine;
 
 /// <summary>
 /// Angle picker of the hinge window. Dragging across it changes Degree by degreePerPixel for each
-/// screen pixel, within minDegree..maxDegree; the thumb turns to the angle and onChange is told.
-/// Setting Degree from code moves the thumb only; UpdateLabel shows the value.
+/// screen pixel, and the thumb turns to the angle. Setting Degree from code moves the thumb only;
+/// UpdateLabel shows the value.
 /// </summary>
 public class UIAngleSlider : MonoBehaviour
 {
 	public UILabel label;
 	public Transform thumb;
-	public float minDegree = -180f;
-	public float maxDegree = 180f;
 	public float degreePerPixel = 0.5f;
-
-	public AngleSliderEvent onChange;
 
 	float _degree;
 
@@ -25,7 +21,7 @@ public class UIAngleSlider : MonoBehaviour
 		}
 		set
 		{
-			_degree = Mathf.Clamp(value, minDegree, maxDegree);
+			_degree = value;
 
 			if (thumb != null)
 			{
@@ -54,10 +50,5 @@ public class UIAngleSlider : MonoBehaviour
 
 		Degree = _degree + delta.x * degreePerPixel;
 		UpdateLabel();
-
-		if (onChange != null)
-		{
-			onChange(_degree);
-		}
 	}
 }

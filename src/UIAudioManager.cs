@@ -1,19 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays the UI sounds through the scene's AudioSource (found on first use). clips holds one clip
-/// per SoundType, by its number; a missing clip or a missing AudioSource plays nothing.
+/// Plays the UI sounds through the scene's AudioSource (found on first use). clips holds the clips
+/// by number (SoundType, or a button's audioIndex); a missing clip or a missing AudioSource plays
+/// nothing.
 /// </summary>
 public static class UIAudioManager
 {
 	public enum SoundType
 	{
 		Notice,
-		Warning,
-		Click,
-		Toggle,
-		Tab,
-		Item
+		Warning
 	}
 
 	public static AudioSource audioSource;
@@ -25,26 +22,10 @@ public static class UIAudioManager
 	}
 
 	/// <summary>
-	/// The sound follows the kind of button: toggle, tab, list item, else a click.
+	/// A button without an audioIndex of its own plays nothing.
 	/// </summary>
 	public static void PlaySound(UIStateButton button)
 	{
-		if (button is UIToggleButton)
-		{
-			PlaySound(SoundType.Toggle);
-		}
-		else if (button is UITabButton2)
-		{
-			PlaySound(SoundType.Tab);
-		}
-		else if (button is UIItemBase)
-		{
-			PlaySound(SoundType.Item);
-		}
-		else
-		{
-			PlaySound(SoundType.Click);
-		}
 	}
 
 	public static void PlaySound(int index)

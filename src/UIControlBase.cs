@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the UI controls that sit on a background sprite inside a Window. The Unity messages
-/// call the abstract steps; setting refreshNow runs OnRefresh once on the next Update.
+/// call the abstract steps.
 /// </summary>
 [ExecuteInEditMode]
 public abstract class UIControlBase : MonoBehaviour
@@ -13,8 +13,6 @@ public abstract class UIControlBase : MonoBehaviour
 	protected static Vector3 hideSizeVector = new Vector3(0f, 0f, 1f);
 
 	public UISprite background;
-
-	public bool refreshNow;
 
 	Window _window;
 
@@ -67,12 +65,6 @@ public abstract class UIControlBase : MonoBehaviour
 
 	void Update()
 	{
-		if (refreshNow)
-		{
-			refreshNow = false;
-			OnRefresh();
-		}
-
 		OnUpdate();
 	}
 
