@@ -42,20 +42,25 @@ public class OrbitControl : MonoBehaviour
 		// back, so the rebuild below reproduces the same pose.
 		if(_animate)
 		{
-			transform.position = Vector3.Lerp( _startViewPos, _endViewPos, _time );
-			lookAtPos = Vector3.Lerp( _startLookAtPos, _endLookAtPos, _time );					
-			transform.LookAt( lookAtPos );
-			
-			distanceFrom = Vector3.Distance( transform.position, lookAtPos);
-			xAngle = transform.eulerAngles.y;
-			yAngle = transform.eulerAngles.x;
-			
-			yAngle = ClampAngle( yAngle, yMinLimit, yMaxLimit );					
-			// Doubling the step gives an animation of about half a second. The last step is
-			// clamped to t = 1, and the animation ends once that pose is shown.
-			if( _time >= 1.0f )
+			if(_time > 1.0f)
+			{					
 				_animate = false;
-			_time = Mathf.Min( _time + Time.deltaTime * 2, 1.0f );
+			}
+			else
+			{
+				transform.position = Vector3.Lerp( _startViewPos, _endViewPos, _time );
+				lookAtPos = Vector3.Lerp( _startLookAtPos, _endLookAtPos, _time );					
+				transform.LookAt( lookAtPos );
+				
+				distanceFrom = Vector3.Distance( transform.position, lookAtPos);
+				xAngle = transform.eulerAngles.y;
+				yAngle = transform.eulerAngles.x;
+				
+				yAngle = ClampAngle( yAngle, yMinLimit, yMaxLimit );					
+				// Doubling the step gives an animation of about half a second.
+				// The step that would pass t = 1 lands on it, so the end pose is shown before the end.
+				_time = _time < 1.0f && _time + Time.deltaTime * 2 > 1.0f ? 1.0f : _time + Time.deltaTime * 2;
+			}			
 		}
 
 		// Distance stays between three times the near plane and 85% of the far plane, so the
