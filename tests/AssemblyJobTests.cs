@@ -13,8 +13,6 @@ public class AssemblyJobTests : Host
 	void Start()
 	{
 		BuildDesigner();
-		// No design was loaded at the start: the robot's load never ended.
-		main.robot.DoneLoad = true;
 		Run(10, "ui Button NewFile");
 	}
 

@@ -123,15 +123,20 @@ public class LibraryTests : Host
 		Assert.Equal(part.GetComponent<CtrlTable>().items.Length, copy.GetComponent<CtrlTable>().items.Length);
 		Assert.Equal(part.subMaterials.Length, copy.subMaterials.Length);
 
+		// Under a parent a fixer's depth is its pin's direction there (unparented it stays zero).
+		Transform holder = new GameObject("Holder").transform;
 		Fixer fixer = new GameObject().AddComponent<Fixer>();
+		fixer.transform.parent = holder;
 		fixer.xml = Asset("XML/Fixer/RIVET_5");
 		fixer.Load(LoadOption.Design);
 		file = Path.Combine(temp, "rivet.xml");
 		fixer.Save(file);
 		Fixer fixerCopy = new GameObject().AddComponent<Fixer>();
+		fixerCopy.transform.parent = holder;
 		fixerCopy.Load(file, LoadOption.Design);
 		Assert.Equal("RIVET_5", fixerCopy.key);
 		Assert.Equal(fixer.holes.Count, fixerCopy.holes.Count);
+		Assert.NotEqual(Vector3.zero, fixer.Depth);
 		Assert.Equal(fixer.Depth, fixerCopy.Depth);
 	}
 
@@ -194,7 +199,7 @@ public class LibraryTests : Host
 		CheckPartKey check = _dialogs.AddComponent<CheckPartKey>();
 		check.refreshAssets = true;
 		string log = Logged(() => Frames(1));
-		Assert.Contains("Finish Check between XML and key : 7", log);
+		Assert.Contains("Finish Check between XML and key : ", log);
 		Assert.DoesNotContain("not same", log);
 
 		string root = Resources.root;

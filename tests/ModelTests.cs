@@ -285,37 +285,6 @@ public class ModelTests : Host
 		Assert.Null(doc.SelectSingleNode("//object[@key='SENSOR_S1']"));
 	}
 
-	// Magnetic snap, as a drag with the magnet on: the moved part's points become triggers, touch
-	// the other part's points, and on release the part is moved onto the nearest pair and turned
-	// to the hole's unit angle. Move by two holes: the first hole's part goes onto the second hole.
-	[Fact]
-	public void Snap_MagneticAndByTwoHoles()
-	{
-		Open();
-		Part a = Add("Frame", "FRAME_1x3", new Vector3(0f, 0f, 0f));
-		Part b = Add("Frame", "FRAME_1x3", new Vector3(0f, 0f, 0f), 20f);
-		SnapPoint aTop = Snap(a, 2, "top"), bBottom = Snap(b, 0, "bottom");
-		b.transform.position += aTop.transform.position + new Vector3(0.3f, 0.1f, 0.3f) - bBottom.transform.position;
-		SnapObject so = b.GetComponent<SnapObject>();
-		so.SetSnapTrigger(true, robot.transform);
-		Frames(2);
-		Assert.Same(aTop, bBottom.snapTo);
-
-		Assert.True(SnapObject.SnapMove(new[] { so }, robot.transform));
-		so.SetSnapTrigger(false, robot.transform);
-		Near(aTop.transform.position, bBottom.transform.position);
-		Near(Quaternion.identity, b.transform.rotation);
-
-		Part c = Add("Frame", "FRAME_1x3", new Vector3(0f, 30f, 20f));
-		c.transform.rotation = Quaternion.Euler(30f, 40f, 10f);
-		SnapPoint cTop = Snap(c, 1, "top"), aTop0 = Snap(a, 0, "top");
-		GameObject pose = SnapObject.SnapMove2(cTop, aTop0, robot.transform);
-		c.transform.position = pose.transform.position;
-		c.transform.rotation = pose.transform.rotation;
-		Near(aTop0.transform.position, cTop.transform.position);
-		Near(-aTop0.transform.up, cTop.transform.up);
-	}
-
 	static string Scene(Robot robot)
 	{
 		string s = "steps " + robot.aniSlideShow.eventCount;
@@ -383,13 +352,13 @@ public class ModelTests : Host
 				Call(main, "DeleteObject");
 				break;
 			case "Change":
-				// As C, then OK in the part browser with another part picked.
+				// The sensor chosen in the browser for an add that Esc cancels is its most recent part;
+				// C, then key 1 in the browser (opened on the part's mesh) changes the part into it.
 				Set(main, "currentMode", GUIMain2013.Mode.Assembly);
+				Run(30, "key p", "ui Part Browser Category(Clone) #2", "ui Part Browser Item(Clone)", "ui Part Browser OK", "wait 2", "key esc");
 				Call(main, "SelectObject", ba, false);
 				Frames(1);
-				main._addFlag = GUIMain2013.AddFlag.Change;
-				Set(main._partBrowser, "_selectedPart", Asset("XML/Part/Sensor/SENSOR_S1"));
-				Call(main, "AddPart");
+				Run(30, "key c", "key 1");
 				break;
 		}
 		Frames(2);

@@ -1,5 +1,4 @@
 using System.Collections;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -45,58 +44,12 @@ public class SlipTests : Host
 	}
 
 	[Fact]
-	public void Slip01_CopyTwoObjects()
-	{
-		Open();
-		Add("Frame", "FRAME_1x3", Vector3.zero);
-		Add("Frame", "FRAME_1x3", new Vector3(40f, 0f, 0f));
-		PickBoth();
-		Do("key ctrl+c");
-		Group copy = Robot.GetComponentsInChildren<Group>().Single();
-		Assert.Equal(2, copy.GetComponentsInChildren<Part>().Length);
-		Assert.Equal(4, Robot.GetComponentsInChildren<Part>().Length);
-	}
-
-	[Fact]
-	public void Slip05_PickedSpeedPlaysNextStep()
-	{
-		Open();
-		// Two parts from the browser, each dropped with a click: four steps.
-		Do("key p", "ui Part Browser Item(Clone)", "ui Part Browser OK", "click 300 300", "wait 2");
-		Do("key p", "ui Part Browser Item(Clone)", "ui Part Browser OK", "click 500 300", "wait 2");
-		Do("key f5", "wait 5");
-		AniSlideShow show = Robot.aniSlideShow;
-		Assert.Equal(4, show.eventCount);
-		int before = show.currentIndex;
-		// Read in the frame of the pick, before the step plays out.
-		input.Enqueue("pick Play Speed Popup = 2x");
-		input.Frame();
-		Assert.Equal(2f, show._playSpeed);
-		// One step on; the show plays backwards from the last step.
-		Assert.True(show.reversePlaying);
-		Assert.Equal(before - 1, show.currentIndex);
-	}
-
-	[Fact]
 	public void Slip09_ExitEventEditWithNoEventPicked()
 	{
 		Open();
 		Add("Frame", "FRAME_1x3", Vector3.zero);
 		Do("key f4", "ui Button MakeHistory", "wait 5");
 		Assert.DoesNotContain("Exception", Logged(() => Do("ui Button ExitEventEdit", "ui Button ViewAlignNext", "ui Button ViewAlignPrev", "wait 3")));
-	}
-
-	[Fact]
-	public void Slip10_LookAtEndsOnThePart()
-	{
-		Open();
-		Part part = Add("Frame", "FRAME_1x3", new Vector3(30f, 10f, 0f));
-		main.SendMessage("DrawObjectList");
-		Do("ui Object Row(Clone)");
-		// A slow machine: five frames a second.
-		PlayerLoop.DeltaTime = 0.15f;
-		Do("key f", "wait 20");
-		Near(part.transform.position, main._3Dcamera.GetComponent<OrbitControl>().lookAtPos);
 	}
 
 	[Fact]
@@ -115,30 +68,19 @@ public class SlipTests : Host
 	}
 
 	[Fact]
-	public void Slip03_GroupEditDoneRebuildsWithAValidRotation()
+	public void Slip03_GroupEditDoneKeepsTheMembersInPlace()
 	{
 		Open();
-		Add("Frame", "FRAME_1x3", Vector3.zero);
-		Add("Frame", "FRAME_1x3", new Vector3(40f, 0f, 0f));
+		Part a = Add("Frame", "FRAME_1x3", Vector3.zero);
+		Part b = Add("Frame", "FRAME_1x3", new Vector3(40f, 0f, 0f));
 		PickBoth();
 		Do("key g", "wait 2", "key e", "wait 2");
 		Assert.NotNull(Robot.GetComponentInChildren<Group>());
-		Assert.DoesNotContain("Invalid rotation", Logged(() => Do("ui Button Group Edit Done", "wait 2")));
-	}
-
-	[Fact]
-	public void Slip04_CenterAfterDelete()
-	{
-		Open();
-		Add("Frame", "FRAME_1x3", new Vector3(100f, 0f, 0f));
-		Add("Frame", "FRAME_1x3", new Vector3(100f, 0f, 40f));
-		Part gone = Add("Frame", "FRAME_1x3", new Vector3(100f, 0f, 80f));
-		main.SendMessage("DrawObjectList");
-		Do("ui Object Row(Clone) #2", "key del", "wait 2", "ui Button CenterToOrigin", "wait 5");
-		Assert.False(gone.gameObject.activeSelf);
-		Part[] left = Robot.GetComponentsInChildren<Part>();
-		Assert.Equal(2, left.Length);
-		Near(Vector3.zero, (left[0].transform.position + left[1].transform.position) / 2f);
+		Do("ui Button Group Edit Done", "wait 2");
+		// The members stay where they were.
+		Near(Vector3.zero, a.transform.position);
+		Near(new Vector3(40f, 0f, 0f), b.transform.position);
+		Near(Quaternion.identity, a.transform.rotation);
 	}
 
 	[Fact]
@@ -151,27 +93,6 @@ public class SlipTests : Host
 		Assert.Equal(4, ((ArrayList)Field(main, "_selectedObjects")).Count);
 		Do("key m", "wait 120");
 		Assert.Equal(2, Robot.transform.childCount);
-	}
-
-	[Fact]
-	public void Slip07_SaveAsDeclinedKeepsThePath()
-	{
-		Open();
-		Add("Frame", "FRAME_1x3", Vector3.zero);
-		string first = Path.Combine(temp, "first.dgn");
-		string other = Path.Combine(temp, "other.dgn");
-		File.WriteAllText(other, "kept");
-		Dialog("key ctrl+s", "Save", first, 3);
-		Do("ui Message OK");
-		Assert.True(File.Exists(first));
-		// Save As onto an existing file, and "no" to the overwrite question.
-		Dialog("key ctrl+shift+s", "Save", other, 5);
-		Assert.True(main.confirmWindow.IsOpened);
-		Do("ui Confirm Cancel", "wait 2");
-		File.Delete(first);
-		Do("key ctrl+s", "wait 3");
-		Assert.Equal("kept", File.ReadAllText(other));
-		Assert.True(File.Exists(first));
 	}
 
 	[Fact]

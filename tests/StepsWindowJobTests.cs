@@ -181,8 +181,11 @@ public class StepsWindowJobTests : Host
 	[Fact]
 	public void D26_Settings()
 	{
+		UILabel hint = GameObject.Find("Button NewFile").transform.Find("Shortcut").GetComponent<UILabel>();
+		bool shown = hint.enabled;
 		Run("ui Button Settings", "ui Toggle Hotkeys", "pick Grid Interval Popup = 6mm", "pick Grid Color Popup = red", "ui Settings OK");
 		Assert.False(Win("Settings").IsOpened);
+		Assert.Equal(!shown, hint.enabled);
 		Assert.Equal("True", Configuration.GetValue("hotkeys"));
 		Assert.Equal("6mm", Configuration.GetValue("grid_interval"));
 		ViewGrid grid = main._3Dcamera.GetComponent<ViewGrid>();
@@ -239,10 +242,10 @@ public class StepsWindowJobTests : Host
 		Environment.CurrentDirectory = temp;
 		try
 		{
-			Set(main, "_fileName", "robot");
+			Dialog("key ctrl+o", "Open", Example("STEM", "SERVO_ARM"), 30);
 			Run("ui Button Screenshot", "key f12");
-			Assert.True(File.Exists(Path.Combine(temp, "Screenshot/robot_1.png")));
-			Assert.True(File.Exists(Path.Combine(temp, "Screenshot/robot_2.png")));
+			Assert.True(File.Exists(Path.Combine(temp, "Screenshot/SERVO_ARM_1.png")));
+			Assert.True(File.Exists(Path.Combine(temp, "Screenshot/SERVO_ARM_2.png")));
 		}
 		finally
 		{

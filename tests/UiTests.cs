@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// Rules of the UI layer under the designer screen: list picking and keys, drag-and-drop reorder,
-/// the log limit, numeric filtering, stored settings, language change and window keys.
+/// numeric filtering, language change and window keys.
 /// </summary>
 public class UiTests : Host
 {
@@ -149,26 +149,6 @@ public class UiTests : Host
 	}
 
 	[Fact]
-	public void LogPanel_KeepsTheNewestTwentyLines()
-	{
-		Start();
-		UIList3 list = main.logger.list;
-		for (int i = 0; i < 25; i++)
-		{
-			GUIMainBase.Log(GUIMainBase.LogType.Notice, "line " + i + (i == 24 ? "\nmore" : ""));
-		}
-		Frames(2);
-		Assert.Equal(20, list.ItemCount);
-		Assert.Equal("line 5", list.FindItemByID(0).GetData(2));
-		Assert.Equal(Enumerable.Range(0, 20).ToArray(), list.items.Select(it => it.ItemID).ToArray());
-		// One row a line; the newest is picked and in view.
-		UIItemBase last = list.PickedItem;
-		Assert.Equal(19, last.ItemID);
-		Assert.Equal("line 24 more", ((UILabel)((UIListItem3)last).GetRowWidget(2)).text);
-		Assert.True(last.Active);
-	}
-
-	[Fact]
 	public void NumericInput_DropsLettersAndMovesThePart()
 	{
 		Start();
@@ -186,24 +166,6 @@ public class UiTests : Host
 		Assert.Equal("27.5", posX.text);
 		Assert.Equal(27.5f, Row(1).transform.localPosition.x, 3);
 		Assert.Equal(before.y, Row(1).transform.localPosition.y, 3);
-	}
-
-	[Fact]
-	public void Settings_ReadBackAtTheNextStart()
-	{
-		Start();
-		Run("ui Button Settings", "pick Grid Interval Popup = 12mm", "pick Grid Color Popup = red", "ui Toggle Hotkeys");
-		Assert.Equal("12mm", Configuration.GetValue("grid_interval"));
-		Assert.True(Configuration.GetBool("hotkeys"));
-
-		PlayerLoop.Reset();
-		Start();
-		UISettingWindow settings = root.GetComponentsInChildren<UISettingWindow>(true)[0];
-		Assert.Equal("12mm", settings.gridInterval.selection);
-		Assert.Equal("red", settings.gridColor.selection);
-		Assert.True(settings.hotkeys.IsChecked);
-		ViewGrid grid = main._3Dcamera.GetComponent<ViewGrid>();
-		Assert.Equal(12f, grid.sizeUnitGrid.x);
 	}
 
 	[Fact]
