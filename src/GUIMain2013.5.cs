@@ -421,6 +421,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 
                 Edited = true;
                 _eventEdited = false;
+                DrawEventList();
             }
         }
     }

@@ -339,7 +339,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 			if (_main == null)
 			{
 				// FindObjectOfType returns null when no GUIMain2013 is in the scene; the error is
-				// logged, but the OnInitialized call below still runs on that null reference.
+				// logged and null is returned.
 				_main = FindObjectOfType(typeof(GUIMain2013)) as GUIMain2013;
 				if (_main == null)
 				{
@@ -347,7 +347,8 @@ public partial class GUIMain2013 : GUIMainMiddle
 				}
 				// OnInitialized runs only on the first lookup, while the cached _main is null;
 				// later accesses return the cached instance without initializing again.
-				_main.OnInitialized();
+				else
+					_main.OnInitialized();
 			}
 			return _main;
 		}
@@ -729,6 +730,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 			RenderTexture.active = null;
 			UnityEngine.Object.Destroy(renderTexture);
 			byte[] bytes = texture2D.EncodeToPNG();
+			UnityEngine.Object.Destroy(texture2D);
 			if (Application.isEditor)
 			{
 				File.WriteAllBytes(path, bytes);

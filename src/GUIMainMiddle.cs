@@ -98,9 +98,9 @@ public class GUIMainMiddle : GUIMainBase
         _screenPos = Input.mousePosition;
         // Mouse Y is flipped to GUI space (origin at the top) to match _dragRect in OnGUI.
         _screenPos.y = Screen.height - _screenPos.y;
-        // While any modal or listed window is open, mouse handling stops completely, including
-        // ending a drag.
-        if (!WindowsOpenCheck())
+        // While any modal or listed window is open, mouse handling stops, except the release that
+        // ends a drag.
+        if (!WindowsOpenCheck() || _mouseDrag && (Input.GetMouseButtonUp(0) || Input.GetMouseButtonUp(1)))
         {
             if (_mouseDrag)
             {

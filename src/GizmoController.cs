@@ -657,12 +657,10 @@ public class GizmoController : MonoBehaviour
                     else
                     {
                         // 하나의 물체만 선택했을 경우만 적용
-                        if (_movableObjects.Count > 1)
+                        if (_movableObjects.Count != 1)
                         {
                             return;
                         }
-                        // Throws when the list is empty, since index 0 is read without a count
-                        // check.
                         BaseObject bo = (BaseObject)_movableObjects[0];
                         transform.rotation = bo.transform.rotation;
                     }

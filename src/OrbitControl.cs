@@ -88,7 +88,8 @@ public class OrbitControl : MonoBehaviour
 	public void AnimateReset( Vector3 view, Vector3 lookAt)
 	{
 		// Animation always starts from the current pose, so a second call mid-animation continues
-		// smoothly.
+		// smoothly. That pose already holds the pan offset, so the offset is cleared.
+		ResetOffset();
 		_startViewPos = transform.position;
 		_startLookAtPos = lookAtPos;
 

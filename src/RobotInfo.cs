@@ -110,7 +110,7 @@ public class RobotInfo : SingletonBase<RobotInfo>
 				localize.Localize();
 			}
 		}
-		else
+		else if (_InputLabel != null)
 		{
 			_InputLabel.text = "@no_text";
 
@@ -134,7 +134,7 @@ public class RobotInfo : SingletonBase<RobotInfo>
 	protected override void OnUpdate ()
 	{
 		// Clears the prompt once the name editor gets focus.
-		if (UITextEditor2.FocusedTextEditor == _nameEditor &&
+		if (UITextEditor2.FocusedTextEditor == _nameEditor && _InputLabel != null &&
 		    !string.IsNullOrEmpty (_InputLabel.text))
 		{
 			_InputLabel.text = "@no_text";

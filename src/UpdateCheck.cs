@@ -62,6 +62,7 @@ public class UpdateCheck : SingletonBase<UpdateCheck>
 			process.WaitForExit();
 			
 			int exitCode = process.ExitCode;
+			process.Dispose();
 			Debug.Log ("ExitCode : " + exitCode);
 			
 			// An exit code outside the enum range gives an unnamed enum value.
@@ -70,6 +71,7 @@ public class UpdateCheck : SingletonBase<UpdateCheck>
 		catch(Exception e)
 		{
 			Debug.Log (e);
+			_update = UpdateCondition.Error;
 		}
 	}
 

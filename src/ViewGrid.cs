@@ -96,8 +96,8 @@ public class ViewGrid : MonoBehaviour
 		bottomOfGrid = 0.0f;
 		if(targetOfGrid == null) return;
 
-		// Starts at zero, so the result never lies above the target's own position.
-		float minY = 0.0f;
+		// Starts at the target's own height, so the result never lies above the target's position.
+		float minY = targetOfGrid.transform.position.y;
 		
 		MeshFilter[] meshFilters = targetOfGrid.GetComponentsInChildren<MeshFilter>();
 		foreach(MeshFilter mf in meshFilters)
@@ -110,8 +110,8 @@ public class ViewGrid : MonoBehaviour
 			}
 		}
 		
-		// Adds the target's y to a world-space minimum.
-		bottomOfGrid = targetOfGrid.transform.position.y + minY;	
+		// The minimum is already in world space.
+		bottomOfGrid = minY;	
 	}
 
 	public void SetGridInterval(string a_interval)

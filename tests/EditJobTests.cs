@@ -55,6 +55,9 @@ public class EditJobTests : Host
 		Assert.False(main.gizmo.visible);
 		Run(2, "drag 0 300 300 700 500");
 		Assert.Equal(2, Selected.Count);
+		// A release while a window opened during the drag is up ends the drag: the next click picks.
+		Run(2, "mouse 100 700", "down 0", "mouse 120 690", "key p", "up 0", "key esc", Click(0));
+		Assert.Equal(new object[] { Part(0).GetComponent<BaseObject>() }, Selected.ToArray());
 		Run(2, "ui Object Row(Clone) #1");
 		Assert.Equal(new object[] { Part(1).GetComponent<BaseObject>() }, Selected.ToArray());
 		// Ctrl on a hole selects its mate (the other side) and keeps the clicked side co-selected.
@@ -226,7 +229,12 @@ public class EditJobTests : Host
 		Run(2, "uipress Button Camera Up", "wait 20", "uirelease Button Camera Up");
 		Assert.True(cam.position.z > pos.z + 10f);
 		Assert.Equal(pos.y, cam.position.y, 3);
-		Run(40, Click(1), "key f");
+		// F while a pan button is held starts from where the camera is: no jump by the pan so far.
+		Run(30, Click(1), "uipress Button Camera Up");
+		pos = cam.position;
+		Run(0, "key f");
+		Assert.True(Vector3.Distance(pos, cam.position) < 5f, pos + " " + cam.position);
+		Run(40, "uirelease Button Camera Up");
 		Near(((BaseObject)Selected[0]).transform.position, orbit.lookAtPos);
 	}
 
