@@ -59,6 +59,7 @@ public class AniSlideShow : MonoBehaviour
                 --i;
             }
         }
+        if (_indexEventOrder >= eventOrders.Count) _indexEventOrder = -1;
     }
 
     #region 속성
@@ -146,7 +147,7 @@ public class AniSlideShow : MonoBehaviour
             if (nowEvent.type == AniSlideEvent.Type.Move)
             {
                 _indexEventOrder++;
-                return currentMoveEvent;
+                return currentHideEvent;
             }
 
             return nowEvent;

@@ -17,9 +17,9 @@ using System;
 		protected override void OnAwake()
 		{
 				base.OnAwake();
-				// One slot per category. The refresh loop indexes this array by category, so both
-				// lengths must match.
-				dgnData = new DGNData[Category.Length];
+				// One slot per category, keeping the serialized slots. The refresh loop indexes this
+				// array by category, so both lengths must match.
+				Array.Resize(ref dgnData, Category.Length);
 		}
 
 		protected override void OnStart()

@@ -147,8 +147,8 @@ public class Fixer : BaseComponent
 	}
 
 	/// <summary>
-	/// A null or empty path writes nothing. Image, mesh and material must all be assigned, because
-	/// their names are read without a check.
+	/// A null or empty path writes nothing. An unassigned image, mesh or material is written as an
+	/// empty name, which Load reads as "keep the current one".
 	/// </summary>
 	public void Save(string file)
 	{
@@ -192,18 +192,18 @@ public class Fixer : BaseComponent
 		root.Attributes.Append(attribute);
 
 		attribute = xmldoc.CreateAttribute("image");
-		attribute.Value = this.image.name;
+		attribute.Value = this.image != null ? this.image.name : string.Empty;
 		root.Attributes.Append(attribute);
 
 		// Render node define
 		element = xmldoc.CreateElement("Render");
 
 		attribute = xmldoc.CreateAttribute("mesh");
-		attribute.Value = this.mesh.name;
+		attribute.Value = this.mesh != null ? this.mesh.name : string.Empty;
 		element.Attributes.Append(attribute);
 
 		attribute = xmldoc.CreateAttribute("material");
-		attribute.Value = this.material.name;
+		attribute.Value = this.material != null ? this.material.name : string.Empty;
 		element.Attributes.Append(attribute);
 
 		root.AppendChild(element);
@@ -369,16 +369,15 @@ public class Fixer : BaseComponent
 				soThis.Refresh();
 			}
 
-			// spTemp is still null if no hole was created, so this step needs at least one hole in
-			// the document.
-			if (spTemp.sideInsert == true && spTemp.sideInsert == true)
+			// spTemp is still null if no hole was created; the offset then stays zero.
+			if (spTemp != null && spTemp.sideInsert == true)
 			{
 				// A side-inserted fastener is offset along -right by its width. Otherwise it is
 				// offset along -up by its depth. Abs keeps the sign fixed to the axis.
 				vTemp = -spTemp.transform.right * Mathf.Abs(spTemp.width);
 
 			}
-			else
+			else if (spTemp != null)
 			{
 				vTemp = -spTemp.transform.up * Mathf.Abs(spTemp.depth);
 			}

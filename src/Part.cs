@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Text;
+using System.Globalization;
 using System.Xml;
 using System.IO;
 
@@ -171,15 +172,15 @@ public class Part : BaseComponent
         _attr = _doc.CreateAttribute("series"); _attr.Value = series; _part.Attributes.Append(_attr);
         _attr = _doc.CreateAttribute("name");  _attr.Value = name; _part.Attributes.Append(_attr);
         _attr = _doc.CreateAttribute("author"); _attr.Value = author; _part.Attributes.Append(_attr);
-        _attr = _doc.CreateAttribute("image"); _attr.Value = image.name; _part.Attributes.Append(_attr);
+        _attr = _doc.CreateAttribute("image"); _attr.Value = image != null ? image.name : string.Empty; _part.Attributes.Append(_attr);
         {
             XmlElement _render  = _doc.CreateElement("Render");
-            _attr = _doc.CreateAttribute("mesh"); _attr.Value = mesh.name; _render.Attributes.Append(_attr);
-            _attr = _doc.CreateAttribute("material"); _attr.Value = material.name; _render.Attributes.Append(_attr);
+            _attr = _doc.CreateAttribute("mesh"); _attr.Value = mesh != null ? mesh.name : string.Empty; _render.Attributes.Append(_attr);
+            _attr = _doc.CreateAttribute("material"); _attr.Value = material != null ? material.name : string.Empty; _render.Attributes.Append(_attr);
             for (int i = 0; i < subMaterials.Length; ++i)
             {
                 XmlElement _submaterial = _doc.CreateElement("Material");
-                _attr = _doc.CreateAttribute("key"); _attr.Value = subMaterials[i].name; _submaterial.Attributes.Append(_attr);
+                _attr = _doc.CreateAttribute("key"); _attr.Value = subMaterials[i] != null ? subMaterials[i].name : string.Empty; _submaterial.Attributes.Append(_attr);
                 _render.AppendChild(_submaterial);
             }
             _part.AppendChild(_render);
@@ -237,9 +238,9 @@ public class Part : BaseComponent
                     XmlElement _xservo = _doc.CreateElement("Servo");
                     _attr = _doc.CreateAttribute("p"); _attr.Value = Common.VectorToString(_servo.transform.localPosition); _xservo.Attributes.Append(_attr);
                     _attr = _doc.CreateAttribute("q"); _attr.Value = Common.QuaternionToString(_servo.transform.localRotation); _xservo.Attributes.Append(_attr);
-                    _attr = _doc.CreateAttribute("angle"); _attr.Value = _servo.angleRange.ToString(); _xservo.Attributes.Append(_attr);
+                    _attr = _doc.CreateAttribute("angle"); _attr.Value = _servo.angleRange.ToString(CultureInfo.InvariantCulture); _xservo.Attributes.Append(_attr);
                     _attr = _doc.CreateAttribute("value"); _attr.Value = _servo.valueRange.ToString(); _xservo.Attributes.Append(_attr);
-                    _attr = _doc.CreateAttribute("speed"); _attr.Value = _servo.maxSpeed.ToString(); _xservo.Attributes.Append(_attr);
+                    _attr = _doc.CreateAttribute("speed"); _attr.Value = _servo.maxSpeed.ToString(CultureInfo.InvariantCulture); _xservo.Attributes.Append(_attr);
                     _attr = _doc.CreateAttribute("center"); _attr.Value = _servo.centerValue.ToString(); _xservo.Attributes.Append(_attr);
 
                     _emulation.AppendChild(_xservo);
@@ -450,8 +451,8 @@ public class Part : BaseComponent
                         _servo.transform.localRotation = Common.StringToQuaternion(_nodes[i].Attributes["q"].Value);
 
                         ServoController _comp = _servo.AddComponent<ServoController>();
-                        _comp.angleRange = float.Parse(_nodes[i].Attributes["angle"].Value);
-                        _comp.maxSpeed = float.Parse(_nodes[i].Attributes["speed"].Value);
+                        _comp.angleRange = float.Parse(_nodes[i].Attributes["angle"].Value, CultureInfo.InvariantCulture);
+                        _comp.maxSpeed = float.Parse(_nodes[i].Attributes["speed"].Value, CultureInfo.InvariantCulture);
                         _comp.valueRange = int.Parse(_nodes[i].Attributes["value"].Value);
                         _comp.centerValue = int.Parse(_nodes[i].Attributes["center"].Value);
                         _comp.Refresh();

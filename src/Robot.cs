@@ -1091,8 +1091,7 @@ public class Robot
 					isAllZero = false;
 			}
 
-			// isAllZero is never reset inside the loop, so once any earlier sibling has an event
-			// with a negative index, every later sibling also gets _level instead of -1.
+			// An object with an event of negative index gets _level; any other gets -1.
 			bo._copiedLevel = (isAllZero == true) ? -1 : _level;
 
 			// Each VisibleAll event on a child pushes its descendants one level deeper; the flag
@@ -1103,6 +1102,7 @@ public class Robot
 				InitCopiedLevel(t, _level);
 
 			isHasViewAllEvent = false;
+			isAllZero = true;
 		}
 	}
 

@@ -88,12 +88,17 @@ public class SnapObject : MonoBehaviour
  
         SnapPoint snapPt1 = null;
         SnapPoint snapPt2 = null;
+        ArrayList roots = new ArrayList();
 
         foreach (SnapObject so in soArray)
         {
             Debug.Log("Final Parent : " + GetFinalParent(so, a_base));
             // Each part searches from its top-most parent (stopping below a_base) so every snap
             // point in the moved group is considered; the two closest needing a snap are kept.
+            // Parts of one assembly share that parent, which is searched and moved once.
+            if (roots.Contains(GetFinalParent(so, a_base)))
+                continue;
+            roots.Add(GetFinalParent(so, a_base));
             GetFinalParent(so, a_base).FindSnap(ref snapPt1, ref snapPt2);
         }
         if (snapPt1 != null)
@@ -102,7 +107,7 @@ public class SnapObject : MonoBehaviour
             Vector3 axis = snapPt1.snapRotationAxis;
             float angle = snapPt1.snapRotationAngle;
 
-            foreach (SnapObject so in soArray)
+            foreach (SnapObject so in roots)
             {
                 // First the whole group moves so the nearest snap point lands on its partner, then
                 // turns so the faces meet.
@@ -145,7 +150,7 @@ public class SnapObject : MonoBehaviour
                 }
 
             }
-            foreach (SnapObject so in soArray)
+            foreach (SnapObject so in roots)
             {
                 GetFinalParent(so, a_base).transform.RotateAround(snapPt1.transform.position, axisOut, angleOut);
             }

@@ -365,7 +365,7 @@ class undoManager
 		{
 			foreach (AniSlideEvent ase in group_children)
 			{
-				if (ase.transform == group.transform || ase.Index <= _idx)
+				if (ase.transform == group.transform || ase.Index < _idx)
 				{
 					continue;
 				}

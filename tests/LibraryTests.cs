@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -122,6 +124,23 @@ public class LibraryTests : Host
 		Assert.Equal(part.ports.Count, copy.ports.Count);
 		Assert.Equal(part.GetComponent<CtrlTable>().items.Length, copy.GetComponent<CtrlTable>().items.Length);
 		Assert.Equal(part.subMaterials.Length, copy.subMaterials.Length);
+		// A file naming no image loads and saves again.
+		File.WriteAllText(file, File.ReadAllText(file).Replace("image=\"SERVO_A1\"", "image=\"\""));
+		Part bare = new GameObject().AddComponent<Part>();
+		bare.Load(file, LoadOption.Design);
+		bare.Save(file);
+		Assert.Contains("image=\"\"", File.ReadAllText(file));
+		// Dot decimals read and write the same under a comma-decimal culture.
+		File.WriteAllText(file, part.xml.text.Replace("angle=\"300\"", "angle=\"300.5\""));
+		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+		Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			copy.Load(file, LoadOption.Full);
+			copy.Save(file);
+		}
+		finally { Thread.CurrentThread.CurrentCulture = culture; }
+		Assert.Contains("angle=\"300.5\"", File.ReadAllText(file));
 
 		// Under a parent a fixer's depth is its pin's direction there (unparented it stays zero).
 		Transform holder = new GameObject("Holder").transform;
@@ -138,6 +157,13 @@ public class LibraryTests : Host
 		Assert.Equal(fixer.holes.Count, fixerCopy.holes.Count);
 		Assert.NotEqual(Vector3.zero, fixer.Depth);
 		Assert.Equal(fixer.Depth, fixerCopy.Depth);
+		// A fixer with no holes loads whole.
+		fixerCopy.DestroyChilds();
+		fixerCopy.Save(file);
+		Fixer bareFixer = new GameObject().AddComponent<Fixer>();
+		bareFixer.transform.parent = holder;
+		bareFixer.Load(file, LoadOption.Design);
+		Assert.Equal("RIVET_5[0]", bareFixer.gameObject.name);
 	}
 
 	[Fact]
