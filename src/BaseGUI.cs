@@ -151,6 +151,10 @@ public class BaseGUI : MonoBehaviour {
 		OnQuiting();
 	}
 
+	private void OnDestroy() {
+		Destroy(_dragTexture);
+	}
+
 	/// <summary>
 	/// Example: (0,0,100,50) becomes (5,5,90,40).
 	/// </summary>

@@ -94,7 +94,11 @@ public class CableBrowser : DialogBox
 			// path, so the asset can be reloaded when it is selected.
 			TextAsset asset = (TextAsset)Resources.Load(path + "/" + objects[i].name, typeof(TextAsset));
             GUIContent contents = Cable.GUIContentsFromAsset(asset);
-            // contents is null when an asset fails to parse, and that would throw here.
+            // contents is null when an asset fails to parse; that asset is left out of the list.
+            if (contents == null)
+            {
+                continue;
+            }
             ListItem item = new ListItem(objects[i].name, contents.image, path + "/" + objects[i].name, contents.tooltip);
             cables.AddItem(item);
 		}

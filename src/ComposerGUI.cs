@@ -56,7 +56,7 @@ public class ComposerGUI : BaseGUI
 
         // Clicks over the menu are kept from reaching the scene so that they do not change the
         // selection.
-        if (guiRectMenu.Contains(_screenPos))
+        if (rectVoid.Contains(_screenPos))
         {
             _mouseInput = false;
         }

@@ -108,7 +108,7 @@ public class DialogBox : MonoBehaviour {
 			
 			// Accelerator
 			if (Event.current.isKey) {
-				if (Event.current.keyCode == KeyCode.Return) {
+				if (Event.current.keyCode == KeyCode.Return && _guiOKEnable) {
 					result = Result.OK;
 					OnOK();
 					enabled = false;

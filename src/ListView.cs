@@ -233,12 +233,11 @@ public class ListView
         }
         set
         {
+            // If no shown item has a matching tag, the index becomes -1 and the old item is kept.
             _selectedIndex = -1;
-            // This searches _items, not _filteredItems, so the index can disagree with the list
-            // that is drawn while a filter is active.
-            for (int i = 0; i < _items.Count; i++)
+            for (int i = 0; i < _filteredItems.Count; i++)
             {
-                ListItem item = (ListItem)_items[i];
+                ListItem item = (ListItem)_filteredItems[i];
 
                 if (item.tag.Equals(value))
                 {

@@ -191,7 +191,7 @@ public abstract class UIItemsRootControl : UIControlBase
                 switch (direction)
                 {
                 case Direction.Horizontal:
-                    _itemWidth = ((BoxCollider)listItemPrefab.collider).size.x;
+                    _itemWidth = _ItemHeight * _ItemXYRatio;
                     break;
                 case Direction.Vertical:
                     _itemWidth = background.transform.localScale.x / columsCount;
@@ -1119,7 +1119,7 @@ public abstract class UIItemsRootControl : UIControlBase
 
     /// <summary>
     /// Each pass deselects the last picked item, which removes it from _pickedItems, until the list
-    /// is empty. Disabled items are not removed by ForcePick.
+    /// is empty.
     /// </summary>
     public void ResetPickedItems ()
     {
@@ -1136,12 +1136,12 @@ public abstract class UIItemsRootControl : UIControlBase
     }
 
     /// <summary>
-    /// Disabled items are ignored. Selected1 and Selected2 both add the item once, Deselected
-    /// removes it, and onPick always fires.
+    /// Disabled items can only be deselected. Selected1 and Selected2 both add the item once,
+    /// Deselected removes it, and onPick always fires.
     /// </summary>
     public void ForcePick(UIItemBase item, SelectedState state)
     {
-        if (item.IsEnabled == false) return;
+        if (item.IsEnabled == false && state != SelectedState.Deselected) return;
 
         item.SelectedState = state;
         switch (state)
@@ -1178,7 +1178,7 @@ public abstract class UIItemsRootControl : UIControlBase
     /// </summary>
     public void ForceMultiPick(UIItemBase item, SelectedState state, bool isLast)
     {
-        if (item.IsEnabled == false) return;
+        if (item.IsEnabled == false && state != SelectedState.Deselected) return;
 
         item.SelectedState = state;
         switch (state)

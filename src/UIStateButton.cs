@@ -171,7 +171,7 @@ public abstract class UIStateButton : UIButtonBase
             // Clicks more than 10 screen pixels apart are not treated as a double-click.
             if (distance < 10f)
             {
-                if (onDoubleClick != null)
+                if (onDoubleClick != null && IsEnabled)
                 {
                     onDoubleClick();
                 }

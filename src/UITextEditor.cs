@@ -144,13 +144,12 @@ public class UITextEditor : UIControlBase
 			if (GUI.GetNameOfFocusedControl() != _guiControlName)
 			{
 				isFocusChanged = true;
-				GUI.SetNextControlName(_guiControlName);
 				GUI.FocusControl(_guiControlName);
 				_TextEditor.MoveTextEnd();
 			}
 
 			Event current = Event.current;
-			bool tab = (current != null && current.keyCode == KeyCode.Tab);
+			bool tab = (current != null && current.keyCode == KeyCode.Tab && current.type == EventType.KeyDown);
 			if (tab)
 			{
 				//Tab키를 처리한다
@@ -177,7 +176,9 @@ public class UITextEditor : UIControlBase
 			}
 		}
 
-		// maxLength caps typed input at 20 characters by default.
+		// maxLength caps typed input at 20 characters by default. The control is named on every
+		// pass, so the focus check above finds it while it keeps the focus.
+		GUI.SetNextControlName(_guiControlName);
 		string temp = GUILayout.TextArea(Text, maxLength, _style, GUILayout.ExpandHeight(true), GUILayout.ExpandWidth(true), GUILayout.MinWidth(labelSize.x), GUILayout.MinHeight(labelSize.y));
 		
 		// text가 multiline이 false면 한줄로만 표시하자.

@@ -128,7 +128,7 @@ public class UITextEditor2 : UIControlBase
 	protected void OnGUI()
 	{
 		_style.wordWrap = wordWrap;
-		_style.fontSize = fontSize;
+		_style.fontSize = Mathf.FloorToInt(fontSize * ScreenResolution.HeightScale);
 		_style.normal.textColor = fontColor;
 		GUI.skin.settings.cursorColor = fontColor ;
 		
@@ -148,7 +148,6 @@ public class UITextEditor2 : UIControlBase
 			{
 				bFocusProcessed = true;
 				
-				GUI.SetNextControlName(_guiControlName);
 				GUI.FocusControl(_guiControlName);
 				
 				// Called after FocusControl so the editor state fetched belongs to this control.
@@ -179,7 +178,8 @@ public class UITextEditor2 : UIControlBase
 			
 		}
 		
-		// textarea is needed for multi line
+		// textarea is needed for multi line; named on every pass, so the focus check above finds it
+		GUI.SetNextControlName(_guiControlName);
 		string newText = GUILayout.TextArea(Text, maxLength, _style, 
 		                                    GUILayout.ExpandHeight(true),
 		                                    GUILayout.ExpandWidth(true),

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 [ExecuteInEditMode]
 public class Window : MonoBehaviour
@@ -76,13 +77,13 @@ public class Window : MonoBehaviour
             }
             return null;
         }
-        // If the button is already in the stack, the top entry is popped before the push.
-        // Reopening the topmost window therefore does not stack its button twice.
+        // If the button is already in the stack, it is taken out before the push. Reopening a
+        // window therefore does not stack its button twice, nor drop another window's button.
         protected set
         {
             if (_okButtonStack.Contains(value))
             {
-                _okButtonStack.Pop();
+                _okButtonStack = new Stack<UICommonButton>(_okButtonStack.Where(b => b != value).Reverse());
             }
             _okButtonStack.Push(value);
         }
@@ -102,7 +103,7 @@ public class Window : MonoBehaviour
         {
             if(_cancelButtonStack.Contains(value))
             {
-                _cancelButtonStack.Pop();
+                _cancelButtonStack = new Stack<UICommonButton>(_cancelButtonStack.Where(b => b != value).Reverse());
             }
 
             _cancelButtonStack.Push(value);
@@ -332,19 +333,22 @@ public class Window : MonoBehaviour
             }
         }
 
+        // The flag is cleared after onClose, so onClose still sees this window as open, and
+        // before the linked windows, so two windows that list each other close each other once.
+        _isOpened = false;
+
         foreach(var w in closeWithWindows)
         {
-            w.Close();
+            if (w.IsOpened)
+            {
+                w.Close();
+            }
         }
 
         if(cancelListFocuser)
         {
             UIItemsRootControl.focuserStop = false;
         }
-
-        // The flag is cleared last, so onClose and the linked windows still see this window as
-        // open.
-        _isOpened = false;
     }
 
     /// <summary>

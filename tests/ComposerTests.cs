@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -60,8 +61,8 @@ public class ComposerTests : Host
 	[Fact]
 	public void C3_BrowseAndLoadFixer()
 	{
-		// With the series unticked the list is empty and OK does nothing.
-		Do("gui Fixer", "gui STEM", "gui OK");
+		// With the series unticked the list is empty and OK (button or Return) does nothing.
+		Do("gui Fixer", "gui STEM", "gui OK", "key return");
 		Assert.Null(Shown<Fixer>());
 		Do("gui STEM", "gui RIVET_5", "gui OK");
 		Fixer fixer = Shown<Fixer>();
@@ -79,6 +80,25 @@ public class ComposerTests : Host
 		Assert.Equal(cable.name, Preview().text);
 		// Only one item is shown at a time.
 		Assert.Null(Shown<Part>());
+
+		// A cable file that does not parse is left out; the browser still lists the others.
+		string res = Resources.root;
+		Directory.CreateDirectory(Path.Combine(temp, "XML/Cable"));
+		File.WriteAllText(Path.Combine(temp, "XML/Cable/BROKEN.xml"), "<Cable");
+		File.Copy(Path.Combine(res, "XML/Cable/CABLE_3P.xml"), Path.Combine(temp, "XML/Cable/CABLE_3P.xml"));
+		Resources.root = temp;
+		try
+		{
+			PlayerLoop.Reset();
+			root = ComposerScene.Build();
+			input = new InputLines(root);
+			Do("gui Cable");
+			Assert.Equal("CABLE_3P", root.GetComponentInChildren<CableBrowser>().cables.selectedName);
+		}
+		finally
+		{
+			Resources.root = res;
+		}
 	}
 
 	[Fact]

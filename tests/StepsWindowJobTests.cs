@@ -167,6 +167,12 @@ public class StepsWindowJobTests : Host
 		Assert.Contains("name=\"Controller and Arm\"", xml);
 		Assert.Contains("<Image>", xml);
 		Assert.Contains("desc=\"A controller with a servo and a cable.\"", xml);
+		// The caret stays where the left arrow puts it while typing; the font follows the
+		// screen height as the editor's box does.
+		Screen.SetResolution(2048, 1536, false);
+		Run("ui Button Info", "type X", "key left", "wait 5", "type Y", "ui Robot Info OK");
+		Assert.Equal("A controller with a servo and a cable.YX", main.robot.description);
+		Assert.Equal(60, ((GUIStyle)Field(main._robotInfoWindow.GetComponent<RobotInfo>()._descEditor, "_style")).fontSize);
 	}
 
 	[Fact]
@@ -277,6 +283,11 @@ public class StepsWindowJobTests : Host
 		Assert.Equal(GUIMain2013.Mode.Main, Field<GUIMain2013.Mode>("_currentMode"));
 		Run("key return");
 		Assert.False(Win("Settings").IsOpened);
+		// A window opened again while another is open: Escape, then Return, answer each in turn.
+		Run("key f10", "ui Button Info", "key f10", "key escape", "key escape");
+		Assert.False(Win("Robot Info").IsOpened);
+		Run("key f9", "ui Button Release Notes", "key f9", "key return", "key return");
+		Assert.False(Win("Release Notes").IsOpened);
 		// Arrows move the pick in a list that has the key focus.
 		LoadExample();
 		Run("key f4", "ui " + Row + " #0", "key down");

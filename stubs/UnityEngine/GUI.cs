@@ -114,22 +114,26 @@ namespace UnityEngine
 				editor.text = text;
 				editor.MoveTextEnd();
 			}
+			// Left arrow moves the caret back; typed text goes in at the caret.
+			if (Event.current != null && Event.current.type == EventType.KeyDown && Event.current.keyCode == KeyCode.LeftArrow && editor.pos > 0)
+				editor.pos--;
 			string result = text;
+			int pos = Mathf.Clamp(editor.pos, 0, text.Length);
 			foreach (char c in Input.inputString)
 			{
 				if (c == '\b')
 				{
-					if (result.Length > 0)
-						result = result.Substring(0, result.Length - 1);
+					if (pos > 0)
+						result = result.Remove(--pos, 1);
 				}
 				else if (c == '\n' || c == '\r')
 				{
 					if (multiline)
-						result += '\n';
+						result = result.Insert(pos++, "\n");
 				}
 				else if (!char.IsControl(c))
 				{
-					result += c;
+					result = result.Insert(pos++, c.ToString());
 				}
 			}
 			if (maxLength >= 0 && result.Length > maxLength)
@@ -137,7 +141,7 @@ namespace UnityEngine
 			if (result != text)
 			{
 				editor.text = result;
-				editor.MoveTextEnd();
+				editor.pos = System.Math.Min(pos, result.Length);
 			}
 			return result;
 		}
