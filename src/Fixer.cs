@@ -62,13 +62,13 @@ public class Fixer : BaseComponent
     /// </summary>
     void VisibleChanged()
     {
-        BaseObject bodme = this.GetComponent<BaseObject>();
+        BaseObject owner = this.GetComponent<BaseObject>();
         foreach (Hole hole in this.holes)
         {
             BaseObject bo = hole.GetComponent<BaseObject>();
             if (bo != null)
             {
-                bo.visible = bodme.visible;
+                bo.visible = owner.visible;
             }
         }
     }
