@@ -184,13 +184,13 @@ public class SnapObject : MonoBehaviour
         {
             axis.Normalize();
         }
-        SnapObject finalFarent = GetFinalParent(snapPoint1.GetComponent<SnapObject>(), a_base);
+        SnapObject finalParent = GetFinalParent(snapPoint1.GetComponent<SnapObject>(), a_base);
         // A bare object placed like the top-most parent and given the same parent; the caller
         // reads the target pose from it, and the parts are not moved here.
         GameObject newObj = new GameObject();
-        newObj.transform.position = finalFarent.transform.position;
-        newObj.transform.rotation = finalFarent.transform.rotation;
-        newObj.transform.parent = finalFarent.transform.parent;
+        newObj.transform.position = finalParent.transform.position;
+        newObj.transform.rotation = finalParent.transform.rotation;
+        newObj.transform.parent = finalParent.transform.parent;
 
         // A child marking snapPoint1's spot, so after the move its new world position is the pivot
         // of the turn.
@@ -226,11 +226,11 @@ public class SnapObject : MonoBehaviour
         Vector3 axis3 = Vector3.Cross(axis1, axis2);
         Vector3 pivot = snapPoint1.transform.position;
 
-        SnapObject finalFarent = GetFinalParent(snapPoint1.GetComponent<SnapObject>() , a_base);
+        SnapObject finalParent = GetFinalParent(snapPoint1.GetComponent<SnapObject>() , a_base);
         GameObject newObj = new GameObject();
-        newObj.transform.position = finalFarent.transform.position;
-        newObj.transform.rotation = finalFarent.transform.rotation;
-        newObj.transform.parent = finalFarent.transform.parent;
+        newObj.transform.position = finalParent.transform.position;
+        newObj.transform.rotation = finalParent.transform.rotation;
+        newObj.transform.parent = finalParent.transform.parent;
         // RotateAround는 원복의 중심점 위치 및 축 벡터는 실제 글로벌 좌표 정보임.
         // http://docs.unity3d.com/ScriptReference/Transform.RotateAround.html
 
