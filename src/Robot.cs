@@ -71,9 +71,9 @@ public class Robot
 			newBOs[i] = newObjects[i].GetComponent<BaseObject>();
 			newBOs[i].selected = false;
 
-			BaseObject[] happyBirthday = newObjects[i].GetComponentsInChildren<BaseObject>();
+			BaseObject[] copiedBos = newObjects[i].GetComponentsInChildren<BaseObject>();
 
-			foreach (BaseObject bo in happyBirthday)
+			foreach (BaseObject bo in copiedBos)
 			{
 				if (bo == null)
 				{
@@ -221,8 +221,8 @@ public class Robot
 		part.guid = Common.GUID++;
 		part.gameObject.name = string.Format("{0}[{1:d}]", part.key, part.guid);
 
-		BaseObject[] happyBirthday = newObject.GetComponentsInChildren<BaseObject>();
-		foreach (BaseObject bo in happyBirthday)
+		BaseObject[] copiedBos = newObject.GetComponentsInChildren<BaseObject>();
+		foreach (BaseObject bo in copiedBos)
 		{
 			bo.selected = false;
 			Fixer fixer = bo.GetComponent<Fixer>();
