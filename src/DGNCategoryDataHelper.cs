@@ -48,19 +48,19 @@ public class DGNCategoryDataHelper : SingletonBase<DGNCategoryDataHelper>
 					Object[] assets = Resources.LoadAll(path + @"/" + Category[i], typeof(TextAsset));
 					// dgnData must already hold one element per category. This class never
 					// allocates it.
-					DGNData ico = dgnData[i];
-					ico.category = Category[i];
-					ico.unit = new DGNDataUnit[assets.Length];
+					DGNData data = dgnData[i];
+					data.category = Category[i];
+					data.unit = new DGNDataUnit[assets.Length];
 					for (int j = 0; j < assets.Length; ++j)
 					{
-						ico.unit[j] = new DGNDataUnit();
-						ico.unit[j].asset = (TextAsset)assets[j];
+						data.unit[j] = new DGNDataUnit();
+						data.unit[j].asset = (TextAsset)assets[j];
 
 						// Each asset must parse and contain /Robot/General with a name attribute.
 						// LoadXml returns null when parsing fails.
-						XmlDocument xd = LoadXml(ico.unit[j].asset);
-						ico.unit[j].name = LoadName(xd);
-						ico.unit[j].texture = LoadImage(xd);
+						XmlDocument xd = LoadXml(data.unit[j].asset);
+						data.unit[j].name = LoadName(xd);
+						data.unit[j].texture = LoadImage(xd);
 					}
 				}
 			}

@@ -40,23 +40,23 @@ using System;
 								for( int i = 0 ; i < Category.Length ; ++i )
 								{
 										UnityEngine.Object[] assets = Resources.LoadAll( path + @"/" + Category[i], typeof(TextAsset) );
-										DGNData ico = dgnData[i];
+										DGNData data = dgnData[i];
 										// Slots are null after Awake, so each one is created on
 										// the first refresh.
-										if( ico == null )
-												ico = dgnData[i] = new DGNData();
-										ico.category = Category[i];
-										ico.unit = new DGNDataUnit[ assets.Length ];
+										if( data == null )
+												data = dgnData[i] = new DGNData();
+										data.category = Category[i];
+										data.unit = new DGNDataUnit[ assets.Length ];
 										for( int j = 0 ; j < assets.Length ; ++j )
 										{
-												ico.unit[j] = new DGNDataUnit();
-												ico.unit[j].asset = (TextAsset)assets[j];
+												data.unit[j] = new DGNDataUnit();
+												data.unit[j].asset = (TextAsset)assets[j];
 
 												// Each asset must parse and provide /Robot/General
 												// with a name attribute.
-												XmlDocument xd = LoadXml( ico.unit[j].asset );
-												ico.unit[j].name = LoadName( xd );
-												ico.unit[j].texture = LoadImage( xd );
+												XmlDocument xd = LoadXml( data.unit[j].asset );
+												data.unit[j].name = LoadName( xd );
+												data.unit[j].texture = LoadImage( xd );
 
 
 										}
