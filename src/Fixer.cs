@@ -528,7 +528,7 @@ public class Fixer : BaseComponent
             content.tooltip = root.Attributes["series"].Value;
             string file = root.Attributes["image"].Value;
             if (0 < file.Length)
-                content.image = (Texture)(Texture2D)Resources.Load("Texture/" + file, typeof(Texture2D));
+                content.image = (Texture2D)Resources.Load("Texture/" + file, typeof(Texture2D));
             return content;
         }
         catch (Exception)
@@ -549,8 +549,7 @@ public class Fixer : BaseComponent
             StringReader sr = new StringReader(xml.text);
             xmldoc.Load(XmlReader.Create(sr));
             XmlElement element = (XmlElement)xmldoc.SelectSingleNode("/Fixer/Render");
-            string key = element.Attributes["mesh"].Value;
-            return key;
+            return element.Attributes["mesh"].Value;
         }
         catch (Exception)
         {
