@@ -109,11 +109,11 @@ public class UILogger2 : SingletonBase<UILogger2>
 		scrollPos = GUILayout.BeginScrollView(scrollPos, false, false);
 		
 		// The text area can be edited; edits go back into cacheText.
-		string temp = GUILayout.TextArea(cacheText, _style, GUILayout.ExpandHeight(true), GUILayout.ExpandWidth(true), GUILayout.MinWidth(labelSize.x), GUILayout.MinHeight(labelSize.y));
+		string newText = GUILayout.TextArea(cacheText, _style, GUILayout.ExpandHeight(true), GUILayout.ExpandWidth(true), GUILayout.MinWidth(labelSize.x), GUILayout.MinHeight(labelSize.y));
 		
-		if( cacheText != temp )
+		if( cacheText != newText )
 		{
-			cacheText = temp;
+			cacheText = newText;
 		}
 		
 		GUILayout.EndScrollView();

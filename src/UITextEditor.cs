@@ -179,17 +179,17 @@ public class UITextEditor : UIControlBase
 		// maxLength caps typed input at 20 characters by default. The control is named on every
 		// pass, so the focus check above finds it while it keeps the focus.
 		GUI.SetNextControlName(_guiControlName);
-		string temp = GUILayout.TextArea(Text, maxLength, _style, GUILayout.ExpandHeight(true), GUILayout.ExpandWidth(true), GUILayout.MinWidth(labelSize.x), GUILayout.MinHeight(labelSize.y));
+		string newText = GUILayout.TextArea(Text, maxLength, _style, GUILayout.ExpandHeight(true), GUILayout.ExpandWidth(true), GUILayout.MinWidth(labelSize.x), GUILayout.MinHeight(labelSize.y));
 		
 		// text가 multiline이 false면 한줄로만 표시하자.
 		if (multiline)
 		{
-			Text = temp;
+			Text = newText;
 		}
 		else
 		{
 			// Line breaks are stripped when single-line, even from pasted text.
-			Text = temp.Replace ("\n", string.Empty).Replace ("\r", string.Empty);
+			Text = newText.Replace ("\n", string.Empty).Replace ("\r", string.Empty);
 		}
 
 		if (isFocused && !isFocusChanged)
@@ -201,29 +201,29 @@ public class UITextEditor : UIControlBase
 			{
 				// Margins use the unscaled fontSize: one font size on x, two at the bottom so a
 				// full line fits.
-				float limitMinX = _rect.width + curScrollPos.x - fontSize;
-				float limitMaxX = curScrollPos.x + fontSize;
+				float limitMaxX = _rect.width + curScrollPos.x - fontSize;
+				float limitMinX = curScrollPos.x + fontSize;
 				//커서가 경계밖으로 나가려 하면 스크롤바의 위치를 조절하여 커서를 보이도록 한다.
 				// x 위치를 체크
-	        	float limitMinY = _rect.height + curScrollPos.y - fontSize*2;
-	        	float limitMaxY = curScrollPos.y;
-	        	if(graphicalCursorPos.x > limitMinX)
+	        	float limitMaxY = _rect.height + curScrollPos.y - fontSize*2;
+	        	float limitMinY = curScrollPos.y;
+	        	if(graphicalCursorPos.x > limitMaxX)
 	        	{
-	            	curScrollPos.x += graphicalCursorPos.x - limitMinX;
+	            	curScrollPos.x += graphicalCursorPos.x - limitMaxX;
 	        	}
-	       		else if(graphicalCursorPos.x < limitMaxX)
+	       		else if(graphicalCursorPos.x < limitMinX)
 	        	{
-	            	curScrollPos.x -= limitMaxX - graphicalCursorPos.x;
+	            	curScrollPos.x -= limitMinX - graphicalCursorPos.x;
 	        	}
 	
 				// y 위치를 체크
-	        	if(graphicalCursorPos.y > limitMinY)
+	        	if(graphicalCursorPos.y > limitMaxY)
 	        	{
-	            	curScrollPos.y += graphicalCursorPos.y - limitMinY;
+	            	curScrollPos.y += graphicalCursorPos.y - limitMaxY;
 	        	}
-	       		else if(graphicalCursorPos.y < limitMaxY)
+	       		else if(graphicalCursorPos.y < limitMinY)
 	        	{
-	            	curScrollPos.y -= limitMaxY - graphicalCursorPos.y;
+	            	curScrollPos.y -= limitMinY - graphicalCursorPos.y;
 	        	}
 
 	       		// Scroll changes only when the caret moves, so manual scrolling is kept otherwise.

@@ -133,14 +133,14 @@ public class UITextEditor2 : UIControlBase
 		GUI.skin.settings.cursorColor = fontColor ;
 		
 		bool bFocusProcessed = false;
-		bool _focused = (FocusedTextEditor == this);
+		bool focused = (FocusedTextEditor == this);
 		
 		Vector2 minSize = _style.CalcSize( new GUIContent(Text) );
 		
 		GUILayout.BeginArea (_rect);
 		_scrollPos = GUILayout.BeginScrollView( _scrollPos, false, false);
 		
-		if ( _focused )
+		if ( focused )
 		{
 			// Focus is forced by name when it was lost; the caret then jumps to the end of the
 			// text.
@@ -196,7 +196,7 @@ public class UITextEditor2 : UIControlBase
 		}
 		
 		// Skipped on the frame focus was just set, since the caret position is not yet valid then.
-		if ( _focused && !bFocusProcessed)
+		if ( focused && !bFocusProcessed)
 		{
 			Vector2 curCursorPos = _TextEditor.graphicalCursorPos;
 			Vector2 scrollPosNew = _scrollPos;
@@ -206,27 +206,27 @@ public class UITextEditor2 : UIControlBase
 			{
 				// Keeps the caret inside the viewport with a margin of one font size horizontally
 				// and two vertically.
-				float scrollBottom = _rect.width + scrollPosNew.x - fontSize;
-				float scrollTop = scrollPosNew.x + fontSize;
-				float scrollRight = _rect.height + scrollPosNew.y - fontSize * 2;
-				float scrollLeft = scrollPosNew.y;
+				float scrollRight = _rect.width + scrollPosNew.x - fontSize;
+				float scrollLeft = scrollPosNew.x + fontSize;
+				float scrollBottom = _rect.height + scrollPosNew.y - fontSize * 2;
+				float scrollTop = scrollPosNew.y;
 				
-				if(curCursorPos.x > scrollBottom)
+				if(curCursorPos.x > scrollRight)
 				{
-					scrollPosNew.x += curCursorPos.x - scrollBottom;
+					scrollPosNew.x += curCursorPos.x - scrollRight;
 				}
-				else if(curCursorPos.x < scrollTop)
+				else if(curCursorPos.x < scrollLeft)
 				{
-					scrollPosNew.x -= scrollTop - curCursorPos.x;
+					scrollPosNew.x -= scrollLeft - curCursorPos.x;
 				}
 				
-				if(curCursorPos.y > scrollRight)
+				if(curCursorPos.y > scrollBottom)
 				{
-					scrollPosNew.y += curCursorPos.y - scrollRight;
+					scrollPosNew.y += curCursorPos.y - scrollBottom;
 				}
-				else if( curCursorPos.y < scrollLeft)
+				else if( curCursorPos.y < scrollTop)
 				{
-					scrollPosNew.y -= scrollLeft - curCursorPos.y;
+					scrollPosNew.y -= scrollTop - curCursorPos.y;
 				}
 				
 				// Only writes the scroll position back when an adjustment was actually made.
