@@ -40,7 +40,7 @@ public abstract class UIButtonBase : UIControlBase
         if (!pressed && onPressUp != null) onPressUp();
     }
 
-    protected virtual void OnDrag(Vector2 dragMount)
+    protected virtual void OnDrag(Vector2 dragAmount)
     {
     }
 
@@ -48,7 +48,7 @@ public abstract class UIButtonBase : UIControlBase
     {
     }
 
-    protected virtual void OnScroll(float mount)
+    protected virtual void OnScroll(float amount)
     {
     }
 

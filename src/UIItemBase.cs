@@ -229,7 +229,7 @@ public abstract class UIItemBase : UIStateButton
     /// Depths are shifted by the amount given; widgets are found on first use and not looked up
     /// again.
     /// </summary>
-    public void AddWidgetDepth(int mount)
+    public void AddWidgetDepth(int amount)
     {
         if (_widgets == null || _widgets.Length == 0)
         {
@@ -237,7 +237,7 @@ public abstract class UIItemBase : UIStateButton
         }
         foreach (UIWidget w in _widgets)
         {
-            w.depth += mount;
+            w.depth += amount;
         }
     }
 
@@ -250,15 +250,15 @@ public abstract class UIItemBase : UIStateButton
     /// The drag offset counts from the position saved by UpdateDownPosition, and only the axis of
     /// the list direction moves.
     /// </summary>
-    public virtual void DragPosition(Vector2 dragMount)
+    public virtual void DragPosition(Vector2 dragAmount)
     {
         switch (itemsRootControl.direction)
         {
             case UIItemsRootControl.Direction.Horizontal:
-                transform.localPosition = new Vector3(_downPosition.x + dragMount.x, transform.localPosition.y, transform.localPosition.z);
+                transform.localPosition = new Vector3(_downPosition.x + dragAmount.x, transform.localPosition.y, transform.localPosition.z);
                 break;
             case UIItemsRootControl.Direction.Vertical:
-                transform.localPosition = new Vector3(transform.localPosition.x, _downPosition.y + dragMount.y, transform.localPosition.z);
+                transform.localPosition = new Vector3(transform.localPosition.x, _downPosition.y + dragAmount.y, transform.localPosition.z);
                 break;
         }
     }

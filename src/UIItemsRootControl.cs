@@ -59,7 +59,7 @@ public abstract class UIItemsRootControl : UIControlBase
 
     public float toleranceCountOffset;
     protected float _scrollValue;
-    protected float _scrollMount;
+    protected float _scrollAmount;
     public bool isUpdateFrame;
 
     public System.Action<UIItemBase> onPick;
@@ -529,15 +529,15 @@ public abstract class UIItemsRootControl : UIControlBase
         // Uses real time, so inertia does not depend on Time.timeScale.
         float deltaTime = _realDeltaTime.UpdateRealTimeDelta ();
 
-        // Wheel input adds up into _scrollMount, which springs back to zero and scrolls in
+        // Wheel input adds up into _scrollAmount, which springs back to zero and scrolls in
         // proportion as it does. Scrolling stops once it is below 0.0001.
-        _scrollMount += _scrollValue;
+        _scrollAmount += _scrollValue;
         _scrollValue = 0;
 
-        if ( Mathf.Abs ( _scrollMount ) < 0.0001f ) isScrolling = false;
+        if ( Mathf.Abs ( _scrollAmount ) < 0.0001f ) isScrolling = false;
 
-        _scrollMount = NGUIMath.SpringLerp ( _scrollMount, 0, 5, deltaTime);
-        float deltaFloat = -5 * _scrollMount * scrollSpeed;
+        _scrollAmount = NGUIMath.SpringLerp ( _scrollAmount, 0, 5, deltaTime);
+        float deltaFloat = -5 * _scrollAmount * scrollSpeed;
         _FocusByDeltaFloatIndex ( deltaFloat );
     }
 
@@ -961,7 +961,7 @@ public abstract class UIItemsRootControl : UIControlBase
     public void StopScrolling()
     {
         _scrollValue = 0;
-        _scrollMount = 0;
+        _scrollAmount = 0;
         isScrolling = false;
     }
 
@@ -1238,10 +1238,10 @@ public abstract class UIItemsRootControl : UIControlBase
         {
             return;
         }
-        foreach (UIItemBase mountItem in _pickedItems)
+        foreach (UIItemBase pickedItem in _pickedItems)
         {
-            _AddDragItem(mountItem);
-            mountItem.UpdateDownPosition();
+            _AddDragItem(pickedItem);
+            pickedItem.UpdateDownPosition();
         }
     }
 

@@ -27,7 +27,7 @@ public class UINumericInput2 : UIInput2 {
 	}
 
 
-	void OnScroll ( float mount )
+	void OnScroll ( float amount )
 	{
 	}
 	
