@@ -81,7 +81,7 @@ public class ItemsRootFocuser : MonoBehaviour {
                     );
             }
             else if (itemsRootControl.direction == UIItemsRootControl.Direction.Vertical) {
-                float halfHeight = itemsRootControl.Size.x * 0.5f / _screenSize.x * ScreenResolution.HeightScale;
+                float halfWidth = itemsRootControl.Size.x * 0.5f / _screenSize.x * ScreenResolution.HeightScale;
 
                 Vector3 screenPosition1 = _uiCamera.WorldToScreenPoint(itemsRootControl.boundary1.position);
                 screenPosition1 = new Vector3(
@@ -95,22 +95,22 @@ public class ItemsRootFocuser : MonoBehaviour {
                     1.0f);
 
                 points[0] = new Vector2(
-                    screenPosition1.x - halfHeight,
+                    screenPosition1.x - halfWidth,
                     screenPosition1.y
                     );
 
                 points[1] = new Vector2(
-                    screenPosition1.x + halfHeight,
+                    screenPosition1.x + halfWidth,
                     screenPosition1.y
                     );
 
                 points[2] = new Vector2(
-                    screenPosition2.x + halfHeight,
+                    screenPosition2.x + halfWidth,
                     screenPosition2.y
                     );
 
                 points[3] = new Vector2(
-                    screenPosition2.x - halfHeight,
+                    screenPosition2.x - halfWidth,
                     screenPosition2.y
                     );
             }

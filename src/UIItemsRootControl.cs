@@ -467,11 +467,11 @@ public abstract class UIItemsRootControl : UIControlBase
                     stack.Prev ();
                 }
             }
-            UIItemsRootControl focusedCanvas = GUIMainBase.FindCurrentItemsRoot ();
-            if ( focusedCanvas.PickedItems.Count == 0 )
+            UIItemsRootControl focusedRoot = GUIMainBase.FindCurrentItemsRoot ();
+            if ( focusedRoot.PickedItems.Count == 0 )
             {
-                focusedCanvas.ResetPickedItems ();
-                focusedCanvas.Pick ( 0, SelectedState.Selected1, true );
+                focusedRoot.ResetPickedItems ();
+                focusedRoot.Pick ( 0, SelectedState.Selected1, true );
             }
         }
     }
@@ -565,7 +565,7 @@ public abstract class UIItemsRootControl : UIControlBase
             return;
         }
 
-        Vector2 backgroundScale = (Vector2)background.transform.localScale;
+        Vector2 backgroundScale = background.transform.localScale;
 
         panel.clipRange = new Vector4(
             panel.clipRange.x,
@@ -798,13 +798,13 @@ public abstract class UIItemsRootControl : UIControlBase
     protected Vector3 _CalcPos(int id)
     {
         int directionIdx = id / columsCount;
-        int rootIdx = id % columsCount;
+        int columnIdx = id % columsCount;
         switch (direction)
         {
         case Direction.Horizontal:
-            return new Vector3(_ItemWidth * directionIdx, -_ItemHeight * rootIdx - _ItemHeight * (columsCount - 1) * 0.5f, -1f);
+            return new Vector3(_ItemWidth * directionIdx, -_ItemHeight * columnIdx - _ItemHeight * (columsCount - 1) * 0.5f, -1f);
         case Direction.Vertical:
-            return new Vector3(_ItemWidth * rootIdx - _ItemWidth * (columsCount - 1) * 0.5f, -_ItemHeight * directionIdx, -1f);
+            return new Vector3(_ItemWidth * columnIdx - _ItemWidth * (columsCount - 1) * 0.5f, -_ItemHeight * directionIdx, -1f);
         }
 
         Debug.LogError("Not Implement");
@@ -947,13 +947,13 @@ public abstract class UIItemsRootControl : UIControlBase
             {
                 return;
             }
-            Vector2 distance = itemsRoot.transform.localPosition - (Vector3)_downRootPosition;
+            Vector2 distance = itemsRoot.transform.localPosition - _downRootPosition;
             Vector2 mouseMove = (UICamera.lastTouchPosition - _downScreenPostion) / ScreenResolution.HeightScale;
 
-            Vector2 grid = (mouseMove - distance) / _ZoomScale;
+            Vector2 dragAmount = (mouseMove - distance) / _ZoomScale;
             foreach (UIItemBase item in _dragItems)
             {
-                item.DragPosition(grid);
+                item.DragPosition(dragAmount);
             }
         }
     }
@@ -1322,10 +1322,10 @@ public abstract class UIItemsRootControl : UIControlBase
 
     private bool _IsFocusedItem(UIItemBase item)
     {
-        int count = item.ItemID;
+        int itemID = item.ItemID;
         int focusedIndex = _FocusedIndex;
         int focusedEnd = focusedIndex + ToleranceCount - 1;
-        return (count >= focusedIndex && count <= focusedEnd);
+        return (itemID >= focusedIndex && itemID <= focusedEnd);
     }
 
 

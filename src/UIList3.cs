@@ -136,17 +136,17 @@ public class UIList3 : UIItemsRootControl
 	
 	public override void AutoScroll()
 	{
-		UIItemBase tItem = PickedItem;
+		UIItemBase pickedItem = PickedItem;
 		
-		if( tItem != null )
+		if( pickedItem != null )
 		{
 			// 이 위치에 세팅한 이유는 여러 UIList를 사용 할 때 시점 문제로 Update 호출 시 PickLastItem한 아이템이 Update순서가 뒤로 밀려
 			//  그릴 수가 없었기 때문이다.
-			if( tItem.Active == false || panel.IsVisible(tItem.transform.position) == false)
+			if( pickedItem.Active == false || panel.IsVisible(pickedItem.transform.position) == false)
 			{		
 				// Puts the picked item about the middle of the visible window; with ToleranceCount
 				// 10 and ItemID 20 focus starts at 16.
-				int offsetIndex = tItem.ItemID - (int)(ToleranceCount*0.5f)+1;
+				int offsetIndex = pickedItem.ItemID - (int)(ToleranceCount*0.5f)+1;
 				FocusByFloatIndex(offsetIndex);
 			}
 		}
@@ -284,22 +284,22 @@ public class UIList3 : UIItemsRootControl
 		{
 			// 리스트 아이템마다 1 : 1 대응
 			
-			List<UIItemBase> tempList = new List<UIItemBase>();
+			List<UIItemBase> pastedItems = new List<UIItemBase>();
 			
 			for( int i=0; i<_copiedData.Count; ++i)
 			{
 				PickedItems[i].Paste(_copiedData[i]);
 				
-				tempList.Add(PickedItems[i]);
+				pastedItems.Add(PickedItems[i]);
 			}
 			
 			UpdateItems();
 			// Picks are cleared and re-applied so the pasted rows end up selected.
 			ResetPickedItems();
 			
-			for( int i=0; i<tempList.Count; ++i)
+			for( int i=0; i<pastedItems.Count; ++i)
 			{
-				ForcePick(tempList[i], SelectedState.Selected1);
+				ForcePick(pastedItems[i], SelectedState.Selected1);
 			}
 		}
 		else

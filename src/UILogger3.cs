@@ -38,8 +38,8 @@ public class UILogger3 : SingletonBase<UILogger3>
 		UIListItem3 item = list.AddItem ();
 		
 		// Only the tag column is colored.
-		UILabel tempLabel = item.GetRowWidget(0) as UILabel;
-		tempLabel.color = color;
+		UILabel tagLabel = item.GetRowWidget(0) as UILabel;
+		tagLabel.color = color;
 		
 		// 4. UIList에 데이터를 갱신한다.
 		list.Bind(list.ItemCount-1, data);
