@@ -283,8 +283,7 @@ public class ConnectorSelectWindow : SelectWindow
 			_ResetSelectedPart();
 		}else{
 			DataListItem item = _MainList.PickedItem.GetData();
-			TextAsset textasset = (TextAsset)item.attributes[1];
-			_selectedPart = textasset;
+			_selectedPart = (TextAsset)item.attributes[1];
 
 			GUIContent content;
 			if(_connectType == ConnectType.Fixer){

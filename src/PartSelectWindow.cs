@@ -245,8 +245,7 @@ public class PartSelectWindow : SelectWindow
 			_ResetSelectedPart();
 		}else{
 			DataListItem item = _MainList.PickedItem.GetData();
-			TextAsset textasset = (TextAsset)item.attributes[1];
-			_selectedPart = textasset;
+			_selectedPart = (TextAsset)item.attributes[1];
 
 			GUIContent content = Part.GUIContentsFromAsset(_selectedPart);
 			_image.mainTexture = content.image;
