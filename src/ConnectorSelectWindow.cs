@@ -136,7 +136,7 @@ public class ConnectorSelectWindow : SelectWindow
 				_selectedFilters.Clear();			
 				foreach(UIItemBase item in _List_01.PickedItems){
 					DataListItem data = item.GetData();
-					_selectedFilters.Add(data.attributes[0]);
+					_selectedFilters.Add(data.attributes[(int)CategoryCollum.Name]);
 				}
 
 				ReloadMainList();
@@ -234,9 +234,9 @@ public class ConnectorSelectWindow : SelectWindow
 				{
 					if(dataSet.unit[i].tooltip.Contains(filter))
 					{
-						item.attributes[0] = dataSet.unit[i].texture;
-						item.attributes[1] = dataSet.unit[i].asset;
-						item.attributes[2] = dataSet.unit[i].tooltip;
+						item.attributes[(int)PartCollum.Image] = dataSet.unit[i].texture;
+						item.attributes[(int)PartCollum.Textasset] = dataSet.unit[i].asset;
+						item.attributes[(int)PartCollum.Tooltip] = dataSet.unit[i].tooltip;
 
 						_MainList.AddItem();
 						_MainList.Bind(listCount, item);
@@ -283,7 +283,7 @@ public class ConnectorSelectWindow : SelectWindow
 			_ResetSelectedPart();
 		}else{
 			DataListItem item = _MainList.PickedItem.GetData();
-			_selectedPart = (TextAsset)item.attributes[1];
+			_selectedPart = (TextAsset)item.attributes[(int)PartCollum.Textasset];
 
 			GUIContent content;
 			if(_connectType == ConnectType.Fixer){

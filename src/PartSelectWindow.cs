@@ -122,7 +122,7 @@ public class PartSelectWindow : SelectWindow
 				// empty.
 				foreach(UIItemBase item in _List_02.PickedItems){
 					DataListItem data = item.GetData();
-					_selectedFilters.Add(data.attributes[0]);
+					_selectedFilters.Add(data.attributes[(int)CategoryCollum.Name]);
 				}
 
 				ReloadMainList();
@@ -170,7 +170,7 @@ public class PartSelectWindow : SelectWindow
 				DataListItem data = _List_01.PickedItems[i].GetData();
 
 				PartData dataSet = null;
-				string category = (string)data.attributes[0];
+				string category = (string)data.attributes[(int)CategoryCollum.Name];
 
 				dataSet = _dataSet.GetPartData(category);
 
@@ -197,9 +197,9 @@ public class PartSelectWindow : SelectWindow
 					{
 						if(dataSet.unit[j].tooltip.Contains(filter))
 						{
-							item.attributes[0] = dataSet.unit[j].texture;
-							item.attributes[1] = dataSet.unit[j].asset;
-							item.attributes[2] = dataSet.unit[j].tooltip;
+							item.attributes[(int)PartCollum.Image] = dataSet.unit[j].texture;
+							item.attributes[(int)PartCollum.Textasset] = dataSet.unit[j].asset;
+							item.attributes[(int)PartCollum.Tooltip] = dataSet.unit[j].tooltip;
 
 							_MainList.AddItem();
 							_MainList.Bind(listCount, item);
@@ -245,7 +245,7 @@ public class PartSelectWindow : SelectWindow
 			_ResetSelectedPart();
 		}else{
 			DataListItem item = _MainList.PickedItem.GetData();
-			_selectedPart = (TextAsset)item.attributes[1];
+			_selectedPart = (TextAsset)item.attributes[(int)PartCollum.Textasset];
 
 			GUIContent content = Part.GUIContentsFromAsset(_selectedPart);
 			_image.mainTexture = content.image;

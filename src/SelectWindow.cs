@@ -134,9 +134,9 @@ public class SelectWindow : Window
         DataListItem _attribute = new DataListItem(3);
         for (int i = 0; i < _base.Length; ++i)
         {
-            _attribute.attributes[0] = _base[i];
-            _attribute.attributes[1] = _base[i];
-            _attribute.attributes[2] = false;
+            _attribute.attributes[(int)CategoryCollum.Name] = _base[i];
+            _attribute.attributes[(int)CategoryCollum.Path] = _base[i];
+            _attribute.attributes[(int)CategoryCollum.IsCheck] = false;
             _list.AddItem();
             _list.Bind(i, _attribute);
         }
@@ -180,7 +180,7 @@ public class SelectWindow : Window
 
         bool _toggleState = true;
         for (int i = 0; i < _list.items.Count; ++i)
-            _toggleState &= (bool)_list.items[i].GetData().attributes[2];
+            _toggleState &= (bool)_list.items[i].GetData().attributes[(int)CategoryCollum.IsCheck];
 
         return _toggleState;
     }
