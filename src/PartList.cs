@@ -264,15 +264,15 @@ public class PartList : SingletonBase<PartList>
 							string resourcePath = "";
 							GUIContent content;
 							if (_categoryNames [i].Equals ("Fixer")) {
-								resourcePath = "XML/Fixer/" + (string)e.Key;
+								resourcePath = "XML/Fixer/" + e.Key;
 								content = Fixer.GUIContentsFromAsset ((TextAsset)Resources.Load (resourcePath, typeof(TextAsset)));
 							} else if (_categoryNames [i].Equals ("Cable")) {
-								resourcePath = "XML/Cable/" + (string)e.Key;
+								resourcePath = "XML/Cable/" + e.Key;
 								content = Cable.GUIContentsFromAsset ((TextAsset)Resources.Load (resourcePath, typeof(TextAsset)));
 							} else {
 								// Part data lives under a folder per category; fixers and cables
 								// have their own roots.
-								resourcePath = "XML/Part/" + (string)categoryItem.attributes [(int)CategotyCollum.Path] + "/" + (string)e.Key;
+								resourcePath = "XML/Part/" + categoryItem.attributes [(int)CategotyCollum.Path] + "/" + e.Key;
 								content = Part.GUIContentsFromAsset ((TextAsset)Resources.Load (resourcePath, typeof(TextAsset)));
 							}
 							float num = (float)e.Value;
