@@ -1015,7 +1015,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 	{
 		Vector3 vObject = Vector3.zero;
 
-		_objectRotaion = Vector3.zero;
+		_objectRotation = Vector3.zero;
 
 		if (a_object != null && a_object.Count == 1)
 		{
@@ -1024,7 +1024,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 			if (bo != null)
 			{
 				vObject = bo.transform.position;
-				_objectRotaion = bo.transform.rotation.eulerAngles;
+				_objectRotation = bo.transform.rotation.eulerAngles;
 			}
 
 			// Positions show up to three decimals, for example 1.23456 gives "1.235". Rotations
@@ -1033,9 +1033,9 @@ public partial class GUIMain2013 : GUIMainMiddle
 			_position[1].text = vObject.y.ToString("####0.###");
 			_position[2].text = vObject.z.ToString("####0.###");
 
-			_rotation[0].text = _objectRotaion.x.ToString("##0");
-			_rotation[1].text = _objectRotaion.y.ToString("##0");
-			_rotation[2].text = _objectRotaion.z.ToString("##0");
+			_rotation[0].text = _objectRotation.x.ToString("##0");
+			_rotation[1].text = _objectRotation.y.ToString("##0");
+			_rotation[2].text = _objectRotation.z.ToString("##0");
 		}
 		else
 		{

@@ -68,7 +68,7 @@ public partial class GUIMain2013 : GUIMainMiddle
     private void MoveCameraReleased(int a_code)
     {
         _CameraMoveButtonPressed = false;
-        _accumulcatedTime = 0f;
+        _accumulatedTime = 0f;
         _currentMove = CameraMove.None;
         _orbitControl.ChangeLookAtPos();
     }
@@ -314,32 +314,32 @@ public partial class GUIMain2013 : GUIMainMiddle
 
             if (a_status == UndoStatus.Group)
             {
-                _commands.Add(new GroupCommand(_undoManger, _army, a_bos[0].transform.parent.gameObject));
+                _commands.Add(new GroupCommand(_undoManager, _army, a_bos[0].transform.parent.gameObject));
             }
             else if (a_status == UndoStatus.UnGroup)
             {
-                _commands.Add(new UnGroupCommand(_undoManger, _army, a_bos[0].transform.parent.gameObject));
+                _commands.Add(new UnGroupCommand(_undoManager, _army, a_bos[0].transform.parent.gameObject));
             }
             else if (a_status == UndoStatus.Add)
             {
-                _commands.Add(new AddCommand(_undoManger, _army));
+                _commands.Add(new AddCommand(_undoManager, _army));
             }
             else if (a_status == UndoStatus.Delete)
             {
-                _commands.Add(new DeleteCommand(_undoManger, _army));
+                _commands.Add(new DeleteCommand(_undoManager, _army));
             }
             else if (a_status == UndoStatus.Change)
             {
                 switch (_selState)
                 {
                     case SelectionType.SinglePart:
-                        _commands.Add(new ChangeCommand(_undoManger, a_bos[0].gameObject, _selectedPart.xml, _partBrowser.selectedPart));
+                        _commands.Add(new ChangeCommand(_undoManager, a_bos[0].gameObject, _selectedPart.xml, _partBrowser.selectedPart));
                         break;
                     case SelectionType.SingleFixer:
-                        _commands.Add(new ChangeCommand(_undoManger, a_bos[0].gameObject, _selectedFixer.xml, _connectorBrowser.selectedPart));
+                        _commands.Add(new ChangeCommand(_undoManager, a_bos[0].gameObject, _selectedFixer.xml, _connectorBrowser.selectedPart));
                         break;
                     case SelectionType.SingleCable:
-                        _commands.Add(new ChangeCommand(_undoManger, a_bos[0].gameObject, _selectedCable.xml, _connectorBrowser.selectedPart));
+                        _commands.Add(new ChangeCommand(_undoManager, a_bos[0].gameObject, _selectedCable.xml, _connectorBrowser.selectedPart));
                         break;
                     // A Change with any other selection type records nothing and leaves the
                     // history untouched.
@@ -349,7 +349,7 @@ public partial class GUIMain2013 : GUIMainMiddle
             }
             else if (flag)
             {
-                _commands.Add(new MoveCommand(_undoManger, _army));
+                _commands.Add(new MoveCommand(_undoManager, _army));
             }
             else
             {

@@ -884,7 +884,7 @@ public partial class GUIMain2013 : GUIMainMiddle {
     }
 
     // 상태바의 툴바 버튼 핸들러
-    private void TabButtonEventHandller( int m_TabCode ) {
+    private void TabButtonEventHandler( int m_TabCode ) {
         if( m_TabCode < 0 ) {
             return;
         }

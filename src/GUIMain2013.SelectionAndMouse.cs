@@ -217,7 +217,7 @@ public partial class GUIMain2013 : GUIMainMiddle
                 gizmo.mode = GizmoController.Mode.Pivot;
                 gizmo.Refresh();
 
-                OpenHIngeWindow();
+                OpenHingeWindow();
             }
             else
             {
@@ -303,7 +303,7 @@ public partial class GUIMain2013 : GUIMainMiddle
                 gizmo.mode = GizmoController.Mode.Pivot;
                 gizmo.Refresh();
 
-                OpenHIngeWindow();
+                OpenHingeWindow();
             }
             else
             {

@@ -59,20 +59,20 @@ public partial class GUIMain2013 : GUIMainMiddle
             {
                 // Rotation is applied as the difference from the last stored angle. Example:
                 // stored 30, typed 90, so the gizmo turns by 60.
-                m_offset = m_value - _objectRotaion.x;
-                _objectRotaion.x += m_offset;
+                m_offset = m_value - _objectRotation.x;
+                _objectRotation.x += m_offset;
                 gizmo.RotateOffset(gizmo.xAxis, m_offset);
             }
             else if (m_buttonNameOld.Contains("Y"))
             {
-                m_offset = m_value - _objectRotaion.y;
-                _objectRotaion.y += m_offset;
+                m_offset = m_value - _objectRotation.y;
+                _objectRotation.y += m_offset;
                 gizmo.RotateOffset(gizmo.yAxis, m_offset);
             }
             else if (m_buttonNameOld.Contains("Z"))
             {
-                m_offset = m_value - _objectRotaion.z;
-                _objectRotaion.z += m_offset;
+                m_offset = m_value - _objectRotation.z;
+                _objectRotation.z += m_offset;
                 gizmo.RotateOffset(gizmo.zAxis, m_offset);
             }
         }
@@ -260,7 +260,7 @@ public partial class GUIMain2013 : GUIMainMiddle
     /// <summary>
     /// Closes any pending undo first, so each window session records its own From/To pair.
     /// </summary>
-    private void OpenHIngeWindow()
+    private void OpenHingeWindow()
     {
         if (_undo)
         {

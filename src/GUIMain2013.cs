@@ -43,7 +43,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 
 	private bool _edited;
 
-	private Vector3 _objectRotaion = Vector3.zero;
+	private Vector3 _objectRotation = Vector3.zero;
 
 	private bool _hided;
 
@@ -220,7 +220,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 
 	public UIPopupList _playSpeedPopup;
 
-	private undoManager _undoManger;
+	private undoManager _undoManager;
 
 	private List<methodCommand> _commands;
 
@@ -396,7 +396,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 				// Inside the Unity editor the update is only logged, never executed.
 				if (!Application.isEditor)
 				{
-					SingletonBase<UpdateCheck>.Instance.ExcuteUpdate();
+					SingletonBase<UpdateCheck>.Instance.ExecuteUpdate();
 				}
 				else
 				{
@@ -436,7 +436,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 			{
 				if (!Application.isEditor)
 				{
-					SingletonBase<UpdateCheck>.Instance.ExcuteUpdate();
+					SingletonBase<UpdateCheck>.Instance.ExecuteUpdate();
 				}
 				else
 				{
@@ -516,7 +516,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 		this.robot.aniSlideShow.messageObject = base.gameObject;
 		this._prevEventIndex = -1;
 		this._currentMove = GUIMain2013.CameraMove.None;
-		this._undoManger = new undoManager();
+		this._undoManager = new undoManager();
 		this._commands = new List<methodCommand>();
 		this._commandsRedo = new List<methodCommand>();
 		this._undoCount = 0;
@@ -538,7 +538,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 			this._menuTab.onTab = null;
 			this._menuTab.onTab += delegate(int index)
 			{
-				this.TabButtonEventHandller(index);
+				this.TabButtonEventHandler(index);
 			};
 		}
 		this._ObjectList.onPick = null;
@@ -648,11 +648,11 @@ public partial class GUIMain2013 : GUIMainMiddle
 		base.OnUpdateUI();
 		if (this._CameraMoveButtonPressed)
 		{
-			this._accumulcatedTime += Time.deltaTime;
+			this._accumulatedTime += Time.deltaTime;
 			// Holding a camera button does nothing until _pressSpeed seconds (0.1 by default) have
-			// built up; after that, MoveCamera runs every frame. _accumulcatedTime is not reset
+			// built up; after that, MoveCamera runs every frame. _accumulatedTime is not reset
 			// here.
-			if (this._accumulcatedTime > this._pressSpeed)
+			if (this._accumulatedTime > this._pressSpeed)
 			{
 				this.MoveCamera();
 			}
@@ -669,7 +669,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 
 	private BaseObject _hidedObject;
 
-	protected float _accumulcatedTime;
+	protected float _accumulatedTime;
 
 	protected bool _CameraMoveButtonPressed;
 

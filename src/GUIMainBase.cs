@@ -765,7 +765,7 @@ public class WinformThread {
     public Dictionary<string, Task> taskList = new Dictionary<string, Task>();
 
     private bool _isPlayingOpenThread;
-    Thread _dialogThead;
+    Thread _dialogThread;
 
     public void StartDialogThread()
     {
@@ -781,21 +781,21 @@ public class WinformThread {
                 }
             }
         });
-        _dialogThead = new Thread(thread);
-        _dialogThead.IsBackground = true;
+        _dialogThread = new Thread(thread);
+        _dialogThread.IsBackground = true;
         _isPlayingOpenThread = true;
-        _dialogThead.Start();
+        _dialogThread.Start();
     }
 
     public void Kill()
     {
         Debug.Log("Call Kill");
         _isPlayingOpenThread = false;
-        if (_dialogThead != null) {
-            if (_dialogThead.IsAlive) {
-                _dialogThead.Abort();
+        if (_dialogThread != null) {
+            if (_dialogThread.IsAlive) {
+                _dialogThread.Abort();
             }
-            _dialogThead = null;
+            _dialogThread = null;
         }
         // Kill also ends the whole process. It is reached from OnQuitUI, so quitting terminates
         // the app at that point.

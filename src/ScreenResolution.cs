@@ -53,7 +53,7 @@ public class ScreenResolution : SingletonBase<ScreenResolution> {
     }
 
 
-    private float _miniumRatio;
+    private float _minimumRatio;
 
     public bool fpsView = true;
     private Rect _framePerSecondRect = new Rect(0, 0, 100, 30);
@@ -65,12 +65,12 @@ public class ScreenResolution : SingletonBase<ScreenResolution> {
         base.OnAwake();
 
         // The design aspect ratio is the minimum allowed. With 1024x768 this is about 1.333.
-        _miniumRatio = _resolutionSize.x / _resolutionSize.y;
+        _minimumRatio = _resolutionSize.x / _resolutionSize.y;
         onScreenResize += () =>
         {
             // This variable actually holds the minimum width for the current height. For example,
             // at height 900 it is 1200, so a window narrower than 1200 is widened to 1200x900.
-            int height = Mathf.RoundToInt(Screen.height * _miniumRatio);
+            int height = Mathf.RoundToInt(Screen.height * _minimumRatio);
             if (Screen.width < height) {
                 Debug.Log("Resize Screen true");
                 Screen.SetResolution(height, Screen.height, Screen.fullScreen);

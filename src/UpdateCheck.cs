@@ -75,7 +75,7 @@ public class UpdateCheck : SingletonBase<UpdateCheck>
 		}
 	}
 
-	public void ExcuteUpdate()
+	public void ExecuteUpdate()
 	{
 		if(File.Exists (FullPath) == false)
 		{
