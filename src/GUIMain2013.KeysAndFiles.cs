@@ -448,7 +448,7 @@ public partial class GUIMain2013 : GUIMainMiddle
     {
         // Both names are cleared, so the next Ctrl+S opens the save dialog instead of writing to
         // the previous path.
-        _file_Name = string.Empty;
+        _currentFilePath = string.Empty;
         _fileName = string.Empty;
         
         robot.New();
@@ -511,7 +511,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 
         // With the path cleared, saving a loaded sample asks for a new location and the sample
         // asset is never overwritten.
-        _file_Name = string.Empty;
+        _currentFilePath = string.Empty;
         Edited = false;
         robot.Load(m_asset, LoadOption.Design);
         _InitData(m_asset.name, true);
@@ -605,8 +605,8 @@ public partial class GUIMain2013 : GUIMainMiddle
             _OpenWinform("Open", delegate
             {
                 Debug.Log("Open - " + _fileName + " : " + _fileDirectory + " : " + _fileFullPath);
-                _file_Name = _fileFullPath;
-                    StartCoroutine(_OpenFile(_file_Name));
+                _currentFilePath = _fileFullPath;
+                    StartCoroutine(_OpenFile(_currentFilePath));
             }, delegate
             {
                 _FileIO = false;
@@ -614,8 +614,8 @@ public partial class GUIMain2013 : GUIMainMiddle
         }
         else
         {
-            _file_Name = fileName;
-            StartCoroutine(_OpenFile(_file_Name));
+            _currentFilePath = fileName;
+            StartCoroutine(_OpenFile(_currentFilePath));
         }
     }
 
@@ -664,7 +664,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 
         // Without a current path, the dialog and overwrite check run; with one, the save goes
         // straight to that path without confirmation.
-        if (_file_Name.Length == 0)
+        if (_currentFilePath.Length == 0)
         {
             _OpenWinform("Save", delegate
             {
@@ -676,7 +676,7 @@ public partial class GUIMain2013 : GUIMainMiddle
         }
         else
         {
-            StartCoroutine(_SaveDGN(_file_Name));
+            StartCoroutine(_SaveDGN(_currentFilePath));
         }
     }
     IEnumerator SaveAsFile()
@@ -738,7 +738,7 @@ public partial class GUIMain2013 : GUIMainMiddle
     IEnumerator _SaveDGN(string _filePath)
     {
         // The saved path becomes the current path, so later Ctrl+S saves go to it without asking.
-        _file_Name = _filePath;
+        _currentFilePath = _filePath;
         robot.Save(_filePath);
 
         Edited = false;

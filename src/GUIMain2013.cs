@@ -9,7 +9,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 
 	private GUIMain2013.Mode _currentMode;
 
-	private string _file_Name = string.Empty;
+	private string _currentFilePath = string.Empty;
 
 	private float _unitRotAngle = 90f;
 
