@@ -143,11 +143,7 @@ public partial class GUIMain2013 : GUIMainMiddle
         {
             return;
         }
-        BaseObject[] a = new BaseObject[]
-        {
-            a_bo
-        };
-        SetStatePrev(a_status, a);
+        SetStatePrev(a_status, new BaseObject[] { a_bo });
     }
     /// <summary>
     /// Expands every given object to itself plus all BaseObject descendants, without duplicates, so
@@ -155,20 +151,19 @@ public partial class GUIMain2013 : GUIMainMiddle
     /// </summary>
     private void SetStatePrev(UndoStatus a_status, BaseObject[] a_bos)
     {
-        ArrayList arrayList = new ArrayList();
+        ArrayList expanded = new ArrayList();
         foreach (BaseObject baseObject in a_bos)
         {
             BaseObject[] componentsInChildren = baseObject.GetComponentsInChildren<BaseObject>();
-            BaseObject[] array = componentsInChildren;
-            foreach (BaseObject baseObject2 in array)
+            foreach (BaseObject bo in componentsInChildren)
             {
-                if (!arrayList.Contains(baseObject2))
+                if (!expanded.Contains(bo))
                 {
-                    arrayList.Add(baseObject2);
+                    expanded.Add(bo);
                 }
             }
         }
-        SetState(a_status, (BaseObject[])arrayList.ToArray(typeof(BaseObject)));
+        SetState(a_status, (BaseObject[])expanded.ToArray(typeof(BaseObject)));
     }
     private void SetState(UndoStatus a_status)
     {
@@ -184,11 +179,7 @@ public partial class GUIMain2013 : GUIMainMiddle
         {
             return;
         }
-        BaseObject[] a = new BaseObject[]
-        {
-            a_bo
-        };
-        SetState(a_status, a);
+        SetState(a_status, new BaseObject[] { a_bo });
     }
     /// <summary>
     /// From captures start poses into _army; To captures end poses and records the command; Group,
@@ -228,18 +219,18 @@ public partial class GUIMain2013 : GUIMainMiddle
             {
                 return;
             }
-            bool flag = false;
-            Vector3 to3D = Vector3.zero;
-            Vector3 lookAtPos = Vector3.zero;
-            Vector3 to3D2 = Vector3.zero;
-            Vector3 lookAtPos2 = Vector3.zero;
+            bool moved = false;
+            Vector3 fromViewPos = Vector3.zero;
+            Vector3 fromLookAtPos = Vector3.zero;
+            Vector3 toViewPos = Vector3.zero;
+            Vector3 toLookAtPos = Vector3.zero;
             for (int i = 0; i < a_bos.Length; i++)
             {
-                Transform transform = a_bos[i].transform;
-                _toPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-                _toRotation = new Quaternion(transform.rotation.x, transform.rotation.y, transform.rotation.z, transform.rotation.w);
+                Transform target = a_bos[i].transform;
+                _toPosition = new Vector3(target.position.x, target.position.y, target.position.z);
+                _toRotation = new Quaternion(target.rotation.x, target.rotation.y, target.rotation.z, target.rotation.w);
 
-                flag |= _army[i].SetDestination(_toPosition, _toRotation);
+                moved |= _army[i].SetDestination(_toPosition, _toRotation);
 
                 if (a_status == UndoStatus.To)
                 {
@@ -254,61 +245,61 @@ public partial class GUIMain2013 : GUIMainMiddle
                     // to the saved view.
                     if (_BaseTransform != robot.transform && !_centerToOrigin)
                     {
-                        AniSlideEvent[] components2 = _BaseTransform.GetComponents<AniSlideEvent>();
-                        if (components2 != null)
+                        AniSlideEvent[] baseEvents = _BaseTransform.GetComponents<AniSlideEvent>();
+                        if (baseEvents != null)
                         {
-                            foreach (AniSlideEvent aniSlideEvent in components2)
+                            foreach (AniSlideEvent baseEvent in baseEvents)
                             {
-                                if (aniSlideEvent.type == AniSlideEvent.Type.Move)
+                                if (baseEvent.type == AniSlideEvent.Type.Move)
                                 {
-                                    moveOffset += aniSlideEvent.startMovePos - aniSlideEvent.endMovePos;
+                                    moveOffset += baseEvent.startMovePos - baseEvent.endMovePos;
                                 }
                             }
                         }
                     }
 
-                    AniSlideEvent[] componentsInChildren2 = a_bos[i].GetComponentsInChildren<AniSlideEvent>();
-                    foreach (AniSlideEvent aniSlideEvent2 in componentsInChildren2)
+                    AniSlideEvent[] events = a_bos[i].GetComponentsInChildren<AniSlideEvent>();
+                    foreach (AniSlideEvent evt in events)
                     {
-                        if (aniSlideEvent2 == null)
+                        if (evt == null)
                         {
                             continue;
                         }
                         // The slide event on the object itself saves its own view; a single
                         // selection saves the current view, while several objects shift the stored
                         // view by the same move and rotation.
-                        if (aniSlideEvent2.transform == a_bos[i].transform)
+                        if (evt.transform == a_bos[i].transform)
                         {
-                            to3D = aniSlideEvent2.viewPos;
-                            lookAtPos = aniSlideEvent2.viewLookAtPos;
+                            fromViewPos = evt.viewPos;
+                            fromLookAtPos = evt.viewLookAtPos;
                             if (a_bos.Length == 1)
                             {
-                                aniSlideEvent2.SaveView();
-                                aniSlideEvent2.SaveViewMove(moveOffset);
+                                evt.SaveView();
+                                evt.SaveViewMove(moveOffset);
                             }
                             else
                             {
-                                aniSlideEvent2.SaveViewMove(a_move, a_rotation);
+                                evt.SaveViewMove(a_move, a_rotation);
                             }
-                            if (aniSlideEvent2.type == AniSlideEvent.Type.Move)
+                            if (evt.type == AniSlideEvent.Type.Move)
                             {
-                                aniSlideEvent2.SaveMoveDelta(a_move);
+                                evt.SaveMoveDelta(a_move);
                             }
                         }
                         else
                         {
-                            aniSlideEvent2.SaveViewMove(a_move, a_rotation);
-                            aniSlideEvent2.SaveViewMove(moveOffset);
+                            evt.SaveViewMove(a_move, a_rotation);
+                            evt.SaveViewMove(moveOffset);
                         }
                         // The "to" view ends up as that of the last slide event found under the
                         // object.
-                        to3D2 = aniSlideEvent2.viewPos;
-                        lookAtPos2 = aniSlideEvent2.viewLookAtPos;
+                        toViewPos = evt.viewPos;
+                        toLookAtPos = evt.viewLookAtPos;
                     }
-                    _army[i]._fromViewPosition = to3D;
-                    _army[i]._fromLookAtPosition = lookAtPos;
-                    _army[i]._toViewPosition = to3D2;
-                    _army[i]._toLookAtPosition = lookAtPos2;
+                    _army[i]._fromViewPosition = fromViewPos;
+                    _army[i]._fromLookAtPosition = fromLookAtPos;
+                    _army[i]._toViewPosition = toViewPos;
+                    _army[i]._toLookAtPosition = toLookAtPos;
                 }
             }
 
@@ -347,7 +338,7 @@ public partial class GUIMain2013 : GUIMainMiddle
                         return;
                 }
             }
-            else if (flag)
+            else if (moved)
             {
                 _commands.Add(new MoveCommand(_undoManager, _army));
             }

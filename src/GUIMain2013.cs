@@ -387,11 +387,11 @@ public partial class GUIMain2013 : GUIMainMiddle
 		Configuration.SetValue("LastUpdateCheckTime", now.ToString());
 		if (SingletonBase<UpdateCheck>.Instance.Update == UpdateCheck.UpdateCondition.UpdateAvailable)
 		{
-			confirmWindow.textViewer.Text = string.Format("A newer version of R+Design is available. Would you like to update?", new object[0]);
+			confirmWindow.textViewer.Text = string.Format("A newer version of R+Design is available. Would you like to update?");
 			// onOK is cleared first so handlers from an earlier dialog use don't fire together
 			// with this one.
 			confirmWindow.onOK = null;
-			confirmWindow.onOK = (Action)Delegate.Combine(confirmWindow.onOK, new Action(delegate()
+			confirmWindow.onOK += delegate()
 			{
 				// Inside the Unity editor the update is only logged, never executed.
 				if (!Application.isEditor)
@@ -402,7 +402,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 				{
 					Debug.Log("Start Update");
 				}
-			}));
+			};
 			// Only the automatic check clears onCancel; the manual check in CheckForUpdates leaves
 			// any earlier cancel handler in place.
 			confirmWindow.onCancel = null;
@@ -426,13 +426,13 @@ public partial class GUIMain2013 : GUIMainMiddle
 		switch (SingletonBase<UpdateCheck>.Instance.Update)
 		{
 		case UpdateCheck.UpdateCondition.NoUpdate:
-			text = string.Format("You already have the latest version.", new object[0]);
+			text = string.Format("You already have the latest version.");
 			break;
 		case UpdateCheck.UpdateCondition.UpdateAvailable:
-			text = string.Format("A newer version of R+Design is available. Would you like to update?", new object[0]);
+			text = string.Format("A newer version of R+Design is available. Would you like to update?");
 			confirmWindow.textViewer.Text = text;
 			confirmWindow.onOK = null;
-			confirmWindow.onOK = (Action)Delegate.Combine(confirmWindow.onOK, new Action(delegate()
+			confirmWindow.onOK += delegate()
 			{
 				if (!Application.isEditor)
 				{
@@ -442,7 +442,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 				{
 					Debug.Log("Start Update");
 				}
-			}));
+			};
 			if (!confirmWindow.IsOpened)
 			{
 				confirmWindow.Open();
@@ -451,13 +451,13 @@ public partial class GUIMain2013 : GUIMainMiddle
 			// message window below is shown only for the other outcomes.
 			return;
 		case UpdateCheck.UpdateCondition.NotExistUpdator:
-			text = string.Format("Failed to check for updates.", new object[0]);
+			text = string.Format("Failed to check for updates.");
 			break;
 		default:
-			text = string.Format("Failed to check for updates.", new object[0]);
+			text = string.Format("Failed to check for updates.");
 			break;
 		}
-		this.messageWindow.titleText.text = string.Format("Confirm Window", new object[0]);
+		this.messageWindow.titleText.text = string.Format("Confirm Window");
 		this.messageWindow.textViewer.Text = text;
 		this.messageWindow.Open();
 	}
@@ -571,10 +571,10 @@ public partial class GUIMain2013 : GUIMainMiddle
 		{
 			DataListItem data = itembase.GetData();
 			BaseObject baseObject = (BaseObject)data.attributes[1];
-			Group component = baseObject.GetComponent<Group>();
+			Group group = baseObject.GetComponent<Group>();
 			// A double-click enters group editing only for groups; double-clicking any other
 			// object does nothing.
-			if (component != null)
+			if (group != null)
 			{
 				this.SelectObject(baseObject, false);
 				this.GroupEdit();
@@ -725,7 +725,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 			// ReadPixels reads from the active RenderTexture, so it must be set before the read
 			// and cleared afterwards.
 			RenderTexture.active = renderTexture;
-			texture2D.ReadPixels(new Rect(0f, 0f, (float)width, (float)height), 0, 0);
+			texture2D.ReadPixels(new Rect(0f, 0f, width, height), 0, 0);
 			this._3Dcamera.targetTexture = null;
 			RenderTexture.active = null;
 			UnityEngine.Object.Destroy(renderTexture);
@@ -1017,7 +1017,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 	            }
 	            else if(this._selectedGroup != null)
 	            {
-	                this._BottomHistory._image = (Texture2D)this.groupIcon;
+	                this._BottomHistory._image = this.groupIcon;
 	                this._BottomHistory._name = "Group";
 	            }
 	            if(this._selectedEvent != null)
