@@ -42,10 +42,10 @@ public class BottomUI : MonoBehaviour
 				if (current != null && current.type == type)
 				return;
 
-				WindowSet detroy = Find(SelectionType.None);
-				if (detroy != null)
+				WindowSet noneSet = Find(SelectionType.None);
+				if (noneSet != null)
 				{
-						foreach (Window w in detroy.windowsToClose)
+						foreach (Window w in noneSet.windowsToClose)
 						{
 								if (w.IsOpened)
 								{

@@ -37,7 +37,7 @@ public abstract class Commander : MonoBehaviour
         // Cached once found; a null result is looked up again.
         get{ if(_panel == null) _panel = UIPanel.Find(this.transform); return _panel; }
     }
-    float _lateClickTime = 0;
+    float _lastClickTime = 0;
     protected virtual void Awake()
     {}
     protected virtual void Start()
@@ -94,23 +94,23 @@ public abstract class Commander : MonoBehaviour
             _Command();
         // Click time is recorded even when disabled. A second click within 0.35 s counts as a
         // double click.
-        if(Time.time - _lateClickTime < 0.35f)
+        if(Time.time - _lastClickTime < 0.35f)
             OnDoubleClick2();
-        _lateClickTime = Time.time;
+        _lastClickTime = Time.time;
     }
     protected void OnDoubleClick2()
     {
         if(enabled && _trigger == Trigger.OnDoubleClick)
             _Command();
     }
-    protected void OnScroll(float mount)
+    protected void OnScroll(float delta)
     {
         if(enabled)
         {
-            if(mount > 0f && _trigger == Trigger.OnScrollUp)
-                for(int i = 0, im = (int)(mount / 0.1f); i < im; ++i) _Command();
-            else if(mount < 0f && _trigger == Trigger.OnScrollDown)
-                for(int i = 0, im = (int)(mount / -0.1f); i < im; ++i) _Command();
+            if(delta > 0f && _trigger == Trigger.OnScrollUp)
+                for(int i = 0, im = (int)(delta / 0.1f); i < im; ++i) _Command();
+            else if(delta < 0f && _trigger == Trigger.OnScrollDown)
+                for(int i = 0, im = (int)(delta / -0.1f); i < im; ++i) _Command();
         }
     }
     protected abstract void _Command();

@@ -313,7 +313,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 		if (a_group == null) return;
 
 		#region AniSlideEvent 처리.
-		Vector3 parentMoveMove = Vector3.zero;
+		Vector3 parentMove = Vector3.zero;
 		bool parentViewChange = false;
 		bool global = false;
 		int index = robot.aniSlideShow.eventCount - 1;
@@ -327,7 +327,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 			{
 				// Movement deltas of the group add up, for example (1,0,0) and (0,2,0) give
 				// (1,2,0). This sum is later applied to the children's views.
-				parentMoveMove += evt.endMovePos - evt.startMovePos;
+				parentMove += evt.endMovePos - evt.startMovePos;
 			}
 			if (evt != null && evt.type == AniSlideEvent.Type.VisibleAll)
 			{
@@ -400,7 +400,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 				foreach (AniSlideEvent evt in setsort)
 				{
 					robot.aniSlideShow.InsertEvent(index, evt);
-					evt.SaveViewMove(parentMoveMove);
+					evt.SaveViewMove(parentMove);
 				}
 				#endregion
 			}
@@ -411,7 +411,7 @@ public partial class GUIMain2013 : GUIMainMiddle
 			foreach (AniSlideEvent evt in childs)
 			{
 				if (evt.transform == a_group.transform || evt.Index < index) continue;
-				evt.SaveViewMove(parentMoveMove);
+				evt.SaveViewMove(parentMove);
 				if (evt.type == AniSlideEvent.Type.Move)
 				{
 					evt.SaveMoveChange(evt.transform.localPosition, evt.transform.localRotation);

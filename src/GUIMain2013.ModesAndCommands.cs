@@ -390,13 +390,13 @@ public partial class GUIMain2013 : GUIMainMiddle {
     void ChangePlaySpeed( string a_text ) {
         // Removes every "x" so that labels like "2x" parse as 2. A value that will not parse is
         // ignored.
-        string test = System.Text.RegularExpressions.Regex.Replace( a_text, "x", string.Empty );
-        float temp;
-        bool ret = float.TryParse( test, out temp );
+        string speedText = System.Text.RegularExpressions.Regex.Replace( a_text, "x", string.Empty );
+        float speed;
+        bool ret = float.TryParse( speedText, out speed );
         if( ret == false ) {
             return;
         }
-        ChangePlaySpeed( temp );
+        ChangePlaySpeed( speed );
     }
 
     // 재생속도 조절

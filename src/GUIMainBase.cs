@@ -580,8 +580,8 @@ public abstract class GUIMainBase : SingletonBase<GUIMainBase> {
     /// Waits frame by frame until the dialog reports success, cancel, or failure, then runs the
     /// matching action on the main thread. A failure runs neither action.
     /// </summary>
-    private System.Collections.IEnumerator _CheckAndAsyncAction(System.Action asyncAction,
-        System.Action asyncAction2)
+    private System.Collections.IEnumerator _CheckAndAsyncAction(System.Action okAction,
+        System.Action cancelAction)
     {
         while (!_doStartAsyncMethod && !_doCancelAsyncMethod && !_doFailAsyncMethod) {
             yield return null;
@@ -589,15 +589,15 @@ public abstract class GUIMainBase : SingletonBase<GUIMainBase> {
 
         if (_doStartAsyncMethod) {
             _doStartAsyncMethod = false;
-            if (asyncAction != null) {
-                asyncAction();
+            if (okAction != null) {
+                okAction();
             }
         }
 
         if (_doCancelAsyncMethod) {
             _doCancelAsyncMethod = false;
-            if (asyncAction2 != null) {
-                asyncAction2();
+            if (cancelAction != null) {
+                cancelAction();
             }
         }
 

@@ -68,12 +68,12 @@ public class ScreenResolution : SingletonBase<ScreenResolution> {
         _minimumRatio = _resolutionSize.x / _resolutionSize.y;
         onScreenResize += () =>
         {
-            // This variable actually holds the minimum width for the current height. For example,
-            // at height 900 it is 1200, so a window narrower than 1200 is widened to 1200x900.
-            int height = Mathf.RoundToInt(Screen.height * _minimumRatio);
-            if (Screen.width < height) {
+            // The minimum width for the current height. For example, at height 900 it is 1200, so
+            // a window narrower than 1200 is widened to 1200x900.
+            int minWidth = Mathf.RoundToInt(Screen.height * _minimumRatio);
+            if (Screen.width < minWidth) {
                 Debug.Log("Resize Screen true");
-                Screen.SetResolution(height, Screen.height, Screen.fullScreen);
+                Screen.SetResolution(minWidth, Screen.height, Screen.fullScreen);
             }
             else {
                 Debug.Log("Resize Screen false");

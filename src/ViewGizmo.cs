@@ -36,19 +36,19 @@ public class ViewGizmo : MonoBehaviour
 
 	private void SetGizmoTransform ()
 	{
-		float sceneRectPost = 0f;
+		float screenX = 0f;
 		if(SingletonBase<ScreenResolution>.Instance != null)
 		{
 			// With the resolution singleton present, x is measured across the scene width around
 			// the screen centre; example: at 0.5 it is Screen.width/2.
-			sceneRectPost = ScreenResolution.SceneSize.x * (screenPos.x - 0.5f) * ScreenResolution.HeightScale + Screen.width/2;
+			screenX = ScreenResolution.SceneSize.x * (screenPos.x - 0.5f) * ScreenResolution.HeightScale + Screen.width/2;
 		}
 		else
 		{
-			sceneRectPost = Screen.width * screenPos.x;
+			screenX = Screen.width * screenPos.x;
 		}
 		  
-		Vector2 screenToRay = new Vector2(sceneRectPost,Screen.height * screenPos.y);
+		Vector2 screenToRay = new Vector2(screenX,Screen.height * screenPos.y);
 		// Flips y so that screenPos.y is measured down from the top.
 		screenToRay.y = Screen.height - screenToRay.y;
 		
