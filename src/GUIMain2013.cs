@@ -600,10 +600,10 @@ public partial class GUIMain2013 : GUIMainMiddle
 			base.StartCoroutine(this.OnNotSaveEvent(this._EventListPick(evt), this._RestoreEventList(this._prevEventListID)));
 		};
 		this._EventList.onDrop = null;
-		this._EventList.onDrop = new Action(this.EventOnDrop);
+		this._EventList.onDrop = this.EventOnDrop;
 		// The browsers' OK ends the add, change and attach jobs.
-		this._partBrowser.onOK = new Action(this.AddPart);
-		this._connectorBrowser.onOK = new Action(this.AddConnector);
+		this._partBrowser.onOK = this.AddPart;
+		this._connectorBrowser.onOK = this.AddConnector;
 		this.AutoCheckForUpdates();
 		this.tempFileName = string.Format("{0}/design.tmp", Application.dataPath);
 		base.StartCoroutine(this._CheckTempFile());
