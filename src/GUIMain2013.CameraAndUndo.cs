@@ -379,7 +379,7 @@ public partial class GUIMain2013 : GUIMainMiddle
         CloseHingeWindow();
         if (UndoCount > 0)
         {
-            _commands[--UndoCount].UnExcute();              //Undo
+            _commands[--UndoCount].UnExecute();              //Undo
             _commandsRedo.Add(_commands[UndoCount]);        //ReDo에 써먹기위해 리스트에 저장
             ++RedoCount;
             _commands.RemoveAt(UndoCount);                  //리스트 차감
@@ -397,7 +397,7 @@ public partial class GUIMain2013 : GUIMainMiddle
         CloseHingeWindow();
         if (RedoCount > 0)
         {
-            _commandsRedo[--RedoCount].Excute();            //Excute
+            _commandsRedo[--RedoCount].Execute();            //Execute
             _commands.Add(_commandsRedo[RedoCount]);        //Undo로 돌릴수 있게 리스트에 저장
             ++UndoCount;
             _commandsRedo.RemoveAt(RedoCount);              //리스트차감

@@ -16,7 +16,7 @@ public class UndoClass : MonoBehaviour {
 
 }
 /// <summary>
-/// One undoable step. Excute applies it, UnExcute reverses it, and State tells what kind of step it
+/// One undoable step. Execute applies it, UnExecute reverses it, and State tells what kind of step it
 /// is.
 /// </summary>
 abstract class methodCommand
@@ -39,8 +39,8 @@ abstract class methodCommand
 		}
 	}
 
-	public abstract void Excute();
-	public abstract void UnExcute();
+	public abstract void Execute();
+	public abstract void UnExecute();
 }
 /// <summary>
 /// Does the actual scene changes for every command. Each operation that completes ends by sending
@@ -719,12 +719,12 @@ class MoveCommand : methodCommand
 		_state = UndoStatus.Move;
 	}
 
-	public override void Excute()
+	public override void Execute()
 	{
 		_manager.MoveObject(_army, true);
 	}
 
-	public override void UnExcute()
+	public override void UnExecute()
 	{
 		_manager.MoveObject(_army, false);
 	}
@@ -744,7 +744,7 @@ class GroupCommand : methodCommand
 		_state = UndoStatus.Group;
 	}
 
-	public override void Excute()
+	public override void Execute()
 	{
 		BaseObject[] _bos = new BaseObject[_army.Length];
 		for (int i = 0; i < _army.Length; i++)
@@ -755,9 +755,9 @@ class GroupCommand : methodCommand
 	}
 
 	/// <summary>
-	/// Undoing a group ungroups the same group object that Excute filled.
+	/// Undoing a group ungroups the same group object that Execute filled.
 	/// </summary>
-	public override void UnExcute()
+	public override void UnExecute()
 	{
 		BaseObject _bo = _gameObject.GetComponent<BaseObject>();
 		_manager.UnGroup(_bo);
@@ -778,7 +778,7 @@ class UnGroupCommand : methodCommand
 		_state = UndoStatus.UnGroup;
 	}
 
-	public override void Excute()
+	public override void Execute()
 	{
 		BaseObject _bo = _gameObject.GetComponent<BaseObject>();
 		_manager.UnGroup(_bo);
@@ -787,7 +787,7 @@ class UnGroupCommand : methodCommand
 	/// <summary>
 	/// Undoing an ungroup regroups the recorded objects into the kept group object.
 	/// </summary>
-	public override void UnExcute()
+	public override void UnExecute()
 	{
 		BaseObject[] _bos = new BaseObject[_army.Length];
 		for(int i=0; i<_army.Length; i++)
@@ -822,7 +822,7 @@ class AddCommand : methodCommand
 		_state = UndoStatus.Add;
 	}
 
-	public override void Excute()
+	public override void Execute()
 	{
 		_manager.AddObject(_army);
 	}
@@ -830,7 +830,7 @@ class AddCommand : methodCommand
 	/// <summary>
 	/// DeleteObject only deactivates the objects, so a later redo reactivates the same instances.
 	/// </summary>
-	public override void UnExcute()
+	public override void UnExecute()
 	{
 		_manager.DeleteObject(_army);
 	}
@@ -860,12 +860,12 @@ class DeleteCommand : methodCommand
 		_state = UndoStatus.Delete;
 	}
 
-	public override void Excute()
+	public override void Execute()
 	{
 		_manager.DeleteObject(_army);
 	}
 
-	public override void UnExcute()
+	public override void UnExecute()
 	{
 		_manager.AddObject(_army);
 	}
@@ -893,12 +893,12 @@ class ChangeCommand : methodCommand
 		_state = UndoStatus.Change;
 	}
 
-	public override void Excute()
+	public override void Execute()
 	{
 		_manager.ChangeObject(_gameObject, _after);
 	}
 
-	public override void UnExcute()
+	public override void UnExecute()
 	{
 		_manager.ChangeObject(_gameObject, _before);
 	}
