@@ -53,7 +53,7 @@ public abstract class UIItemsRootControl : UIControlBase
     protected bool _shouldRefresh;
     protected bool _ignoreScrollCallbacks;
     protected UIItemBase _downItem;
-    protected Vector2 _downScreenPostion;
+    protected Vector2 _downScreenPosition;
     protected Vector3 _downRootPosition;
     protected bool _isDragging;
 
@@ -85,7 +85,7 @@ public abstract class UIItemsRootControl : UIControlBase
 
     public abstract void AutoScroll();
 
-    public abstract UIItemBase FindItemByDirectionPosition(float directionPostion);
+    public abstract UIItemBase FindItemByDirectionPosition(float directionPosition);
 
     public static DontOverlapStack<UIItemsRootControl> keyFocusedStack = new DontOverlapStack<UIItemsRootControl>();
 
@@ -510,17 +510,17 @@ public abstract class UIItemsRootControl : UIControlBase
                 // Horizontal delta is negated, so dragging left advances the index. The pixel
                 // delta is converted to items through the gap and the screen ratio. The down
                 // position then moves on, so each frame applies only new motion.
-                deltaMouse = -UICamera.lastTouchPosition.x + _downScreenPostion.x;
+                deltaMouse = -UICamera.lastTouchPosition.x + _downScreenPosition.x;
                 break;
 
             case Direction.Vertical:
-                deltaMouse = UICamera.lastTouchPosition.y - _downScreenPostion.y;
+                deltaMouse = UICamera.lastTouchPosition.y - _downScreenPosition.y;
                 break;
             }
             if ( deltaMouse != 0 )
             {
                 _FocusByDeltaFloatIndex ( deltaMouse / _ItemGapsize / ScreenResolution.SceneRatio );
-                _downScreenPostion = UICamera.lastTouchPosition;
+                _downScreenPosition = UICamera.lastTouchPosition;
             }
         }
 
@@ -948,7 +948,7 @@ public abstract class UIItemsRootControl : UIControlBase
                 return;
             }
             Vector2 distance = itemsRoot.transform.localPosition - _downRootPosition;
-            Vector2 mouseMove = (UICamera.lastTouchPosition - _downScreenPostion) / ScreenResolution.HeightScale;
+            Vector2 mouseMove = (UICamera.lastTouchPosition - _downScreenPosition) / ScreenResolution.HeightScale;
 
             Vector2 dragAmount = (mouseMove - distance) / _ZoomScale;
             foreach (UIItemBase item in _dragItems)
@@ -1230,7 +1230,7 @@ public abstract class UIItemsRootControl : UIControlBase
     /// </summary>
     public void PressDownItem(UIItemBase item)
     {
-        _downScreenPostion = UICamera.lastTouchPosition;
+        _downScreenPosition = UICamera.lastTouchPosition;
         _downRootPosition = itemsRoot.transform.localPosition;
         downTime = Time.time;
         _DownItem = item;

@@ -152,13 +152,13 @@ public class UIList3 : UIItemsRootControl
 		}
 	}
 	
-	public override UIItemBase FindItemByDirectionPosition(float directionPostion)
+	public override UIItemBase FindItemByDirectionPosition(float directionPosition)
 	{
 		float gapsize = _ItemGapsize;
 		
 		// Adding half a gap rounds to the nearest slot; with gap 30, position 44 gives index 1 and
 		// 46 gives index 2.
-		int index = Mathf.FloorToInt((directionPostion+gapsize*0.5f)/gapsize);
+		int index = Mathf.FloorToInt((directionPosition+gapsize*0.5f)/gapsize);
 		return index < 0 ? null : index >= ItemCount ? null : items[index];
 	}
 	
