@@ -169,19 +169,19 @@ public class GUIMainMiddle : GUIMainBase
 
     protected bool WindowsOpenCheck()
     {
-        bool flag = false;
+        bool anyOpen = false;
 
-        if (dimWindow != null) flag |= dimWindow.IsOpened;
-        if (confirmWindow != null) flag |= confirmWindow.IsOpened;
-        if (promptWindow != null) flag |= promptWindow.IsOpened;
-        if (progressWindow != null) flag |= progressWindow.IsOpened;
+        if (dimWindow != null) anyOpen |= dimWindow.IsOpened;
+        if (confirmWindow != null) anyOpen |= confirmWindow.IsOpened;
+        if (promptWindow != null) anyOpen |= promptWindow.IsOpened;
+        if (progressWindow != null) anyOpen |= progressWindow.IsOpened;
 
         // Every entry in _toCheckOpen must be assigned; a null entry would throw here.
         foreach (Window window in _toCheckOpen)
         {
-            flag |= window.IsOpened;
+            anyOpen |= window.IsOpened;
         }
 
-        return flag;
+        return anyOpen;
     }
 }
